@@ -1,0 +1,108 @@
+using System;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+namespace ElleLia.Core.Animator.Data
+{
+    /// <summary>
+    /// LastIndex is shared runtime state on the asset and is overwritten by every selection method.
+    /// </summary>
+    [Serializable]
+    public class AnimationActionReference
+    {
+        public AnimationActionSO Action;
+        public AnimationDataSO[]  Animations;
+        
+        [HideInInspector]
+        public int LastIndex;
+    }
+    
+    [CreateAssetMenu(menuName = "Core/Animations/Sets/Animation Set", fileName = "Animation_Set")]
+    public class AnimationSetSO : ScriptableObject
+    {
+        [SerializeField]
+        private bool _useDefaultFallback = true;
+        
+        [SerializeField]
+        private AnimationActionReference[] _actions;
+        [SerializeField]
+        private LocomotionAnimationsDataSO _locomotion;
+        
+        [SerializeField]
+        private AnimationSetSO _fallbackData;
+        
+        public AnimationActionReference[] Actions => this._actions;
+        public LocomotionAnimationsDataSO Locomotion => this._locomotion;
+        
+        public AnimationSetSO FallbackData => this._fallbackData;
+        public bool UseDefaultFallback => this._useDefaultFallback;
+        
+        public AnimationActionReference GetActionReference(AnimationActionSO p_definition)
+        {
+            // Returns the first entry whose action matches, or null if none match; a null _actions
+            // array throws.
+            foreach (AnimationActionReference action in this._actions)
+            {
+                if (action.Action == p_definition)
+                {
+                    return action;
+                }
+            }
+            return null;
+        }
+        
+        public AnimationDataSO GetFirstAnimation(AnimationActionSO p_definition)
+        {
+            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            
+            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            
+            actionSo.LastIndex = 0;
+            return actionSo.Animations[0];
+        }
+        
+        public AnimationDataSO GetRandomAnimation(AnimationActionSO p_definition)
+        {
+            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            
+            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            
+            int index = Random.Range(0, actionSo.Animations.Length);
+
+            // With two or more clips, the same clip never repeats twice in a row; with one clip it
+            // is returned every time.
+            while (index == actionSo.LastIndex && actionSo.Animations.Length > 1)
+                index = Random.Range(0, actionSo.Animations.Length);
+            
+            actionSo.LastIndex = index;
+            return actionSo.Animations[actionSo.LastIndex];
+        }
+        
+        public AnimationDataSO GetNextAnimation(AnimationActionSO p_definition)
+        {
+            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            
+            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            
+            // Wraps to 0 after the last clip; for example, with 3 clips the order is 0, 1, 2, 0.
+            int index = actionSo.LastIndex + 1;
+
+            if (index == actionSo.Animations.Length)
+                index = 0;
+            
+            actionSo.LastIndex = index;
+            return actionSo.Animations[actionSo.LastIndex];
+        }
+        
+        public AnimationDataSO GetLastAnimation(AnimationActionSO p_definition)
+        {
+            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            
+            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            
+            actionSo.LastIndex = actionSo.Animations.Length - 1;
+
+            return actionSo.Animations[actionSo.LastIndex];
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using ElleLia.Core.Architecture.Logic;
+
+namespace ElleLia.Core.Architecture.Data
+{
+    /// <summary>
+    /// Binds the generic block-signal logic to the scene-scope bus, so blockers of
+    /// ISceneSignalBlocker act on scene signals only.
+    /// </summary>
+    public sealed class SceneBlockSignalManager : BlockSignalManager<ISceneSignalBlocker, SceneSignalBus>,
+        ISceneBlockSignalManager
+    {
+        #region Constructor
+
+        public SceneBlockSignalManager(SceneSignalBus p_sb) : base(p_sb)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+namespace ElleLia.Core.SignalManager
+{
+    /// <summary>
+    /// Concrete manager for object signal blockers on the object signal bus.
+    /// </summary>
+    public sealed class ObjectBlockSignalManager : BlockSignalManager<IObjectSignalBlocker, ObjectSignalBus>,
+        IObjectBlockingSignalManager
+    {
+        public ObjectBlockSignalManager(ObjectSignalBus p_sb) : base(p_sb)
+        {
+            
+        }
+    }
+}
