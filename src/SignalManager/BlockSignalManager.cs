@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ElleLia.Core.Architecture.Data;
 using UnityEngine;
 
 namespace ElleLia.Core.SignalManager

@@ -1,3 +1,5 @@
+using ElleLia.Core.Architecture.Data;
+
 namespace ElleLia.Core.SignalManager
 {
     /// <summary>

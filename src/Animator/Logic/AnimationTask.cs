@@ -1,6 +1,5 @@
 using System;
 using ElleLia.Core.Animator.Data;
-using UnityEngine.Events;
 
 namespace ElleLia.Core.Animator.Logic
 {

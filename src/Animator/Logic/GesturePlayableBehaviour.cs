@@ -7,6 +7,8 @@ using UnityEngine.Playables;
 
 namespace ElleLia.Core.Animator.Logic
 {
+    using Time = UnityEngine.Time;
+
     /// <summary>
     /// Blends one gesture clip over the incoming animation through a two-input layer mixer, with a
     /// delay, a fade in and an optional fixed duration.

@@ -7,10 +7,9 @@ namespace ElleLia.Core.Architecture.Data
     public static class EntitiesUtils
     {
         /// <summary>
-        /// This shifts the low 32 bits left by 31 and then masks bit 0, which is always zero after
-        /// the shift, so the result is always false.
+        /// The highest bit of the entity's parameters (the low 32 bits of its ID) marks it as dynamic.
         /// </summary>
-        public static bool IsEntityDynamic(UlongID p_entityID) => ((p_entityID.Uint2 << 31) & 0x01) != 0;
+        public static bool IsEntityDynamic(UlongID p_entityID) => ((p_entityID.Uint2 >> 31) & 0x01) != 0;
         
         /// <summary>
         /// With no string given, it draws random GUIDs until one is unused. A given string must

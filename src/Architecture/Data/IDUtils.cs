@@ -16,6 +16,7 @@ namespace ElleLia.Core.Architecture.Data
                 return returnedString;
             }
 
+            p_id = p_id.Trim();
             int index = (p_id.Length >= 2 && p_id[0] == '0' && p_id[1] == 'x') ? 2 : 0;
             
             for (int i = index; i < p_id.Length; i++)

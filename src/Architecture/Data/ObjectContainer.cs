@@ -71,6 +71,8 @@ namespace ElleLia.Core.Architecture.Data
                 ((ProjectContainer) Scene.Project).Player = this;
             }
 
+            // A container made during a pause starts paused, then follows the project's toggles.
+            _paused = ((ProjectContainer) Scene.Project).IsPaused;
             ((ProjectContainer) Scene.Project).OnToggledPause += ToggledPauseHandler;
         }
 
@@ -160,7 +162,7 @@ namespace ElleLia.Core.Architecture.Data
 
         /// <summary>
         /// Unhooks from pause and the scene first, disables elements while they still exist, then
-        /// clears the project's Player before base disposal.
+        /// clears the project's Player, if it is still this object, before base disposal.
         /// </summary>
         public override void Dispose()
         {
@@ -170,7 +172,7 @@ namespace ElleLia.Core.Architecture.Data
 
             if (IsEnabled) Disable();
 
-            if (IsPlayer) ((ProjectContainer) Scene.Project).Player = null;
+            if (IsPlayer && Scene.Project.Player == this) ((ProjectContainer) Scene.Project).Player = null;
 
             base.Dispose();
         }

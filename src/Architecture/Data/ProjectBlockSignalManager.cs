@@ -1,4 +1,5 @@
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.SignalManager;
 
 namespace ElleLia.Core.Architecture.Data
 {

@@ -44,6 +44,7 @@ namespace ElleLia.Core.Architecture.Data
         public DiContainer ZenjectContainer { get; }
         public ProjectSignalBus ProjectSignalBus { get; }
         public IProjectBlockSignalManager ProjectBlockSignalManager { get; }
+        internal bool IsPaused => _paused;
 
         #endregion
 

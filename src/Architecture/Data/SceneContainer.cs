@@ -54,6 +54,7 @@ namespace ElleLia.Core.Architecture.Data
             // Initial capacity 1024 only avoids early regrowth; the list grows past it as needed.
             _objects = new List<IObjectContainer>(1024);
 
+            _paused = ((ProjectContainer) Project).IsPaused;
             ((ProjectContainer) Project).OnToggledPause += ToggledPauseHandler;
         }
 

@@ -116,12 +116,14 @@ namespace ElleLia.Core.Architecture.Logic
         public TEntity[] GetCreatedEntities<TEntity>(UintID p_schemeID, bool p_throwError = true) 
             where TEntity : class, IEntity
         {
-            // An unknown scheme id throws KeyNotFoundException no matter what p_throwError says.
+            // An unknown scheme id throws KeyNotFoundException only when p_throwError is set.
+            if (!p_throwError && !_schemesEntitiesLookup.ContainsKey(p_schemeID)) return new TEntity[0];
             return _schemesEntitiesLookup[p_schemeID].GetItems<TEntity>(p_throwError);
         }
         public TEntity[] GetCreatedEntities<TEntity>(UshortID p_databaseID, bool p_throwError = true)
             where TEntity : class, IEntity
         {
+            if (!p_throwError && !_databasesEntitiesLookup.ContainsKey(p_databaseID)) return new TEntity[0];
             return _databasesEntitiesLookup[p_databaseID].GetItems<TEntity>(p_throwError);
         }
         

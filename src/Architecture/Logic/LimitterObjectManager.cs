@@ -1,4 +1,5 @@
 using System;
+using ElleLia.Core.Architecture.Data;
 
 namespace ElleLia.Core.Architecture.Logic
 {

@@ -1,7 +1,6 @@
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using System;
-using UnityEngine.InputSystem.UI;
 using UnityEngine.Localization;
 
 namespace ElleLia.Core.Localization.Logic

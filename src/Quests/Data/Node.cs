@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Localization.Logic;
+using ElleLia.Core.Save.Data;
 using ElleLia.Core.Save.Logic;
 using UnityEngine;
 using Object = UnityEngine.Object;

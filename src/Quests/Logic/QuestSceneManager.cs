@@ -224,8 +224,8 @@ namespace ElleLia.Core.Quests.Logic
 
             // Slot 0 holds active quest GUIDs and slot 1 maps element IDs to register GUIDs. Load
             // reads the same slot numbers, so both sides must change together.
-            p_register.SetValue(0, this._activeQuests.Select(x => x.Scheme.GUID).ToArray(), saveAfter: true);
-            p_register.SetValue(1, questLookup, saveAfter: true);
+            p_register.SetValue(0, this._activeQuests.Select(x => x.Scheme.GUID).ToArray());
+            p_register.SetValue(1, questLookup);
         }
 
         public void Load(ILoadRegisterController p_register)

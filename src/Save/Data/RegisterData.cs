@@ -112,7 +112,7 @@ namespace ElleLia.Core.Save.Data
             }
 
             SaveElement elementData = _elementsByID[p_id];
-            return elementData.Get<T>(p_throwException: p_throwException);
+            return elementData.Get<T>(default, p_throwException);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ElleLia.Core.Save.Logic;
 using Sirenix.OdinInspector;
+using Sirenix.Serialization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Sirenix.OdinInspector;
+using Sirenix.Serialization;
 using Object = UnityEngine.Object;
 
 namespace ElleLia.Core.Save.Data

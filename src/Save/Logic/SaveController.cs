@@ -10,6 +10,8 @@ using FileInfo = System.IO.FileInfo;
 
 namespace ElleLia.Core.Save.Logic
 {
+    using Time = UnityEngine.Time;
+
     public class SaveController
     {
         public class CallbackArgs
@@ -642,7 +644,7 @@ namespace ElleLia.Core.Save.Logic
                     {
                         fileElementGuid = loadedSaveMetadata.FileElementElementGuid;
                     }
-                    if (element.Type == SaveElementType.REGISTER)
+                    if (element.Type == SaveContainerElement.ElementType.REGISTER)
                     {
                         stackElement.RegisterController = CreateRegisterController(element.RegisterDefinition, fileElementGuid, p_fileData);
                         // RuntimeCreated is inherited, so everything below a runtime element is

@@ -3,8 +3,6 @@ using System.Buffers;
 using System.IO;
 using System.IO.Compression;
 using System.Collections.Generic;
-using ElleLia.Services;
-using ElleLia.Services.Data;
 using ElleLia.Core.Save.Data;
 using UnityEngine;
 using Sirenix.Serialization;

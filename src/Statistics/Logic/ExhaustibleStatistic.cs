@@ -7,6 +7,8 @@ using ElleLia.Core.Architecture.Data;
 
 namespace ElleLia.Core.Statistics.Logic
 {
+    using Time = UnityEngine.Time;
+
      /// <summary>
      /// A depletable value kept between a minimum and a maximum, each of which may track another
      /// statistic. It regenerates after a delay and then once per cooldown, or continuously when

@@ -144,7 +144,7 @@ namespace ElleLia.Core.UI.Logic
         private void OnInputChange(InputDeviceType p_inputDeviceType)
         {
             // Switching to the mouse device type sets _mouseEnabled to false.
-            if (p_inputDeviceType == InputDeviceType.Mouse)
+            if (p_inputDeviceType == InputDeviceType.KeyboardAndMouse)
             {
                 _mouseEnabled = false;
             }

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.Statistics.Data;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+namespace ElleLia.Example
+{
+    /// <summary>
+    /// The host's part of the program, which Unity and Zenject's contexts do in the game: it makes
+    /// the installer assets, starts the project context, registers the build scenes and loads the
+    /// first one, whose builder makes the scene objects and the scene context.
+    /// </summary>
+    public sealed class Game : IDisposable
+    {
+        public const string PlayerGuid = "6f9619ff-8b86-d011-b42d-00c04fc964ff";
+
+        public List<ScriptableObjectInstaller> ProjectInstallers { get; } = new List<ScriptableObjectInstaller>();
+        public List<ScriptableObjectInstaller> SceneInstallers { get; } = new List<ScriptableObjectInstaller>();
+
+        /// <summary>Raised while the first scene is built, before its context runs, so more objects can join it.</summary>
+        public event Action<Game> BuildingScene;
+
+        public ProjectContext ProjectContext { get; private set; }
+        public SceneContext SceneContext { get; private set; }
+        public GameObject Player { get; private set; }
+        public GameObject SpawnPrefab { get; private set; }
+        public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
+
+        public IProjectContainer Project => ProjectContext.Container.Resolve<IProjectContainer>();
+        public ISceneContainer Scene => SceneContext.Container.Resolve<ISceneContainer>();
+
+        /// <summary>
+        /// Starts the program. The setup runs once the assets exist and before anything starts.
+        /// </summary>
+        public static Game Start(Action<Game> p_setup = null)
+        {
+            var game = new Game();
+            game.CreateAssets();
+            p_setup?.Invoke(game);
+            game.Run();
+            return game;
+        }
+
+        public void Step(int p_frames = 1, float p_seconds = 1f / 60f) => EngineHost.Step(p_frames, p_seconds);
+
+        /// <summary>
+        /// Unloads the scenes and the project, as quitting the player does.
+        /// </summary>
+        public void Dispose() => EngineHost.Quit();
+
+        private void CreateAssets()
+        {
+            var strength = Assets.Create<StatisticDefinitionSO>("Strength");
+            strength.ElementID = new UintID(0x00010001);
+            StatisticsDatabase = Assets.Create<StatisticsDatabaseSO>("Statistics_Database");
+            StatisticsDatabase.DatabaseID = new UshortID(0x0001);
+            StatisticsDatabase.Elements = new StatisticsDatabaseElementSO[] {strength};
+
+            var container = Assets.Create<ContainerProjectInstallerSO>("ContainerProjectInstaller");
+            container.Databases = new SerializedScriptableObject[] {StatisticsDatabase};
+            ProjectInstallers.Add(container);
+            ProjectInstallers.Add(Assets.Create<EntitiesProjectInstallerSO>("EntitiesProjectInstaller",
+                ("_entitiesConfig", Assets.Create<EntitiesConfigSO>("EntitiesConfig"))));
+
+            SceneInstallers.Add(Assets.Create<ContainerSceneInstallerSO>("ContainerSceneInstaller"));
+
+            SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
+            SpawnPrefab.AddComponent<ObjectInstaller>();
+            SpawnPrefab.AddComponent<LimitterObjectInstaller>();
+        }
+
+        private void Run()
+        {
+            EngineHost.SetBuildScenes(("Assets/Scenes/Main.unity", BuildMainScene));
+
+            var projectObject = new GameObject("ProjectContext");
+            projectObject.SetActive(false);
+            ProjectContext = projectObject.AddComponent<ProjectContext>();
+            ProjectContext.ScriptableObjectInstallers = ProjectInstallers;
+            projectObject.SetActive(true);
+
+            SceneManager.LoadScene(0);
+        }
+
+        private void BuildMainScene()
+        {
+            Player = new GameObject("Player") {tag = "Player"};
+            Assets.Fill(Player.AddComponent<ObjectInstaller>(), ("_guid", PlayerGuid), ("_gender", Gender.Female));
+            Player.AddComponent<LimitterObjectInstaller>();
+
+            var backpack = new GameObject("Backpack");
+            backpack.transform.SetParent(Player.transform);
+            Assets.Fill(backpack.AddComponent<ObjectInstaller>(), ("_randomizeIfEmpty", true));
+
+            var crate = new GameObject("Crate");
+            crate.transform.position = new Vector3(2f, 0f, 5f);
+            crate.AddComponent<ObjectInstaller>();
+
+            BuildingScene?.Invoke(this);
+
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            SceneContext = contextObject.AddComponent<SceneContext>();
+            SceneContext.ScriptableObjectInstallers = SceneInstallers;
+            contextObject.SetActive(true);
+        }
+    }
+}

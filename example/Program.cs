@@ -1,0 +1,26 @@
+using System;
+using System.Linq;
+using ElleLia.Core.Architecture.Data;
+using UnityEngine;
+
+namespace ElleLia.Example
+{
+    /// <summary>
+    /// The start: runs the program for a few seconds of frames, reports what runs, then unloads.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main()
+        {
+            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ElleLia.Example");
+
+            using var game = Game.Start();
+            game.Step(120);
+
+            Console.WriteLine($"Scene objects: {string.Join(", ", game.Scene.Objects.Select(o => $"{o.GameObject.name} {o.Guid}"))}");
+            Console.WriteLine($"Player: {game.Project.Player?.GameObject.name} ({game.Project.Player?.Gender})");
+            Console.WriteLine($"Databases: {game.Project.Databases.GetElements<IDatabase>().Length}");
+            Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s");
+        }
+    }
+}
