@@ -2,19 +2,26 @@ using System;
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.Detection.Logic;
+using ElleLia.Core.Localization.Logic;
+using ElleLia.Core.Management.Logic;
 using ElleLia.Core.Statistics.Data;
+using ElleLia.Core.Time.Data;
+using ElleLia.Core.Time.Logic;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.SceneManagement;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using Zenject;
 
 namespace ElleLia.Example
 {
     /// <summary>
     /// The host's part of the program, which Unity and Zenject's contexts do in the game: it makes
-    /// the installer assets, starts the project context, registers the build scenes and loads the
-    /// first one, whose builder makes the scene objects and the scene context.
+    /// the installer assets and the localization settings, starts the project context, registers
+    /// the build scenes (Main and Town) and loads the first one. Each scene's builder makes the
+    /// scene objects and the scene context.
     /// </summary>
     public sealed class Game : IDisposable
     {
@@ -31,6 +38,8 @@ namespace ElleLia.Example
         public GameObject Player { get; private set; }
         public GameObject SpawnPrefab { get; private set; }
         public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
+        public Locale English { get; } = Locale.CreateLocale("en");
+        public Locale French { get; } = Locale.CreateLocale("fr");
 
         public IProjectContainer Project => ProjectContext.Container.Resolve<IProjectContainer>();
         public ISceneContainer Scene => SceneContext.Container.Resolve<ISceneContainer>();
@@ -67,8 +76,23 @@ namespace ElleLia.Example
             ProjectInstallers.Add(container);
             ProjectInstallers.Add(Assets.Create<EntitiesProjectInstallerSO>("EntitiesProjectInstaller",
                 ("_entitiesConfig", Assets.Create<EntitiesConfigSO>("EntitiesConfig"))));
+            ProjectInstallers.Add(Assets.Create<TimeProjectInstallerSO>("TimeProjectInstaller",
+                ("_timeProjectConfig", Assets.Create<TimeProjectConfigSO>("TimeProjectConfig", ("_timeBetweenTicks", 0.1f)))));
+            var coroutinesPrefab = EngineHost.CreatePrefab("CoroutinesManager");
+            coroutinesPrefab.AddComponent<CoroutinesProjectManager>();
+            ProjectInstallers.Add(Assets.Create<ManagementProjectInstallerSO>("ManagementProjectInstaller",
+                ("_coroutinesManager", coroutinesPrefab)));
+            ProjectInstallers.Add(Assets.Create<LocalizationProjectInstaller>("LocalizationProjectInstaller"));
 
             SceneInstallers.Add(Assets.Create<ContainerSceneInstallerSO>("ContainerSceneInstaller"));
+            SceneInstallers.Add(Assets.Create<TimeSceneInstallerSO>("TimeSceneInstaller"));
+            SceneInstallers.Add(Assets.Create<ManagementSceneInstallerSO>("ManagementSceneInstaller"));
+            SceneInstallers.Add(Assets.Create<DetectionSceneInstaller>("DetectionSceneInstaller"));
+
+            LocalizationSettings.StringDatabase = new LocalizedStringDatabase {DefaultTable = "UI"};
+            LocalizationSettings.StringDatabase.SetTable(English, "UI", new Dictionary<string, string> {["hello"] = "Hello"});
+            LocalizationSettings.StringDatabase.SetTable(French, "UI", new Dictionary<string, string> {["hello"] = "Bonjour"});
+            LocalizationSettings.SelectedLocale = English;
 
             SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
             SpawnPrefab.AddComponent<ObjectInstaller>();
@@ -77,7 +101,7 @@ namespace ElleLia.Example
 
         private void Run()
         {
-            EngineHost.SetBuildScenes(("Assets/Scenes/Main.unity", BuildMainScene));
+            EngineHost.SetBuildScenes(("Assets/Scenes/Main.unity", BuildMainScene), ("Assets/Scenes/Town.unity", BuildTownScene));
 
             var projectObject = new GameObject("ProjectContext");
             projectObject.SetActive(false);
@@ -85,7 +109,7 @@ namespace ElleLia.Example
             ProjectContext.ScriptableObjectInstallers = ProjectInstallers;
             projectObject.SetActive(true);
 
-            SceneManager.LoadScene(0);
+            EngineHost.LoadScene(0);
         }
 
         private void BuildMainScene()
@@ -102,8 +126,21 @@ namespace ElleLia.Example
             crate.transform.position = new Vector3(2f, 0f, 5f);
             crate.AddComponent<ObjectInstaller>();
 
-            BuildingScene?.Invoke(this);
+            new GameObject("Debug").AddComponent<SceneManagerGUI>();
 
+            BuildingScene?.Invoke(this);
+            AddSceneContext();
+        }
+
+        private void BuildTownScene()
+        {
+            new GameObject("Merchant").AddComponent<ObjectInstaller>();
+            new GameObject("Debug").AddComponent<SceneManagerGUI>();
+            AddSceneContext();
+        }
+
+        private void AddSceneContext()
+        {
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             SceneContext = contextObject.AddComponent<SceneContext>();

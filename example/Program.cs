@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Management.Logic;
+using ElleLia.Core.Time.Logic;
 using UnityEngine;
 
 namespace ElleLia.Example
@@ -20,7 +22,12 @@ namespace ElleLia.Example
             Console.WriteLine($"Scene objects: {string.Join(", ", game.Scene.Objects.Select(o => $"{o.GameObject.name} {o.Guid}"))}");
             Console.WriteLine($"Player: {game.Project.Player?.GameObject.name} ({game.Project.Player?.Gender})");
             Console.WriteLine($"Databases: {game.Project.Databases.GetElements<IDatabase>().Length}");
-            Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s");
+            Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s, custom ticks {game.Project.GetElement<ITimeProjectManager>().CurrentTick}");
+
+            game.Project.GetElement<IScenesProjectManager>().LoadScene(1);
+            game.Step(10);
+            Console.WriteLine($"Loaded {game.Project.GetElement<IScenesProjectManager>().GetActiveSceneID()}: " +
+                              string.Join(", ", game.Scene.Objects.Select(o => o.GameObject.name)));
         }
     }
 }

@@ -15,6 +15,9 @@ namespace UnityEngine
         /// <summary>The build scenes, by build index: a path and the code that builds the scene's objects.</summary>
         public static void SetBuildScenes(params (string Path, Action Build)[] p_scenes) => SceneManager.SetBuildScenes(p_scenes);
 
+        /// <summary>Loads a build scene at once, as the player does with the first scene before the first frame.</summary>
+        public static void LoadScene(int p_buildIndex) => SceneManager.LoadNow(p_buildIndex);
+
         /// <summary>A prefab asset: in no scene, and gets no messages until it is instantiated.</summary>
         public static GameObject CreatePrefab(string p_name)
         {

@@ -66,8 +66,11 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        /// <summary>As in the engine, the load happens in the next frame step.</summary>
+        public static void LoadScene(int sceneBuildIndex) => s_pending.Add((sceneBuildIndex, new AsyncOperation()));
+
         /// <summary>Unloads every loaded scene, then loads and builds the one at the build index.</summary>
-        public static void LoadScene(int sceneBuildIndex)
+        internal static void LoadNow(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= s_buildScenes.Count)
                 throw new ArgumentException($"Scene with build index {sceneBuildIndex} is not in the build settings");
@@ -111,7 +114,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (!operation.allowSceneActivation) continue;
                 s_pending.Remove((index, operation));
-                LoadScene(index);
+                LoadNow(index);
                 operation.Complete();
             }
         }

@@ -30,17 +30,19 @@ namespace Zenject
         protected void Run(DiContainer p_container, IEnumerable<GameObject> p_injectRoots)
         {
             Container = p_container;
+            Container.DefaultParent = transform;
             foreach (var installer in _scriptableObjectInstallers)
             {
                 installer.Container = Container;
                 installer.InstallBindings();
             }
 
-            Container.ResolveNonLazy();
             foreach (var root in p_injectRoots.ToArray())
             {
                 foreach (var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) Container.Inject(behaviour);
             }
+
+            Container.ResolveNonLazy();
 
             _tickables = Container.ResolveAllLocal<ITickable>();
             _lateTickables = Container.ResolveAllLocal<ILateTickable>();

@@ -28,6 +28,9 @@ namespace Zenject
 
         public DiContainer(DiContainer parent) => _parent = parent;
 
+        /// <summary>The context's object, under which new prefab instances are placed.</summary>
+        internal Transform DefaultParent { get; set; }
+
         public ConcreteIdBinderGeneric<TContract> Bind<TContract>() =>
             new ConcreteIdBinderGeneric<TContract>(AddBinding(typeof(TContract)));
 
@@ -85,8 +88,10 @@ namespace Zenject
             if (p_binding.Prefab != null)
             {
                 var go = (GameObject) Object.Instantiate(p_binding.Prefab);
+                go.transform.SetParent(DefaultParent, false);
                 instance = go.GetComponent(p_binding.Concrete);
-                Inject(instance, p_binding.Arguments);
+                foreach (var behaviour in go.GetComponentsInChildren<MonoBehaviour>(true))
+                    Inject(behaviour, ReferenceEquals(behaviour, instance) ? p_binding.Arguments : Array.Empty<object>());
             }
             else
             {

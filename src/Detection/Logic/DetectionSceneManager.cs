@@ -45,11 +45,10 @@ namespace ElleLia.Core.Detection.Logic
                 var detectableList = new DetectableList<T>();
                 detectableList.Add(p_detectable);
                 _detectableLists.Add(detectableList);
-                
-                // The catch-all list is only updated when a new typed list is created; adds to an
-                // existing typed list skip it.
-                _detectableLists[0].Add(p_detectable);
             }
+
+            // Every detectable also joins the catch-all list, whatever its typed list.
+            _detectableLists[0].Add(p_detectable);
         }
 
         public void RemoveDetectableElement<T>(IDetectable p_detectable) where T : IDetectable
@@ -206,20 +205,17 @@ namespace ElleLia.Core.Detection.Logic
         {
             var result = new List<T>(p_list.Count);
             
-            // TempJob allocations must be disposed on every exit path, including the early one
-            // below.
+            // TempJob allocations must be disposed on every exit path.
             var positions = new NativeArray<float3>(p_list.Count, Allocator.TempJob);
             var inRange = new NativeArray<bool>(p_list.Count, Allocator.TempJob);
             
             for (var i = 0; i < p_list.Count; i++)
             {
                 var detectable = p_list.Detectables[i];
+                // An entry without a transform is left out of the result, as the direct path skips it.
                 if (detectable.DetectableTransform == null)
                 {
-                    positions.Dispose();
-                    inRange.Dispose();
-                    
-                    return null;
+                    continue;
                 }
                 positions[i] = detectable.DetectableTransform.position;
                 // TempJob memory is not guaranteed to be cleared, so each flag is reset before the
@@ -237,7 +233,7 @@ namespace ElleLia.Core.Detection.Logic
             for (var i = 0; i < inRange.Length; i++)
             {
                 var detectable = (T)p_list.Detectables[i];
-                if (!inRange[i])
+                if (!inRange[i] || detectable.DetectableTransform == null)
                 {
                     continue;
                 }

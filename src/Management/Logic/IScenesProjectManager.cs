@@ -16,6 +16,10 @@ namespace ElleLia.Core.Management.Logic
         /// Raised with the build index before the scene starts loading.
         /// </summary>
         event Action<int> OnLoadingScene;
+        /// <summary>
+        /// Raised with the build index once the load is asked for, or once an async load completes.
+        /// </summary>
+        event Action<int> OnLoadedScene;
         void LoadScene(int p_sceneIndex);
         /// <summary>
         /// Returns Unity's AsyncOperation, so callers can track progress or activate the scene

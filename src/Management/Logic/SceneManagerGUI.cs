@@ -54,9 +54,9 @@ namespace ElleLia.Core.Management.Logic
         }
 
         /// <summary>
-        /// Nothing shown calls this, so the window's open state has no trigger here.
+        /// Opens or closes the window; public, so game code or a button can call it.
         /// </summary>
-        private void ShowHideGui()
+        public void ShowHideGui()
         {
             this._opened = !this._opened;
         }

@@ -61,8 +61,8 @@ namespace ElleLia.Core.Time.Logic
         {
             PreviousTimeMode = CurrentTimeMode; 
             CurrentTimeMode = p_timeMode;
-            // A mode with no configuration throws here, because FirstOrDefault returns null.
-            UnityEngine.Time.timeScale = _timeConfigurations.FirstOrDefault(x => x.TimeMode == p_timeMode).Scale;
+            // A mode with no configuration throws here, because First finds no match.
+            UnityEngine.Time.timeScale = _timeConfigurations.First(x => x.TimeMode == p_timeMode).Scale;
             OnChangeTimeMode?.Invoke(p_timeMode);
         }
         
@@ -73,7 +73,7 @@ namespace ElleLia.Core.Time.Logic
         public void SetPreviousTimeMode()
         {
             CurrentTimeMode = PreviousTimeMode;
-            UnityEngine.Time.timeScale = _timeConfigurations.FirstOrDefault(x => x.TimeMode == CurrentTimeMode).Scale;
+            UnityEngine.Time.timeScale = _timeConfigurations.First(x => x.TimeMode == CurrentTimeMode).Scale;
             OnChangeTimeMode?.Invoke(CurrentTimeMode);
         }
         
@@ -83,8 +83,8 @@ namespace ElleLia.Core.Time.Logic
         /// </summary>
         public IEnumerator TimeTransition(TimeMode p_targetTimeMode, float p_effectSpeed)
         {
-            float currentTimeModeScale = _timeConfigurations.FirstOrDefault(x => x.TimeMode == CurrentTimeMode).Scale;
-            float targetTimeModeScale = _timeConfigurations.FirstOrDefault(x => x.TimeMode == p_targetTimeMode).Scale;
+            float currentTimeModeScale = _timeConfigurations.First(x => x.TimeMode == CurrentTimeMode).Scale;
+            float targetTimeModeScale = _timeConfigurations.First(x => x.TimeMode == p_targetTimeMode).Scale;
             
             for ( float myDeltaTime = UnityEngine.Time.deltaTime; myDeltaTime <= p_effectSpeed; myDeltaTime += UnityEngine.Time.unscaledDeltaTime)
             {
@@ -93,13 +93,10 @@ namespace ElleLia.Core.Time.Logic
                 yield return value;
             }
 
-            // The loop can stop short of the target, so a pause target is set to exactly zero.
-            if (targetTimeModeScale == 0)
-            {
-                float value = 0;
-                UnityEngine.Time.timeScale = value;
-                yield return value;
-            }
+            // The loop stops short of the target, or never runs for a zero duration, so the target
+            // scale is set exactly at the end.
+            UnityEngine.Time.timeScale = targetTimeModeScale;
+            yield return targetTimeModeScale;
         }
     }
 }
