@@ -5,6 +5,7 @@ using ElleLia.Core.Architecture.Logic;
 using ElleLia.Core.Detection.Logic;
 using ElleLia.Core.Localization.Logic;
 using ElleLia.Core.Management.Logic;
+using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Statistics.Data;
 using ElleLia.Core.Time.Data;
 using ElleLia.Core.Time.Logic;
@@ -38,6 +39,8 @@ namespace ElleLia.Example
         public GameObject Player { get; private set; }
         public GameObject SpawnPrefab { get; private set; }
         public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
+        /// <summary>The save layout of the save installer; a setup may give another before the start.</summary>
+        public SaveLayout SaveLayout { get; set; } = new SaveLayout();
         public Locale English { get; } = Locale.CreateLocale("en");
         public Locale French { get; } = Locale.CreateLocale("fr");
 
@@ -101,6 +104,9 @@ namespace ElleLia.Example
 
         private void Run()
         {
+            ProjectInstallers.Add(Assets.Create<SaveProjectInstallerSO>("SaveProjectInstaller", ("_saveFileDefinition", SaveLayout.FileDefinition),
+                ("_saveElementsDatabase", SaveLayout.Database), ("_objectsReference", SaveLayout.ObjectsReference)));
+
             EngineHost.SetBuildScenes(("Assets/Scenes/Main.unity", BuildMainScene), ("Assets/Scenes/Town.unity", BuildTownScene));
 
             var projectObject = new GameObject("ProjectContext");

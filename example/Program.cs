@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Management.Logic;
+using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Time.Logic;
 using UnityEngine;
 
@@ -23,6 +24,13 @@ namespace ElleLia.Example
             Console.WriteLine($"Player: {game.Project.Player?.GameObject.name} ({game.Project.Player?.Gender})");
             Console.WriteLine($"Databases: {game.Project.Databases.GetElements<IDatabase>().Length}");
             Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s, custom ticks {game.Project.GetElement<ITimeProjectManager>().CurrentTick}");
+
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            save.SaveFile(new SaveController.CallbackArgs {SuccessCallback = () => Console.WriteLine("Saved the game")});
+            while (save.IsWorkingInBackground()) game.Step();
+            game.Player.transform.position = new Vector3(5f, 0f, 5f);
+            save.LoadFile(new SaveController.CallbackArgs {SuccessCallback = () => Console.WriteLine($"Loaded the game: player at {game.Player.transform.position}")});
+            while (save.IsWorkingInBackground()) game.Step();
 
             game.Project.GetElement<IScenesProjectManager>().LoadScene(1);
             game.Step(10);

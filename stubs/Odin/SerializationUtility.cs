@@ -1,14 +1,17 @@
 // Stand-in for Odin Serializer's SerializationUtility (Sirenix, not served on NuGet). It hands on to
-// Newtonsoft.Json (served): type names are kept, so object-typed values and System.Type round-trip;
-// fields are written, public ones and private ones marked [OdinSerialize] or [SerializeField];
-// dictionaries whose keys aren't text are written as lists of pairs. Every DataFormat gives the same
-// JSON bytes.
+// Newtonsoft.Json (served): type names are kept, so object-typed values (with their type, primitives
+// too) and System.Type round-trip; fields are written, public ones and private ones marked
+// [OdinSerialize] or [SerializeField], and objects are made without running their constructors, as
+// Odin does; dictionaries whose keys aren't text are written as lists of pairs. Every DataFormat gives
+// the same JSON bytes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
 
@@ -45,7 +48,10 @@ namespace Sirenix.Serialization
                 var key = dictionary?.GetGenericArguments()[0];
                 if (key != null && key != typeof(string) && !key.IsPrimitive && !key.IsEnum)
                     return CreateArrayContract(objectType);
-                return base.CreateContract(objectType);
+                var contract = base.CreateContract(objectType);
+                if (contract is JsonObjectContract objectContract && !objectType.IsAbstract && !objectType.IsInterface)
+                    objectContract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
+                return contract;
             }
 
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -65,7 +71,31 @@ namespace Sirenix.Serialization
                 var property = base.CreateProperty(member, memberSerialization);
                 property.Readable = property.Writable = true;
                 property.PropertyName = member.DeclaringType.Name + "." + member.Name;
+                if (property.PropertyType == typeof(object)) property.Converter = new TypedValueConverter();
                 return property;
+            }
+        }
+
+        /// <summary>Writes an object-typed value with its runtime type, so an int comes back as an int.</summary>
+        private sealed class TypedValueConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => objectType == typeof(object);
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("type");
+                writer.WriteValue(value.GetType().AssemblyQualifiedName);
+                writer.WritePropertyName("value");
+                serializer.Serialize(writer, value, value.GetType());
+                writer.WriteEndObject();
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.Null) return null;
+                var wrapper = JObject.Load(reader);
+                return wrapper["value"].ToObject(Type.GetType((string) wrapper["type"]), serializer);
             }
         }
     }

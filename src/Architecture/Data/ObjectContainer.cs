@@ -12,7 +12,7 @@ namespace ElleLia.Core.Architecture.Data
     /// Per-object container: registers itself with its scene on construction, tracks switchable
     /// elements and skips ticks while disabled.
     /// </summary>
-    public sealed class ObjectContainer : DefaultContainer<IContainerElement<IObjectContainer>>, IObjectContainer
+    public sealed class ObjectContainer : DefaultContainer<IContainerElement<IObjectContainer>>, IObjectContainer, ISaveable
     {
         #region Variables
 
@@ -214,12 +214,12 @@ namespace ElleLia.Core.Architecture.Data
         {
             p_register.SetValue(0u, GameObject.transform.position);
             p_register.SetValue(1u, GameObject.transform.rotation);
-            p_register.SetValue(2u, GameObject.activeSelf);
+            p_register.SetValue<bool>(2u, GameObject.activeSelf);
             p_register.SetValue(3u, Guid);
             // Gender is stored as int, so enum values must keep their numbers across builds.
             p_register.SetValue(4u, (int) Gender);
-            p_register.SetValue(5u, IsEnabled);
-            p_register.SetValue(6u, IsInitialized);
+            p_register.SetValue<bool>(5u, IsEnabled);
+            p_register.SetValue<bool>(6u, IsInitialized);
         }
 
         public void Load(ILoadRegisterController p_register)

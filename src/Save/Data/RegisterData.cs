@@ -77,7 +77,7 @@ namespace ElleLia.Core.Save.Data
                 return false;
             }
 
-            if (_elementsByID[p_id].IsCorrectType<T>())
+            if (!_elementsByID[p_id].IsCorrectType<T>())
             {
                 if (p_throwException)
                 {

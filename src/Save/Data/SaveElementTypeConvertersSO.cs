@@ -21,7 +21,7 @@ namespace ElleLia.Core.Save.Data
                 return Mathf.RoundToInt((float)d);
             }
 
-            return 0f;
+            return 0;
         }
     }
 
@@ -44,7 +44,7 @@ namespace ElleLia.Core.Save.Data
                 return (uint)Mathf.RoundToInt((float)d);
             }
 
-            return 0f;
+            return 0u;
         }
     }
 
@@ -67,7 +67,7 @@ namespace ElleLia.Core.Save.Data
                 return (int)Mathf.CeilToInt((float)d);
             }
 
-            return 0f;
+            return 0;
         }
     }
 
@@ -90,7 +90,7 @@ namespace ElleLia.Core.Save.Data
                 return (uint)Mathf.CeilToInt((float)d);
             }
 
-            return 0f;
+            return 0u;
         }
     }
 
@@ -113,7 +113,7 @@ namespace ElleLia.Core.Save.Data
                 return (int)Mathf.FloorToInt((float)d);
             }
 
-            return 0f;
+            return 0;
         }
     }
 
@@ -136,7 +136,7 @@ namespace ElleLia.Core.Save.Data
                 return (uint)Mathf.FloorToInt((float)d);
             }
 
-            return 0f;
+            return 0u;
         }
     }
 
@@ -195,14 +195,14 @@ namespace ElleLia.Core.Save.Data
         {
             if(p_value is int i32)
             {
-                return i32 & int.MaxValue;
+                return (uint)(i32 & int.MaxValue);
             }
             else if(p_value is long i64)
             {
-                return i64 & int.MaxValue;
+                return (uint)(i64 & int.MaxValue);
             }
 
-            return 0;
+            return 0u;
         }
     }
 
@@ -218,14 +218,14 @@ namespace ElleLia.Core.Save.Data
         {
             if (p_value is int i32)
             {
-                return (ulong)i32;
+                return (ulong)(i32 & int.MaxValue);
             }
             else if (p_value is long i64)
             {
-                return (ulong)(i64 & int.MaxValue);
+                return (ulong)(i64 & long.MaxValue);
             }
 
-            return 0;
+            return 0ul;
         }
     }
 }

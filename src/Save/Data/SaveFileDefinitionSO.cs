@@ -48,7 +48,7 @@ namespace ElleLia.Core.Save.Data
 
         // -------------------- PROPERTIES -------------------- //
         /// <summary> File extension of this save file </summary>
-        internal virtual string FileExtension => EVVOVO_SAVE_FILE_EXTENSION;
+        internal virtual string FileExtension => _fileExtension;
 
         /// <summary> Full filepath of the save file (for instantiated save instances) </summary>
         internal virtual string Filepath => Path.Join(_directory, _filename + _fileExtension);

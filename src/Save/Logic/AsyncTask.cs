@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using UnityEngine;
 
 namespace ElleLia.Core.Save.Logic
 {
@@ -7,34 +8,46 @@ namespace ElleLia.Core.Save.Logic
     {
         private readonly Action _func;
         private readonly Action? _postFunc;
+        private readonly Action? _failedFunc;
         private          bool   _done;
+        private          bool   _failed;
         
         public bool IsDone => this._done;
         
         private Thread? _thread;
 
-        internal AsyncTask(Action p_func, Action? p_postFunc)
+        internal AsyncTask(Action p_func, Action? p_postFunc, Action? p_failedFunc = null)
         {
             this._done   = false;
             this._func   = p_func;
             this._postFunc = p_postFunc;
+            this._failedFunc = p_failedFunc;
         }
 
         public void Run()
         {
             this._done  = false; 
-            // The done flag is set only after _func returns normally; if _func throws, the task
-            // never reports done and stays in the dispatcher.
+            // A throwing _func is logged and the task still reports done, so the dispatcher runs
+            // its failed logic, or its post logic when it has none.
             this._thread = new Thread(() =>
             {
-                this._func();
+                try
+                {
+                    this._func();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    this._failed = true;
+                }
+
                 this._done = true;
             });
 
             this._thread.Start();
         }
 
-        public void RunPostLogic() => this._postFunc?.Invoke();
+        public void RunPostLogic() => (this._failed && this._failedFunc != null ? this._failedFunc : this._postFunc)?.Invoke();
     }
 
     internal class AsyncTask<T> : IAsyncTask
@@ -62,7 +75,15 @@ namespace ElleLia.Core.Save.Logic
             // task is done sees the computed value.
             this._thread = new Thread(() =>
             {
-                this._result = this._func();
+                try
+                {
+                    this._result = this._func();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+
                 this._done   = true;
             });
 

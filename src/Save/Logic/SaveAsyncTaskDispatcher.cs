@@ -17,9 +17,10 @@ namespace ElleLia.Core.Save.Logic
                     continue;
 
                 // Post logic runs on the thread calling Tick, which lets background work finish on
-                // the main loop.
-                this._tasks[i].RunPostLogic();
+                // the main loop. The task leaves the list first, so a throwing callback runs once.
+                IAsyncTask task = this._tasks[i];
                 this._tasks.RemoveAt(i);
+                task.RunPostLogic();
             }
         }
 

@@ -437,7 +437,7 @@ namespace ElleLia.Core.Save.Logic
             }
             // Yielding the enumerator makes Tick push and drive it. This routine resumes only
             // after the whole walk ends.
-            yield return InvokeActionOnContainer(fileData, p_registerAction, p_runtimeRegisterAction, p_containerCallback, p_runtimeContainerCallback, p_postRegisterActionCallback, p_callbackArgs?.ProgressCallback, () => thrownException = true);
+            yield return CatchExceptions(InvokeActionOnContainer(fileData, p_registerAction, p_runtimeRegisterAction, p_containerCallback, p_runtimeContainerCallback, p_postRegisterActionCallback, p_callbackArgs?.ProgressCallback, () => thrownException = true), () => thrownException = true);
 
             InvokingAction(p_callbackArgs?.DelayedCallback, "Delayed Action Callback", () => thrownException = true);
             if (thrownException)
@@ -453,7 +453,11 @@ namespace ElleLia.Core.Save.Logic
                 {
                     p_callbackArgs?.SuccessCallback?.SafeInvoke();
                     p_callbackArgs?.FinishCallback?.SafeInvoke();
-                }, p_overrideFilename);
+                }, p_overrideFilename, () =>
+                {
+                    p_callbackArgs?.FinishCallback?.SafeInvoke();
+                    p_callbackArgs?.FailedCallback?.SafeInvoke();
+                });
             }
             else
             {
@@ -463,6 +467,33 @@ namespace ElleLia.Core.Save.Logic
             }
         }
         
+        /// <summary>
+        /// Steps the walk and reports an exception thrown anywhere in it, outside its own try
+        /// block too, so the operation ends as failed instead of writing a partial tree.
+        /// </summary>
+        private static IEnumerator CatchExceptions(IEnumerator p_routine, Action p_exception)
+        {
+            while (true)
+            {
+                try
+                {
+                    if (!p_routine.MoveNext())
+                    {
+                        yield break;
+                    }
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("Unhanded exception thrown while walking the registers!!");
+                    Debug.LogException(e);
+                    p_exception.Invoke();
+                    yield break;
+                }
+
+                yield return p_routine.Current;
+            }
+        }
+
         private void InvokingAction(Action p_actionCallback, string p_actionName, Action p_failedCallback)
         {
             if (!p_actionCallback.SafeInvoke(true))
@@ -496,8 +527,9 @@ namespace ElleLia.Core.Save.Logic
             containers.Push(CreateStack(new RegisterStack.StackElement
                                         {
                                             Metadata = baseMetadata, 
+                                            LoadedMetadata = loadedMetadata,
                                             ContainerDefinition = _fileDefinition.BaseContainer
-                                        }, p_fileData, loadedMetadata));
+                                        }, p_fileData));
             
             // Seconds of real time the walk may run before it yields a frame. It is checked only
             // after a register has been handled, so one slow register can overrun it.
@@ -531,7 +563,7 @@ namespace ElleLia.Core.Save.Logic
                 {
                     // Index moves past the container now, so the walk picks up the next sibling
                     // once the pushed frame is exhausted.
-                    containers.Push(CreateStack(currentElement, p_fileData, loadedMetadata));
+                    containers.Push(CreateStack(currentElement, p_fileData));
                     currentContainer.Index++;
                     continue;
                 }
@@ -599,7 +631,7 @@ namespace ElleLia.Core.Save.Logic
 
                 // Pushing the register's own frame after it is counted makes its runtime children
                 // the next things walked.
-                containers.Push(CreateStack(currentElement, p_fileData, loadedMetadata));
+                containers.Push(CreateStack(currentElement, p_fileData));
 
                 currentContainer.Index++;
             }
@@ -611,7 +643,7 @@ namespace ElleLia.Core.Save.Logic
         /// callbacks apply. That is the register itself, or for a container the register that owns
         /// it at runtime. It is null for containers reached only through static definitions.
         /// </summary>
-        private RegisterStack CreateStack(RegisterStack.StackElement p_parentElement, SaveFileController.OperatingFileData p_fileData, SaveElementMetadata p_loadedMetadata)
+        private RegisterStack CreateStack(RegisterStack.StackElement p_parentElement, SaveFileController.OperatingFileData p_fileData)
         {
             return new RegisterStack
             {
@@ -627,8 +659,9 @@ namespace ElleLia.Core.Save.Logic
                 var newElements = new List<RegisterStack.StackElement>(32);
 
                 List<SaveContainerElement> elements = p_parentElement.ContainerDefinition.GetAllElements();
-                SaveElementMetadata loadedElement =
-                    p_loadedMetadata.GetMetadataByElementGuid(p_parentElement.Metadata.ElementGuid);
+                // The parent's own node of the loaded tree, so a container used twice finds the data
+                // of this instance only.
+                SaveElementMetadata loadedElement = p_parentElement.LoadedMetadata;
                 for (int i = 0; i < elements.Count; ++i)
                 {
                     var element = elements[i];
@@ -644,6 +677,7 @@ namespace ElleLia.Core.Save.Logic
                     {
                         fileElementGuid = loadedSaveMetadata.FileElementElementGuid;
                     }
+                    stackElement.LoadedMetadata = loadedSaveMetadata;
                     if (element.Type == SaveContainerElement.ElementType.REGISTER)
                     {
                         stackElement.RegisterController = CreateRegisterController(element.RegisterDefinition, fileElementGuid, p_fileData);
@@ -675,6 +709,7 @@ namespace ElleLia.Core.Save.Logic
                 {
                     RegisterStack.StackElement stackElement = new RegisterStack.StackElement();
                     newElements.Add(stackElement);
+                    stackElement.LoadedMetadata = p_parentElement.LoadedMetadata?.SubElements.FirstOrDefault(x => x.ElementGuid == element.Guid);
                     if (_saveElementsDatabase.GuidToRegister.TryGetValue(element.DefinitionGuid, out RegisterDefinitionSO definition))
                     {
                         stackElement.RegisterController = CreateRegisterController(definition, element.Guid, p_fileData);
@@ -699,6 +734,7 @@ namespace ElleLia.Core.Save.Logic
             public class StackElement
             {
                 public SaveElementMetadata Metadata { get; set; }
+                public SaveElementMetadata LoadedMetadata { get; set; }
                 public RegisterController RegisterController { get; set; }
                 public RegisterController ContainerParentRegister { get; set; }
                 public SaveContainerDefinitionSO ContainerDefinition { get; set; }

@@ -41,12 +41,12 @@ namespace ElleLia.Core.Save.Logic
             }, p_callback));
         }
 
-        public static void FinishOperating(SaveAsyncTaskDispatcher p_asyncDispatcher, SaveFileDefinitionSO p_fileDefinition, SaveElementsDatabaseSO p_saveElementsDatabase, OperatingFileData p_data, Action p_postCallback = null, string p_overrideFilename = null)
+        public static void FinishOperating(SaveAsyncTaskDispatcher p_asyncDispatcher, SaveFileDefinitionSO p_fileDefinition, SaveElementsDatabaseSO p_saveElementsDatabase, OperatingFileData p_data, Action p_postCallback = null, string p_overrideFilename = null, Action p_failedCallback = null)
         {
             p_asyncDispatcher.AddTask(new AsyncTask(() =>
             {
                 WriteToFileTask(p_data.FileData, p_data.FileData.BaseElementMetadata, p_data.OverwrittenRegisters, p_fileDefinition, p_saveElementsDatabase, p_overrideFilename);
-            }, p_postCallback));
+            }, p_postCallback, p_failedCallback));
         }
 
         private static SaveFileData LoadData(SaveFileDefinitionSO p_fileDefinition, string p_overrideFilename = null)

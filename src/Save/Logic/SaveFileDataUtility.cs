@@ -100,7 +100,7 @@ namespace ElleLia.Core.Save.Logic
                         throw new Exception("Failed to update data that is forward incompatible!");
                     }
 
-                    ReplaceRegisterDataWithNew(p_data, registerMetadata, p_data.RegistersData[i], i, registerDefinition);
+                    ReplaceRegisterDataWithNew(p_data, registerMetadata, p_data.RegistersData[i], i, registerDefinition, guidsToRemove);
                     continue;
                 }
 
@@ -206,20 +206,23 @@ namespace ElleLia.Core.Save.Logic
             return true;
         }
 
-        private static void ReplaceRegisterDataWithNew(SaveFileData p_data, SaveElementMetadata p_registerMetadata, RegisterData p_registerData, int p_registerIndex, RegisterDefinitionSO p_definition)
+        private static void ReplaceRegisterDataWithNew(SaveFileData p_data, SaveElementMetadata p_registerMetadata, RegisterData p_registerData, int p_registerIndex, RegisterDefinitionSO p_definition, List<Guid> p_guidsToRemove)
         {
             void GetSubElementGuids(SaveElementMetadata p_metadata, List<Guid> p_guids)
             {
-                p_guids.Add(p_metadata.ElementGuid);
+                p_guids.Add(p_metadata.FileElementElementGuid);
                 for(int i = 0; i < p_metadata.SubElements.Count; i++)
                 {
                     GetSubElementGuids(p_metadata.SubElements[i], p_guids);
                 }
             }
 
-            List<Guid> guidsToRemove = new List<Guid>(64);
-            GetSubElementGuids(p_registerMetadata, guidsToRemove);
-            p_data.RemoveRegisters(guidsToRemove);
+            // Stored data is keyed by file guid. The sub elements' data is removed after the upgrade
+            // loop, so the indices it walks stay valid; the register's own data is replaced here.
+            for (int i = 0; i < p_registerMetadata.SubElements.Count; i++)
+            {
+                GetSubElementGuids(p_registerMetadata.SubElements[i], p_guidsToRemove);
+            }
 
             p_registerMetadata.Version = p_definition.LastElementsSetIndex;
             p_data.UpdateRegister(p_registerIndex, new RegisterData(p_definition.LatestElementsSet, p_registerData.FileElementGuid));
