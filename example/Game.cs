@@ -7,6 +7,7 @@ using ElleLia.Core.Localization.Logic;
 using ElleLia.Core.Management.Logic;
 using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Statistics.Data;
+using ElleLia.Core.Statistics.Logic;
 using ElleLia.Core.Time.Data;
 using ElleLia.Core.Time.Logic;
 using Sirenix.OdinInspector;
@@ -24,7 +25,7 @@ namespace ElleLia.Example
     /// the build scenes (Main and Town) and loads the first one. Each scene's builder makes the
     /// scene objects and the scene context.
     /// </summary>
-    public sealed class Game : IDisposable
+    public sealed partial class Game : IDisposable
     {
         public const string PlayerGuid = "6f9619ff-8b86-d011-b42d-00c04fc964ff";
 
@@ -68,11 +69,8 @@ namespace ElleLia.Example
 
         private void CreateAssets()
         {
-            var strength = Assets.Create<StatisticDefinitionSO>("Strength");
-            strength.ElementID = new UintID(0x00010001);
             StatisticsDatabase = Assets.Create<StatisticsDatabaseSO>("Statistics_Database");
             StatisticsDatabase.DatabaseID = new UshortID(0x0001);
-            StatisticsDatabase.Elements = new StatisticsDatabaseElementSO[] {strength};
 
             var container = Assets.Create<ContainerProjectInstallerSO>("ContainerProjectInstaller");
             container.Databases = new SerializedScriptableObject[] {StatisticsDatabase};
@@ -91,6 +89,7 @@ namespace ElleLia.Example
             SceneInstallers.Add(Assets.Create<TimeSceneInstallerSO>("TimeSceneInstaller"));
             SceneInstallers.Add(Assets.Create<ManagementSceneInstallerSO>("ManagementSceneInstaller"));
             SceneInstallers.Add(Assets.Create<DetectionSceneInstaller>("DetectionSceneInstaller"));
+            CreateStatisticsAssets(container);
 
             LocalizationSettings.StringDatabase = new LocalizedStringDatabase {DefaultTable = "UI"};
             LocalizationSettings.StringDatabase.SetTable(English, "UI", new Dictionary<string, string> {["hello"] = "Hello"});
@@ -123,6 +122,7 @@ namespace ElleLia.Example
             Player = new GameObject("Player") {tag = "Player"};
             Assets.Fill(Player.AddComponent<ObjectInstaller>(), ("_guid", PlayerGuid), ("_gender", Gender.Female));
             Player.AddComponent<LimitterObjectInstaller>();
+            Assets.Fill(Player.AddComponent<StatisticsObjectInstaller>(), ("_config", PlayerStatistics));
 
             var backpack = new GameObject("Backpack");
             backpack.transform.SetParent(Player.transform);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Save.Data;
+using ElleLia.Core.Statistics.Data;
 using Sirenix.Serialization;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -32,7 +33,9 @@ namespace ElleLia.Example
             [typeof(Vector3)] = typeof(Vector3ElementTypeDefinitionSO),
             [typeof(Quaternion)] = typeof(QuaternionElementTypeDefinitionSO),
             [typeof(UintID)] = typeof(UintIDElementTypeDefinitionSO),
-            [typeof(UlongID)] = typeof(UlongIDElementTypeDefinitionSO)
+            [typeof(UlongID)] = typeof(UlongIDElementTypeDefinitionSO),
+            [typeof(Type)] = typeof(TypeElementTypeDefinitionSO),
+            [typeof(StatisticModifier)] = typeof(StatisticModifierElementTypeDefinitionSO)
         };
 
         private readonly List<SaveContainerElement> _baseElements = new List<SaveContainerElement>();
@@ -137,6 +140,11 @@ namespace ElleLia.Example
                 return Assets.Fill(ScriptableObject.CreateInstance<DictionaryElementTypeDefinitionSO>(),
                     ("_keyTypeDefinition", TypeDefinition(arguments[0])), ("_valueTypeDefinition", TypeDefinition(arguments[1])),
                     ("_defaultValue", new DictionaryTypeInspectorValue(p_type, arguments[0], arguments[1])));
+            }
+
+            if (p_type.IsEnum)
+            {
+                return Assets.Fill(ScriptableObject.CreateInstance<EnumElementTypeDefinitionSO>(), ("_enumTypeName", p_type.AssemblyQualifiedName));
             }
 
             return (SaveElementTypeDefinitionSO) ScriptableObject.CreateInstance(s_typeDefinitions[p_type]);

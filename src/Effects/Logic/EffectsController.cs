@@ -209,7 +209,7 @@ namespace ElleLia.Core.Effects.Logic
         {
             // The definition is restored from the database by id; a failed cast or unknown id
             // leaves it null and loading stops.
-            _definition = p_effectsDatabase.GetElementByID(p_register.GetValue<UintID>(0)) as TDefinition;
+            _definition = p_effectsDatabase.GetElementByID(p_register.GetValue<UintID>(0), false) as TDefinition;
 
             var effectDataRegisters = p_register.GetValue<Dictionary<System.Guid, System.Type>>(1);
 

@@ -23,6 +23,7 @@ namespace ElleLia.Core.Effects.Logic
 
         private readonly EffectsDatabaseSO _database;
         private readonly ITimeProjectManager _timeManager;
+        private readonly SaveController _saveController;
         
         private readonly IList<IEffectsController> _effectsControllers = new List<IEffectsController>();
         private readonly IDictionary<IEffectDefinition, IEffectsController> _lookupControllers = new Dictionary<IEffectDefinition, IEffectsController>();
@@ -35,13 +36,18 @@ namespace ElleLia.Core.Effects.Logic
             // Uses the first effects database of the project; a project without one fails here.
             _database = Container.Project.Databases.GetDatabasesOfType<EffectsDatabaseSO>()[0];
             _timeManager = Container.Project.GetElement<ITimeProjectManager>();
+            _saveController = Container.Project.GetElement<ISaveProjectManager>().Controller;
         }
 
         public void InitializeElement()
         {
             if (Config.UseCustomTick) _timeManager.OnCustomTick += ProcessCustomTick;
+            _saveController.SubscribeCallbacks(Config.SaveRef, Save, Load);
         }
         
+        /// <summary>
+        /// Mirrors InitializeElement, so a disposed scene's manager gets no more ticks or saves.
+        /// </summary>
         public void DisposeElement()
         {
             foreach (var effectController in _effectsControllers)
@@ -49,6 +55,9 @@ namespace ElleLia.Core.Effects.Logic
                 effectController.Dispose();
             }
             _effectsControllers.Clear();
+            _lookupControllers.Clear();
+            _timeManager.OnCustomTick -= ProcessCustomTick;
+            _saveController.UnsubscribeCallbacks(Config.SaveRef, Save, Load);
         }
         
         /// <summary>

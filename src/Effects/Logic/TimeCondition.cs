@@ -81,10 +81,10 @@ namespace ElleLia.Core.Effects.Logic
 
         public void Save(ISaveRegisterController p_register)
         {
-            p_register.SetValue(0, _keyCondition);
+            p_register.SetValue<bool>(0, _keyCondition);
             p_register.SetValue(1, _ticks);
             p_register.SetValue(2, _ticksLeft);
-            p_register.SetValue(3, _isMet);
+            p_register.SetValue<bool>(3, _isMet);
         }
 
         public void Load(ILoadRegisterController p_register)

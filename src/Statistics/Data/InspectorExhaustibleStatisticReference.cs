@@ -1,4 +1,5 @@
 using System;
+using ElleLia.Core.Architecture.Data;
 
 namespace ElleLia.Core.Statistics.Data
 {
@@ -9,5 +10,13 @@ namespace ElleLia.Core.Statistics.Data
     public class InspectorExhaustibleStatisticReference :
         NativeInspectorStatisticReference<ExhaustibleStatisticDefinitionSO>
     {
+        public InspectorExhaustibleStatisticReference()
+        {
+        }
+
+        public InspectorExhaustibleStatisticReference(ReferenceID p_referenceID)
+        {
+            _referenceID = p_referenceID;
+        }
     }
 }

@@ -37,9 +37,10 @@ namespace ElleLia.Core.Statistics.Data
 
             public IEffectParameters Copy()
             {
+                // The copy gets its own modifier, so scaling it leaves the original as it is.
                 return new Parameters
                 {
-                    Modifier = Modifier
+                    Modifier = new StatisticModifier(Modifier.Value, Modifier.IsPercentage)
                 };
             }
             

@@ -79,6 +79,8 @@ namespace ElleLia.Core.Statistics.Logic
             if (_exStatistic != null)
             {
                 _exStatistic.OnValueUpdate -= CheckStatValue;
+                // Cleared, so the condition can be activated again.
+                _exStatistic = null;
             }
         }
 
@@ -131,18 +133,19 @@ namespace ElleLia.Core.Statistics.Logic
             // Register slots 0 to 4 are positional; Load must read the same indices with the same
             // types.
             p_register.SetValue(0, _type);
-            p_register.SetValue(1, _keyCondition);
+            p_register.SetValue<bool>(1, _keyCondition);
             p_register.SetValue(2, new UlongID(_statisticReference.ReferenceID).GetUintID());
             p_register.SetValue(3, _threshold.Int);
-            p_register.SetValue(4, _isMet);
+            p_register.SetValue<bool>(4, _isMet);
         }
 
         public void Load(ILoadRegisterController p_register)
         {
-            // Slot 2, the statistic ID, is not read back, so the reference keeps its serialized
-            // value.
             _type = p_register.GetValue<Type>(0);
             _keyCondition = p_register.GetValue<bool>(1);
+            // The statistic ID is kept in the high half, as the inspector reference holds it.
+            _statisticReference = new InspectorExhaustibleStatisticReference(
+                new ReferenceID(new UlongID(p_register.GetValue<UintID>(2).Value, 0)));
             // A new IntSO instance is created instead of the shared asset being changed, so a
             // loaded threshold does not change other copies.
             _threshold = ScriptableObject.CreateInstance<IntSO>();

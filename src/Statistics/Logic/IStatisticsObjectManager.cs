@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
+using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Statistics.Data;
 
 namespace ElleLia.Core.Statistics.Logic
@@ -8,7 +9,7 @@ namespace ElleLia.Core.Statistics.Logic
     /// <summary>
     /// Owns the statistics of one object and ticks its regenerable statistics.
     /// </summary>
-    public interface IStatisticsObjectManager : ILogicManager<IObjectContainer>, ITickElement
+    public interface IStatisticsObjectManager : ILogicManager<IObjectContainer>, ITickElement, ISaveable
     {
         StatisticsObjectConfigSO Config { get; }
         /// <summary>

@@ -8,8 +8,8 @@ using UnityEngine;
 namespace ElleLia.Core.Statistics.Logic
 {
     /// <summary>
-    /// A plain attribute computed as (base + flat modifiers) × (1 + summed percentages). The
-    /// percentage factor never drops below 0.
+    /// A plain attribute computed as (base + flat modifiers) × (1 + summed percentages / 100), as
+    /// percentage modifiers hold whole percents. The percentage factor never drops below 0.
     /// </summary>
     public class Statistic : IStatistic
     {
@@ -173,7 +173,7 @@ namespace ElleLia.Core.Statistics.Logic
             float percentNegativeMod = p_includeNegativeModifiers ? _percentNegativeModifiersValue : 0f;
 
             // For example, a base of 10, +5, -3, +20% and -50% gives 12 × max(0, 0.7) = 8.4.
-            return (initialValue + valuePositiveMod + valueNegativeMod) * Mathf.Max(0f, 1f + percentPositiveMod + percentNegativeMod);
+            return (initialValue + valuePositiveMod + valueNegativeMod) * Mathf.Max(0f, 1f + (percentPositiveMod + percentNegativeMod) / 100f);
         }
 
         /// <summary>
