@@ -40,8 +40,7 @@ namespace ElleLia.Example
         public GameObject Player { get; private set; }
         public GameObject SpawnPrefab { get; private set; }
         public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
-        /// <summary>The save layout of the save installer; a setup may give another before the start.</summary>
-        public SaveLayout SaveLayout { get; set; } = new SaveLayout();
+        public SaveLayout SaveLayout { get; } = new SaveLayout();
         public Locale English { get; } = Locale.CreateLocale("en");
         public Locale French { get; } = Locale.CreateLocale("fr");
 

@@ -41,17 +41,15 @@ namespace ElleLia.Example
         private readonly List<SaveContainerElement> _baseElements = new List<SaveContainerElement>();
         private readonly IList _databaseElements;
 
-        public SaveFileDefinitionSO FileDefinition { get; }
+        public SaveFileDefinitionSO FileDefinition { get; private set; }
         public SaveContainerDefinitionSO BaseContainer { get; }
         public SaveElementsDatabaseSO Database { get; }
         public SaveContainerElementRefSO ObjectsReference { get; }
 
-        public SaveLayout(SaveFileDefinitionSO p_fileDefinition = null)
+        public SaveLayout()
         {
             BaseContainer = Assets.Create<SaveContainerDefinitionSO>("Game_Container", ("_elementsInOrder", _baseElements));
-            FileDefinition = Assets.Fill(p_fileDefinition ?? Assets.Create<SaveFileDefinitionSO>("Game_File"),
-                ("_filename", "game"), ("_directory", "Saves"), ("_baseContainer", BaseContainer),
-                ("_formats", new List<SaveFileDefinitionSO.FileDataFormat> {Format(true, DataFormat.Binary)}));
+            UseFile(Assets.Create<SaveFileDefinitionSO>("Game_File"));
             Database = Assets.Create<SaveElementsDatabaseSO>("Save_Elements_Database");
             _databaseElements = (IList) typeof(SaveElementsDatabaseSO).GetField("_elements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Database);
             AddToDatabase(null, BaseContainer, Guid.NewGuid());
@@ -59,6 +57,15 @@ namespace ElleLia.Example
             Register("ObjectContainer", ObjectContainerRegisterGuid, ("Position", typeof(Vector3)), ("Rotation", typeof(Quaternion)),
                 ("Active", typeof(bool)), ("Guid", typeof(Guid)), ("Gender", typeof(int)), ("Enabled", typeof(bool)), ("Initialized", typeof(bool)));
             ObjectsReference = AddToBase(Register("Objects", Guid.NewGuid().ToString(), ("Registers", typeof(Dictionary<string, Guid>))));
+        }
+
+        /// <summary>
+        /// Saves the layout in the given file definition, as a game with save slots does.
+        /// </summary>
+        public void UseFile(SaveFileDefinitionSO p_fileDefinition)
+        {
+            FileDefinition = Assets.Fill(p_fileDefinition, ("_filename", "game"), ("_directory", "Saves"), ("_baseContainer", BaseContainer),
+                ("_formats", new List<SaveFileDefinitionSO.FileDataFormat> {Format(true, DataFormat.Binary)}));
         }
 
         internal static SaveFileDefinitionSO.FileDataFormat Format(bool p_compression, DataFormat p_dataFormat) =>

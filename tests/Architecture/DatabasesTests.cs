@@ -17,8 +17,8 @@ namespace ElleLia.Core.Tests.Architecture
 
             Assert.Same(strength, databases.GetDatabaseElement<StatisticDefinitionSO>(0x00010001));
             Assert.Same(strength, game.StatisticsDatabase.GetElementByID(0x00010001u));
-            Assert.Null(databases.GetDatabaseElement<StatisticDefinitionSO>(0x00010002, false));
-            Assert.Throws<NullReferenceException>(() => databases.GetDatabaseElement<StatisticDefinitionSO>(0x00020001));
+            Assert.Null(databases.GetDatabaseElement<StatisticDefinitionSO>(0x00010009, false));
+            Assert.Throws<NullReferenceException>(() => databases.GetDatabaseElement<StatisticDefinitionSO>(0x00090001));
             Assert.Throws<InvalidCastException>(() => databases.GetDatabaseElement<ExhaustibleStatisticDefinitionSO>(0x00010001));
         }
 

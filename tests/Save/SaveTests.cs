@@ -41,7 +41,7 @@ namespace ElleLia.Core.Tests.Save
         {
             return Start(g =>
             {
-                if (p_file != null) g.SaveLayout = new SaveLayout(p_file);
+                if (p_file != null) g.SaveLayout.UseFile(p_file);
                 _valuesRegister = g.SaveLayout.Register("Values", Guid.NewGuid().ToString(), ("Count", typeof(int)), ("Flag", typeof(bool)), ("Name", typeof(string)));
                 _childRegister = g.SaveLayout.Register("Child", Guid.NewGuid().ToString(), ("Value", typeof(int)));
                 _values = g.SaveLayout.AddToBase(_valuesRegister);
