@@ -88,12 +88,13 @@ namespace ElleLia.Example
             SceneInstallers.Add(Assets.Create<TimeSceneInstallerSO>("TimeSceneInstaller"));
             SceneInstallers.Add(Assets.Create<ManagementSceneInstallerSO>("ManagementSceneInstaller"));
             SceneInstallers.Add(Assets.Create<DetectionSceneInstaller>("DetectionSceneInstaller"));
-            CreateStatisticsAssets(container);
-
             LocalizationSettings.StringDatabase = new LocalizedStringDatabase {DefaultTable = "UI"};
             LocalizationSettings.StringDatabase.SetTable(English, "UI", new Dictionary<string, string> {["hello"] = "Hello"});
             LocalizationSettings.StringDatabase.SetTable(French, "UI", new Dictionary<string, string> {["hello"] = "Bonjour"});
             LocalizationSettings.SelectedLocale = English;
+            CreateStatisticsAssets(container);
+            CreateQuestsAssets(container);
+
 
             SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
             SpawnPrefab.AddComponent<ObjectInstaller>();
@@ -139,6 +140,8 @@ namespace ElleLia.Example
 
         private void BuildTownScene()
         {
+            Player = new GameObject("Player") {tag = "Player"};
+            Player.AddComponent<ObjectInstaller>();
             new GameObject("Merchant").AddComponent<ObjectInstaller>();
             new GameObject("Debug").AddComponent<SceneManagerGUI>();
             AddSceneContext();

@@ -111,12 +111,12 @@ namespace ElleLia.Example
         }
 
         /// <summary>
-        /// A container entry of a register, or of a sub container.
+        /// A container entry of a register, or of a sub container, under a new GUID or the given one.
         /// </summary>
-        internal static SaveContainerElement Element(Object p_definition)
+        internal static SaveContainerElement Element(Object p_definition, Guid? p_guid = null)
         {
             var element = (SaveContainerElement) Activator.CreateInstance(typeof(SaveContainerElement),
-                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] {Guid.NewGuid()}, null);
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] {p_guid ?? Guid.NewGuid()}, null);
             return p_definition is RegisterDefinitionSO
                 ? Assets.Fill(element, ("_type", SaveContainerElement.ElementType.REGISTER), ("_registerDefinition", p_definition))
                 : Assets.Fill(element, ("_type", SaveContainerElement.ElementType.SUBCONTAINER), ("_subContainerDefinition", p_definition));

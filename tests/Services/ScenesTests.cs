@@ -30,7 +30,7 @@ namespace ElleLia.Core.Tests.Services
 
             Assert.Equal(new[] {"loading 1", "loaded 1", "loading 0", "loaded 0"}, events);
             Assert.All(mainObjects, o => Assert.False(((ObjectContainer) o).IsInitialized));
-            Assert.Equal(new[] {"Merchant"}, townObjects);
+            Assert.Equal(new[] {"Player", "Merchant"}, townObjects);
             Assert.False(doneBeforeStep);
             Assert.Equal("Main", scenes.GetActiveSceneID());
             Assert.Equal(0, scenes.GetIndexOfActiveScene());

@@ -68,16 +68,21 @@ namespace ElleLia.Core.Quests.Logic
         private readonly QuestsDatabaseSO _questsDatabase;
         private IObjectContainer _playerContainer;
 
+        private SaveController _saveController;
+
         /// <summary>
         ///     <inheritdoc cref="IInitializeElement"/>
         /// </summary>
         public void InitializeElement()
         {
             this._playerContainer = this.Container.Project.Player;
+            this._saveController = this.Container.Project.GetElement<ISaveProjectManager>().Controller;
+            this._saveController.SubscribeCallbacks(this._saveReference, this.Save, this.Load);
 
-            // When the player has an installer, quest creation waits for its OnContainerInstalled
-            // event, so quests never see an uninstalled player container.
-            if (this._playerContainer.GameObject.GetComponent<ObjectInstaller>() is { } installer)
+            // When the player has an installer that is not initialized yet, quest creation waits
+            // for its OnContainerInstalled event, so quests never see an uninstalled player
+            // container.
+            if (this._playerContainer.GameObject.GetComponent<ObjectInstaller>() is { Initialized: false } installer)
             {
                 installer.OnContainerInstalled += this.PlayerInitializedHandler;
                 return;
@@ -98,6 +103,7 @@ namespace ElleLia.Core.Quests.Logic
             }
 
             this._quests.Clear();
+            this._saveController.UnsubscribeCallbacks(this._saveReference, this.Save, this.Load);
         }
 
         /// <inheritdoc cref="IQuestSceneManager"/>
@@ -250,14 +256,19 @@ namespace ElleLia.Core.Quests.Logic
                     PlayerContainer = this._playerContainer
                 };
 
-                // On load every quest gets handlers, locked or not, unlike InitializeQuests.
-                quest.OnStart += this.StartQuestHandler;
-                quest.OnFinish += this.FinishQuestHandler;
-                quest.OnUpdate += this.UpdateQuestHandler;
-
-                if (activeQuests.Contains(questScheme.GUID))
+                // As in InitializeQuests, unlocked quests get handlers and are initialized, and so do
+                // the saved active ones; other locked quests wait for StartQuest.
+                bool isActive = activeQuests.Contains(questScheme.GUID);
+                if (questScheme.LockedAtStartup == false || isActive)
                 {
+                    quest.OnStart += this.StartQuestHandler;
+                    quest.OnFinish += this.FinishQuestHandler;
+                    quest.OnUpdate += this.UpdateQuestHandler;
                     quest.Initialize(this._variablesController);
+                }
+
+                if (isActive)
+                {
                     this._activeQuests.Add(quest);
                 }
 
@@ -274,6 +285,8 @@ namespace ElleLia.Core.Quests.Logic
 
                 this._quests.Add(quest);
             }
+
+            p_register.SubscribePostLoadedCallback(this.AfterLoadCallback);
         }
 
         /// <summary>
@@ -295,8 +308,9 @@ namespace ElleLia.Core.Quests.Logic
 
             foreach (Quest quest in this._quests)
             {
-                // Finished quests still get AfterLoad but are not activated.
-                if (quest.IsFinished == false)
+                // Finished quests still get AfterLoad but are not activated, nor are the locked
+                // quests that Load left for StartQuest.
+                if (quest.IsFinished == false && (quest.Scheme.LockedAtStartup == false || this._activeQuests.Contains(quest)))
                 {
                     quest.Activate();
                 }
