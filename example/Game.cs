@@ -39,6 +39,8 @@ namespace ElleLia.Example
         public GameObject Player { get; private set; }
         public GameObject SpawnPrefab { get; private set; }
         public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
+        /// <summary>The animation and audio assets; a setup may change them before the start.</summary>
+        public AnimationAudio AnimationAudio { get; private set; }
         /// <summary>The save layout of the save installer; a setup may give another before the start.</summary>
         public SaveLayout SaveLayout { get; set; } = new SaveLayout();
         public Locale English { get; } = Locale.CreateLocale("en");
@@ -100,6 +102,9 @@ namespace ElleLia.Example
             SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
             SpawnPrefab.AddComponent<ObjectInstaller>();
             SpawnPrefab.AddComponent<LimitterObjectInstaller>();
+
+            AnimationAudio = new AnimationAudio();
+            AnimationAudio.AddInstallers(this, container);
         }
 
         private void Run()
@@ -123,6 +128,7 @@ namespace ElleLia.Example
             Player = new GameObject("Player") {tag = "Player"};
             Assets.Fill(Player.AddComponent<ObjectInstaller>(), ("_guid", PlayerGuid), ("_gender", Gender.Female));
             Player.AddComponent<LimitterObjectInstaller>();
+            AnimationAudio.AddTo(Player);
 
             var backpack = new GameObject("Backpack");
             backpack.transform.SetParent(Player.transform);
@@ -147,6 +153,7 @@ namespace ElleLia.Example
 
         private void AddSceneContext()
         {
+            AnimationAudio.AddCamera();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             SceneContext = contextObject.AddComponent<SceneContext>();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ElleLia.Core.Animator.Logic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Management.Logic;
 using ElleLia.Core.Save.Logic;
@@ -18,11 +19,16 @@ namespace ElleLia.Example
             Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ElleLia.Example");
 
             using var game = Game.Start();
+            var animator = game.Project.Player.GetElement<IAnimatorObjectManager>();
+            animator.OnAnimationEnded += p_clip => Console.WriteLine($"Gesture played: {p_clip}");
+            animator.Play(game.AnimationAudio.Greet);
             game.Step(120);
 
             Console.WriteLine($"Scene objects: {string.Join(", ", game.Scene.Objects.Select(o => $"{o.GameObject.name} {o.Guid}"))}");
             Console.WriteLine($"Player: {game.Project.Player?.GameObject.name} ({game.Project.Player?.Gender})");
             Console.WriteLine($"Databases: {game.Project.Databases.GetElements<IDatabase>().Length}");
+            Console.WriteLine($"Locomotion idle clip: {animator.AnimatorController[AnimationAudio.StandIdle].name}; " +
+                              $"Wwise posts: {string.Join(", ", AkSoundEngine.Posts.Select(p => $"{p.Name} on {p.GameObject.name}"))}");
             Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s, custom ticks {game.Project.GetElement<ITimeProjectManager>().CurrentTick}");
 
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
