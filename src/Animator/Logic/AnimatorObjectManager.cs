@@ -81,6 +81,8 @@ namespace ElleLia.Core.Animator.Logic
             OnAnimationEnded = null;
             OnSetChanged = null;
 
+            // The graph is destroyed below, so a waiting gesture or set routine would never end.
+            _coroutinesManager.StopAllCoroutines(this);
             _playableGraph.Destroy();
         }
 
@@ -138,11 +140,9 @@ namespace ElleLia.Core.Animator.Logic
 
         public void Stop()
         {
-            if (_gestureCoroutine != null)
-            {
-                _coroutinesManager.StopCoroutine(_gestureCoroutine, this);
-                _gestureCoroutine = null;
-            }
+            // The gesture ends on the next frame, and its routine then ends its task and starts the
+            // next queued play.
+            Gestures.Stop(0f, 0f);
 
             if (_setCoroutine != null)
             {
@@ -161,6 +161,9 @@ namespace ElleLia.Core.Animator.Logic
                 return null;
 
             p_playConfiguration ??= new AnimationPlayConfiguration();
+            // Gestures read only Config.Speed; without one set, the modifier gives it.
+            if (p_playConfiguration.Config.Speed <= 0f)
+                p_playConfiguration.Config.Speed = p_playConfiguration.SpeedModifier;
 
             if (p_playConfiguration.ClearQueue)
                 _clipsQueue.Clear();

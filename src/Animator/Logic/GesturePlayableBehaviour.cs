@@ -138,9 +138,9 @@ namespace ElleLia.Core.Animator.Logic
             this._scriptPlayable = p_playable;
             this._scriptPlayable.SetSpeed(this._config.Speed);
             
-            // Durations at or below float.Epsilon mean play with no set end; the gesture then ends
-            // only through Stop.
-            if (this._config.Duration > float.Epsilon)
+            // Durations at or below float.Epsilon, and looping clips, mean play with no set end; the
+            // gesture then ends only through Stop.
+            if (this._config.Duration > float.Epsilon && !this._clip.isLooping)
             {
                 this._duration.IsEnabled = true;
                 this._duration.Value = this._config.Duration;
@@ -167,13 +167,6 @@ namespace ElleLia.Core.Animator.Logic
 
             this._duration.IsEnabled = true;
             this._duration.Value = totalDuration;
-
-            // A looping clip never advances the elapsed time, so it is ended here rather than by
-            // the duration check.
-            if (this._clip.isLooping)
-            {
-                this._animatorPlayable.SetDone(true);
-            }
         }
         
         protected override void OnDestroyed()
@@ -211,9 +204,6 @@ namespace ElleLia.Core.Animator.Logic
         
         private void UpdateElapsedTime()
         {
-            // Looping clips skip timing and fades; GetWeight keeps them at full weight.
-            if (this._clip.isLooping) return;
-            
             this._animatorPlayable.Play();
             this._isInDelay = false;
             this._weight.Target = this._config.Weight;
@@ -225,9 +215,8 @@ namespace ElleLia.Core.Animator.Logic
 
         private void UpdateDuration()
         {
-            if (this._clip.isLooping) return;
-                
-            if (this._config.Duration > float.Epsilon)
+            // A looping clip has a duration only once stopped.
+            if (this._duration.IsEnabled)
             {
                 // The fade out never starts before the fade in is done; with a duration of 1.0, a
                 // fade out of 0.3 and a fade in of 0.2, it starts at 0.7.
@@ -243,7 +232,6 @@ namespace ElleLia.Core.Animator.Logic
 
         private float GetWeight()
         {
-            if (this._clip.isLooping) return 1f;
             return this._weight.Current;
         }
     }

@@ -6,8 +6,8 @@ using UnityEngine.Playables;
 namespace ElleLia.Core.Animator.Logic
 {
     /// <summary>
-    /// Puts an override controller at full weight over the incoming animation and marks itself done
-    /// at once.
+    /// Puts an override controller at full weight over the incoming animation and reports itself done
+    /// at once, while its playable stays in the graph.
     /// </summary>
     internal class SetPlayableBehaviour : AnimationPlayableBehaviour
     {
@@ -48,9 +48,8 @@ namespace ElleLia.Core.Animator.Logic
 
             
             // Done right after setup, so the waiting coroutine in SetsPlayableOutput finishes on
-            // its next step.
+            // its next step. The playable is not marked done, since that would tear it down.
             this.IsDone = true;
-            this._scriptPlayable.SetDone(true);
         }
         
         public override void OnPlayableCreate(Playable p_playable)

@@ -37,7 +37,8 @@ namespace ElleLia.Core.Animator.Logic
             // Started and ended both fire within the same coroutine; the ended event fires one
             // step later at the earliest.
             this.OnSetStarted?.Invoke();
-            
+            yield return null;
+
             while (setPlayable.GetBehaviour().IsDone == false && ApplicationManager.IsExiting == false)
                 yield return null;
             this.OnSetEnded?.Invoke();
