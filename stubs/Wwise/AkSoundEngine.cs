@@ -29,6 +29,12 @@ public class AkSoundEngine
 
     #region Host-only record
 
+    /// <summary>
+    /// Host-only (not in Wwise, where the loaded banks decide it): names of events that no loaded bank
+    /// holds. Posting one fails (playing id 0), as in Wwise.
+    /// </summary>
+    public static ISet<string> MissingEvents { get; } = new HashSet<string>();
+
     /// <summary>Host-only (not in Wwise): every successful post, in order.</summary>
     public static IReadOnlyList<PostedEvent> Posts => s_posts;
 

@@ -13,12 +13,13 @@ namespace AK.Wwise
 
         /// <summary>
         /// Returns the playing id (increasing, never 0), or 0 when the post failed: the event has no
-        /// name, or the object is null or destroyed. A failed post records nothing and calls nothing
-        /// back. With AK_EndOfEvent in the flags, the callback gets the cookie when the event ends.
+        /// name or is in AkSoundEngine.MissingEvents, or the object is null or destroyed. A failed post
+        /// records nothing and calls nothing back. With AK_EndOfEvent in the flags, the callback gets
+        /// the cookie when the event ends.
         /// </summary>
         public uint Post(GameObject gameObject, uint flags, AkCallbackManager.EventCallback callback, object cookie = null)
         {
-            if (!IsValid() || gameObject == null) return 0;
+            if (!IsValid() || gameObject == null || AkSoundEngine.MissingEvents.Contains(Name)) return 0;
             return AkSoundEngine.RecordPost(Name, gameObject, flags, callback, cookie);
         }
 

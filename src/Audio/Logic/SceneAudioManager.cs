@@ -137,8 +137,8 @@ namespace ElleLia.Core.Audio.Logic
                 return;
             }
             
-            // Stops only the first active emitter recorded for this object.
-            var cookie = GetCookie(p_gameObject);
+            // Stops only the first active emitter recorded for this event on this object.
+            var cookie = GetCookie(p_event, p_gameObject);
             if (cookie == null)
             {
                 return;
@@ -178,12 +178,13 @@ namespace ElleLia.Core.Audio.Logic
             component.transform.position = p_gameObject.transform.position;
             component.enabled = true;
             
-            var newCookie = new Cookie { GameObject = p_gameObject, AkGameObj = component };
+            var newCookie = new Cookie { Event = p_event, GameObject = p_gameObject, AkGameObj = component };
             _activeCookies.Add(newCookie);
             
             // The end-of-event callback gets the cookie so the emitter can be returned to the
-            // pool.
-            p_event.Post(component.gameObject, (uint) AkCallbackType.AK_EndOfEvent, PostEndedHandler, newCookie);
+            // pool; a failed post (playing id 0) gets no callback, so it returns at once.
+            if (p_event.Post(component.gameObject, (uint) AkCallbackType.AK_EndOfEvent, PostEndedHandler, newCookie) == 0)
+                ReleaseToPool(newCookie);
         }
 
         public void PostAndSwitch(AK.Wwise.Event p_event, AK.Wwise.Switch p_switch)
@@ -212,13 +213,15 @@ namespace ElleLia.Core.Audio.Logic
             component.transform.position = p_gameObject.transform.position;
             component.enabled = true;
             
-            var newCookie = new Cookie { GameObject = p_gameObject, AkGameObj = component };
+            var newCookie = new Cookie { Event = p_event, GameObject = p_gameObject, AkGameObj = component };
+            _activeCookies.Add(newCookie);
             
             // The switch is set on the emitter before posting, so this playback uses the switch
             // value.
             p_switch.SetValue(component.gameObject);
             
-            p_event.Post(component.gameObject, (uint) AkCallbackType.AK_EndOfEvent, PostEndedHandler, newCookie);
+            if (p_event.Post(component.gameObject, (uint) AkCallbackType.AK_EndOfEvent, PostEndedHandler, newCookie) == 0)
+                ReleaseToPool(newCookie);
         }
 
         private void PostEndedHandler(object p_cookie, AkCallbackType p_callbackType, AkCallbackInfo p_callbackInfo)
@@ -237,21 +240,22 @@ namespace ElleLia.Core.Audio.Logic
         }
         
         /// <summary>
-        /// Disables the emitter first so a pooled object never keeps playing positional audio.
+        /// Disables the emitter first so a pooled object never keeps playing positional audio. A
+        /// cookie already released (stopped, then ended) is skipped.
         /// </summary>
         private void ReleaseToPool(Cookie p_cookie)
         {
+            if (!_activeCookies.Remove(p_cookie)) return;
             p_cookie.AkGameObj.enabled = false;
             _akPool.Release(p_cookie.AkGameObj);
-            _activeCookies.Remove(p_cookie);
         }
 
-        private Cookie GetCookie(GameObject p_gameObject)
+        private Cookie GetCookie(AK.Wwise.Event p_event, GameObject p_gameObject)
         {
             for (var i = 0; i < _activeCookies.Count; i++)
             {
                 var cookie = _activeCookies[i];
-                if (cookie.GameObject == p_gameObject)
+                if (cookie.Event == p_event && cookie.GameObject == p_gameObject)
                 {
                     return cookie;
                 }
@@ -261,10 +265,11 @@ namespace ElleLia.Core.Audio.Logic
         }
         
         /// <summary>
-        /// Links a caller's object to the emitter playing for it.
+        /// Links a caller's object and event to the emitter playing for it.
         /// </summary>
         private class Cookie
         {
+            public AK.Wwise.Event Event;
             public GameObject GameObject;
             public AkGameObj AkGameObj;
         }
