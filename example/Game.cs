@@ -40,6 +40,8 @@ namespace ElleLia.Example
         public GameObject Player { get; private set; }
         public GameObject SpawnPrefab { get; private set; }
         public StatisticsDatabaseSO StatisticsDatabase { get; private set; }
+        /// <summary>The animation and audio assets; a setup may change them before the start.</summary>
+        public AnimationAudio AnimationAudio { get; private set; }
         public SaveLayout SaveLayout { get; } = new SaveLayout();
         public Locale English { get; } = Locale.CreateLocale("en");
         public Locale French { get; } = Locale.CreateLocale("fr");
@@ -99,6 +101,9 @@ namespace ElleLia.Example
             SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
             SpawnPrefab.AddComponent<ObjectInstaller>();
             SpawnPrefab.AddComponent<LimitterObjectInstaller>();
+
+            AnimationAudio = new AnimationAudio();
+            AnimationAudio.AddInstallers(this, container);
         }
 
         private void Run()
@@ -123,6 +128,7 @@ namespace ElleLia.Example
             Assets.Fill(Player.AddComponent<ObjectInstaller>(), ("_guid", PlayerGuid), ("_gender", Gender.Female));
             Player.AddComponent<LimitterObjectInstaller>();
             Assets.Fill(Player.AddComponent<StatisticsObjectInstaller>(), ("_config", PlayerStatistics));
+            AnimationAudio.AddTo(Player);
 
             var backpack = new GameObject("Backpack");
             backpack.transform.SetParent(Player.transform);
@@ -149,6 +155,7 @@ namespace ElleLia.Example
 
         private void AddSceneContext()
         {
+            AnimationAudio.AddCamera();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             SceneContext = contextObject.AddComponent<SceneContext>();
