@@ -171,6 +171,9 @@ namespace DG.Tweening.Core
 
         internal static void Remove(Tween p_tween) => s_live.Remove(p_tween);
 
+        /// <summary>Drops every tween without its callbacks, as quitting does.</summary>
+        internal static void Clear() => s_live.Clear();
+
         /// <summary>Tweens made during the step start on the next one.</summary>
         private static void Step()
         {

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
@@ -141,7 +142,10 @@ namespace UnityEngine
             }
 
             if (!type.IsSerializable) return type.IsValueType ? p_value : Skip;
-            var copy = type.IsValueType ? p_value : Activator.CreateInstance(type, true);
+            // As the engine's serializer does, a class without a parameterless constructor is made without one.
+            var copy = type.IsValueType ? p_value
+                : type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : FormatterServices.GetUninitializedObject(type);
             CopyFields(p_value, copy, p_map);
             return copy;
         }

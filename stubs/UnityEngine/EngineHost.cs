@@ -51,12 +51,16 @@ namespace UnityEngine
             for (var i = 0; i < p_frames; i++) Step(p_seconds);
         }
 
-        /// <summary>OnApplicationQuit on every behaviour, then every object is destroyed and the engine is as new.</summary>
+        /// <summary>OnApplicationQuit on every behaviour, then every object is destroyed and the engine, tweens, screen and mouse are as new.</summary>
         public static void Quit()
         {
             Each(_ => true, b => Lifecycle.Send(b, "OnApplicationQuit"));
             SceneManager.UnloadAll();
             Time.Reset();
+            // The next run starts as a new player does: no tweens, the start screen size and mouse position.
+            DG.Tweening.Core.TweenRunner.Clear();
+            Screen.SetCurrentResolution(1920, 1080);
+            InputSystem.Mouse.current.HostSetPosition(Vector2.zero);
         }
 
         private static void Each(Func<Behaviour, bool> p_when, Action<Behaviour> p_do)

@@ -74,6 +74,7 @@ namespace UnityEngine
             var rect = new RectTransform();
             rect.Attach(this);
             rect.CopyFrom(transform);
+            if (RootOf != null) RootOf.Roots[RootOf.Roots.IndexOf(transform)] = rect;
             _components[0] = rect;
             transform = rect;
             return rect;

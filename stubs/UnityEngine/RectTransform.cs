@@ -68,6 +68,21 @@ namespace UnityEngine
             }
         }
 
+        public enum Axis
+        {
+            Horizontal = 0,
+            Vertical = 1
+        }
+
+        /// <summary>Sets the size delta on one axis so that the rect has that size with the anchors as they are.</summary>
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            var parentRect = ParentRect();
+            sizeDelta = axis == Axis.Horizontal
+                ? new Vector2(size - parentRect.width * (_anchorMax.x - _anchorMin.x), _sizeDelta.y)
+                : new Vector2(_sizeDelta.x, size - parentRect.height * (_anchorMax.y - _anchorMin.y));
+        }
+
         /// <summary>Used by Instantiate: the layout values, anchored position last.</summary>
         internal void CopyLayout(RectTransform p_other)
         {
