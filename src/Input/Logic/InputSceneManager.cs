@@ -204,6 +204,9 @@ namespace ElleLia.Core.Input.Logic
                 return;
             }
 
+            // The device map has no layout flag, so it is switched back on with the input.
+            _inputAction.Toggle_Device_Map.Get().Enable();
+
             foreach (var inputLayout in _inputLayouts)
             {
                 // A map is enabled when its flag overlaps EnableInputLayout and disabled

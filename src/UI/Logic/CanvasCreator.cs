@@ -39,6 +39,7 @@ namespace ElleLia.Core.UI.Logic
 			RectTransform _transform = _gameObject.GetComponent<RectTransform>();
 			
 			_gameObject.AddComponent<UnityEngine.UI.Image>();
+			_gameObject.AddComponent<CanvasGroup>();
 
 			_transform.SetParent(gameObject.transform);
 			_transform.anchoredPosition = Vector2.zero;

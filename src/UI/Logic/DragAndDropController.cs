@@ -35,13 +35,14 @@ namespace ElleLia.Core.UI.Logic
 
 		public void BeginDrag(PointerEventData p_eventData, IDraggable p_draggable, RectTransform p_parent, DragOptions p_options)
 		{
-			_draggable = p_draggable;
-			// A null draggable leaves the controller not dragging, so every later call returns
-			// early.
-			if(_draggable == null)
+			// A null draggable is ignored: a drag under way goes on, and otherwise the controller
+			// stays not dragging, so every later call returns early.
+			if(p_draggable == null)
 			{
 				return;
 			}
+			
+			_draggable = p_draggable;
 			
 			_isDragging = true;
 			_currentOptions = p_options;
@@ -63,7 +64,8 @@ namespace ElleLia.Core.UI.Logic
 			// what the local mouse point from Drag uses.
 			_draggable.RectTransform.anchorMin = new Vector2(0.5f, 0.5f);
 			_draggable.RectTransform.anchorMax = new Vector2(0.5f, 0.5f);
-			_draggable.RectTransform.rect.Set(_rect.x, _rect.y, _rect.width, _rect.height);
+			_draggable.RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _rect.width);
+			_draggable.RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _rect.height);
 			
 			HandleDragOptions(p_eventData, true);
 			
@@ -114,7 +116,8 @@ namespace ElleLia.Core.UI.Logic
 			Rect _rect = _draggable.RectTransform.rect;
 			_draggable.RectTransform.anchorMin = _originMinAnchor;
 			_draggable.RectTransform.anchorMax = _originMaxAnchor;
-			_draggable.RectTransform.rect.Set(_rect.x, _rect.y, _rect.width, _rect.height);
+			_draggable.RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _rect.width);
+			_draggable.RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _rect.height);
 			
 			_draggable.RectTransform.SetParent(_lastParent);
 			_draggable.RectTransform.SetSiblingIndex(_lastDraggableSiblingIndex);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElleLia.Core.Input.Logic;
 using ElleLia.Core.UI.Data;
+using ElleLia.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -45,8 +46,7 @@ namespace ElleLia.Core.UI.Logic
             _inputSceneManager = p_inputSceneManager;
 
             _inputSceneManager.UiInputLayout.ClosePanel.OnPerformed += CloseLastOpenedPanel;
-            _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed +=
-                () => { OnLeftMouseClick?.Invoke(); };
+            _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed += LeftMouseClickHandler;
 
 
             // In mouse-only mode there is no navigation graph, so _navigationContainer stays null
@@ -55,7 +55,7 @@ namespace ElleLia.Core.UI.Logic
             {
                 _navigationContainer = p_navigationContainer;
                 _inputSceneManager.UiInputLayout.Navigation.OnPerformed += SetSelectedByInput;
-                _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed += () => { _mouseEnabled = true; };
+                _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed += EnableMouse;
                 _inputSceneManager.OnToggleDeviceType += OnInputChange;
             }
             else
@@ -75,8 +75,16 @@ namespace ElleLia.Core.UI.Logic
             if (_inputSceneManager != null)
             {
                 _inputSceneManager.OnToggleDeviceType -= OnInputChange;
+                _inputSceneManager.UiInputLayout.ClosePanel.OnPerformed -= CloseLastOpenedPanel;
+                _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed -= LeftMouseClickHandler;
+                _inputSceneManager.UiInputLayout.MouseLeftClick.OnPerformed -= EnableMouse;
+                _inputSceneManager.UiInputLayout.Navigation.OnPerformed -= SetSelectedByInput;
             }
         }
+
+        private void LeftMouseClickHandler() => OnLeftMouseClick?.Invoke();
+
+        private void EnableMouse() => _mouseEnabled = true;
 
         internal void AddSelectable(UiElement p_selectable)
         {
@@ -150,9 +158,32 @@ namespace ElleLia.Core.UI.Logic
             }
         }
 
+        /// <summary>
+        /// Selects the active element under the mouse, front-most first; with none under it, the
+        /// selection stays where it is.
+        /// </summary>
         private void SetSelectedByMouse()
         {
+            foreach (var uiElement in RayCheckers.GetUiElementsUnderMouse())
+            {
+                if (!(uiElement.transform is RectTransform hit) || !_selectables.TryGetValue(hit, out var selectable) || !selectable.IsActive)
+                {
+                    continue;
+                }
 
+                if (hit != _currentSelected)
+                {
+                    if (_currentSelected != null)
+                    {
+                        _selectables[_currentSelected].IsSelected = false;
+                    }
+
+                    selectable.IsSelected = true;
+                    _currentSelected = hit;
+                }
+
+                return;
+            }
         }
 
         private void SetSelectedByInput(Vector2 p_axis)
@@ -194,6 +225,7 @@ namespace ElleLia.Core.UI.Logic
                 }
 
                 _selectables[_currentSelected].IsSelected = true;
+                return;
             }
 
             RectTransform nextSelectedTransform = SelectNext(p_axis, _selectables[_currentSelected].ElementGUID);
@@ -253,7 +285,7 @@ namespace ElleLia.Core.UI.Logic
         {
             NavigationNodeData nodeData = _navigationContainer.NodeDatas.FirstOrDefault(x => x.GUID == p_guid);
             // An unknown GUID means this element has no node in the graph, so it cannot move.
-            if (string.IsNullOrEmpty(nodeData.GUID))
+            if (nodeData == null || string.IsNullOrEmpty(nodeData.GUID))
             {
                 return null;
             }

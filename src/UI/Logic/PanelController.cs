@@ -39,6 +39,7 @@ namespace ElleLia.Core.UI.Logic
         protected readonly ILocalizationProjectManager LocalizationManager;
         protected readonly ISceneContainer SceneContainer;
         private SiblingData _cachedSiblingData;
+        private bool _isCountedOnTop;
         private Tween _currentTween;
         private bool _active;
 
@@ -149,7 +150,7 @@ namespace ElleLia.Core.UI.Logic
         public virtual void ShowHidePanel(bool p_show, bool p_force = false)
         {
             // Chooses the fade time from the target state, then uses the fade overload.
-            ShowHidePanel(p_show, p_show ? AdditionalPanelData.FadeOutTime : AdditionalPanelData.FadeInTime, p_force);
+            ShowHidePanel(p_show, p_show ? AdditionalPanelData.FadeInTime : AdditionalPanelData.FadeOutTime, p_force);
         }
 
         /// <summary>
@@ -315,6 +316,7 @@ namespace ElleLia.Core.UI.Logic
                 {
                     PanelReferences.PanelTransform.SetAsLastSibling();
                     _cachedSiblingData.SiblingOffset++;
+                    _isCountedOnTop = true;
                 }
                 else
                 {
@@ -327,11 +329,13 @@ namespace ElleLia.Core.UI.Logic
             else
             {
                 PreDeactivationLogic();
-                if (AdditionalPanelData.IsAlwaysOnTop)
+                if (AdditionalPanelData.IsAlwaysOnTop && _isCountedOnTop)
                 {
                     // Decremented at the start of the fade-out, so panels shown during the fade
-                    // already stack below the remaining on-top panels.
+                    // already stack below the remaining on-top panels. A panel that was never
+                    // shown was never counted, so hiding it leaves the offset as it is.
                     _cachedSiblingData.SiblingOffset--;
+                    _isCountedOnTop = false;
                 }
             }
         }

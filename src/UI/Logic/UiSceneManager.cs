@@ -17,7 +17,7 @@ namespace ElleLia.Core.UI.Logic
 	/// dispose through its own events, and rescales tooltips whenever the screen resolution
 	/// changes.
 	/// </summary>
-	public class UiSceneManager : LogicManager<ISceneContainer>, IUiSceneManager
+	public class UiSceneManager : LogicManager<ISceneContainer>, IUiSceneManager, ILateTickElement
 	{
 		private ISceneAudioManager _sceneAudioManager;
 
@@ -336,7 +336,7 @@ namespace ElleLia.Core.UI.Logic
 				}
 
 				var panelRef = new PanelReferences(uiPanel.PanelTransform, uiPanel.PanelCanvasGroup, uiPanel.PanelElements, _navigationController,
-					int.TryParse(uiPanel.StartActiveElementID, out var activeElementId) ? activeElementId : -1);
+					string.IsNullOrEmpty(uiPanel.StartActiveElementID) ? -1 : Convert.ToInt32(uiPanel.StartActiveElementID, 16));
 				var panelData = new AdditionalPanelData
 				{
 					CanvasGroup = panelRef.PanelTransform.GetComponent<CanvasGroup>(),
