@@ -96,6 +96,7 @@ namespace ElleLia.Example
             LocalizationSettings.SelectedLocale = English;
             CreateStatisticsAssets(container);
             CreateQuestsAssets(container);
+            CreateUiAssets();
 
 
             SpawnPrefab = EngineHost.CreatePrefab("Spawnable");
@@ -156,6 +157,7 @@ namespace ElleLia.Example
         private void AddSceneContext()
         {
             AnimationAudio.AddCamera();
+            AddEventSystem();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             SceneContext = contextObject.AddComponent<SceneContext>();

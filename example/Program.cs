@@ -2,9 +2,11 @@ using System;
 using System.Linq;
 using ElleLia.Core.Animator.Logic;
 using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Input.Logic;
 using ElleLia.Core.Management.Logic;
 using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Time.Logic;
+using ElleLia.Core.UI.Logic;
 using UnityEngine;
 
 namespace ElleLia.Example
@@ -29,6 +31,9 @@ namespace ElleLia.Example
             Console.WriteLine($"Databases: {game.Project.Databases.GetElements<IDatabase>().Length}");
             Console.WriteLine($"Locomotion idle clip: {animator.AnimatorController[AnimationAudio.StandIdle].name}; " +
                               $"Wwise posts: {string.Join(", ", AkSoundEngine.Posts.Select(p => $"{p.Name} on {p.GameObject.name}"))}");
+            var ui = game.Scene.GetElement<IUiSceneManager>();
+            Console.WriteLine($"UI on {ui.ScreenSize}: {string.Join(", ", ui.GetActivePanels().Select(p => p.PanelName))} shown; " +
+                              $"input layouts {game.Scene.GetElement<IInputSceneManager>().GetEnabledLayout()}");
             Console.WriteLine($"Frames: {Time.frameCount}, time {Time.time:F2} s, custom ticks {game.Project.GetElement<ITimeProjectManager>().CurrentTick}");
 
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
