@@ -15,8 +15,6 @@ namespace UnityEngine
         /// <summary>Every behaviour that has been awoken and not destroyed, in creation order.</summary>
         internal static readonly List<Behaviour> Live = new List<Behaviour>();
 
-        internal static bool Has(Object p_target, string p_message) => Find(p_target.GetType(), p_message) != null;
-
         internal static void Send(Object p_target, string p_message, params object[] p_args)
         {
             var method = Find(p_target.GetType(), p_message);

@@ -79,7 +79,6 @@ namespace UnityEngine
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
-        public static float Abs(float f) => Math.Abs(f);
         public static float Round(float f) => (float) Math.Round(f, MidpointRounding.ToEven);
         public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
         public static int CeilToInt(float f) => (int) Math.Ceiling(f);

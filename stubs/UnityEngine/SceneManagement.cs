@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string Path;
         internal int BuildIndex;
-        internal bool IsLoaded = true;
         internal readonly List<Transform> Roots = new List<Transform>();
     }
 
@@ -24,19 +23,10 @@ namespace UnityEngine.SceneManagement
         internal SceneData Data => _data;
 
         public string name => System.IO.Path.GetFileNameWithoutExtension(_data?.Path ?? "");
-        public string path => _data?.Path;
         public int buildIndex => _data?.BuildIndex ?? -1;
-        public bool isLoaded => _data != null && _data.IsLoaded;
-        public int rootCount => _data?.Roots.Count ?? 0;
-        public bool IsValid() => _data != null;
 
         public GameObject[] GetRootGameObjects() =>
             _data?.Roots.Select(t => t.gameObject).ToArray() ?? Array.Empty<GameObject>();
-
-        public static bool operator ==(Scene p_a, Scene p_b) => p_a._data == p_b._data;
-        public static bool operator !=(Scene p_a, Scene p_b) => p_a._data != p_b._data;
-        public override bool Equals(object p_obj) => p_obj is Scene other && other._data == _data;
-        public override int GetHashCode() => _data?.GetHashCode() ?? 0;
     }
 
     public class SceneManager
@@ -94,7 +84,6 @@ namespace UnityEngine.SceneManagement
         private static void Unload(SceneData p_scene)
         {
             foreach (var root in p_scene.Roots.ToArray()) Object.Destroy(root.gameObject);
-            p_scene.IsLoaded = false;
         }
 
         #region Engine internals
@@ -126,7 +115,6 @@ namespace UnityEngine.SceneManagement
             s_loaded.Clear();
             s_active = null;
             Unload(DontDestroyOnLoadScene);
-            DontDestroyOnLoadScene.IsLoaded = true;
         }
 
         internal static void AddRoot(GameObject p_gameObject) => AddRoot(p_gameObject, new Scene(Active));
