@@ -29,9 +29,9 @@ namespace ElleLia.Core
             // than an error.
             if (obj == null) return false;
             if (!obj.TryGetComponent<ObjectInstaller>(out ObjectInstaller installer)) return false;
-            // Objects whose installer leaves gender at its default compare as Unknown, so they
-            // only match when Unknown is selected.
-            return _gender == installer.Gender;
+            // The container's gender, which a load may change, counts; the installer's only until
+            // the container exists. A default gender compares as Unknown.
+            return _gender == (installer.ObjectContainer?.Gender ?? installer.Gender);
         }
 
         protected override string Summary => $"Is {_gender}";

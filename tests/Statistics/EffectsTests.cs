@@ -48,6 +48,7 @@ namespace ElleLia.Core.Tests.Statistics
             var events = new List<string>();
             effects.OnEffectAdded += e => events.Add($"added {e.Data.Conditions.Length}");
             effects.OnEffectRemoved += e => events.Add($"removed {e.Data.Conditions.Length}");
+            effects.OnEffectOverriden += e => events.Add($"overriden {e.Data.Conditions.Length}");
 
             effects.AddEffect(player, new ICondition[] {new PermanentCondition()}, game.StrengthBoost, Boost(10f));
             effects.AddEffect(player, new ICondition[] {new PermanentCondition(), new PermanentCondition()}, game.StrengthBoost, Boost(10f));
@@ -58,7 +59,7 @@ namespace ElleLia.Core.Tests.Statistics
             Assert.Equal((20f, true, 1), boosted);
             Assert.Equal(2, found.Conditions.Length);
             Assert.Equal(10f, strength.GetValue());
-            Assert.Equal(new[] {"added 1", "removed 1", "added 2", "removed 2"}, events);
+            Assert.Equal(new[] {"added 1", "removed 1", "overriden 2", "added 2", "removed 2"}, events);
             Assert.Null(effects.GetEffect(player, game.StrengthBoost));
         }
 
@@ -101,8 +102,8 @@ namespace ElleLia.Core.Tests.Statistics
             health.SetValue(70f);
             game.Step(3, 0.05f);
             var healed = effects.HasEffect(player, game.Heal);
-            effects.AddEffect(player, conditions, game.Heal, new ExStatisticEffect.Parameters {ValueToAdd = 0f});
             health.SetValue(20f);
+            effects.AddEffect(player, conditions, game.Heal, new ExStatisticEffect.Parameters {ValueToAdd = 0f});
             game.Step(3, 0.05f);
             var lowAgain = effects.HasEffect(player, game.Heal);
             health.SetValue(65f);
@@ -142,6 +143,22 @@ namespace ElleLia.Core.Tests.Statistics
         }
 
         [Fact]
+        public void HealsAreRatedByTheSignOfTheirValue()
+        {
+            using var game = Game.Start();
+            var effects = game.Scene.GetElement<IEffectsSceneManager>();
+            AffectionType Rate(float p_value, bool p_percentage)
+            {
+                effects.AddEffect(game.Project.Player, new ICondition[] {new PermanentCondition()}, game.Heal,
+                    new ExStatisticEffect.Parameters {ValueToAdd = p_value, IsPercentage = p_percentage});
+                return effects.GetEffect(game.Project.Player, game.Heal).AffectionType;
+            }
+
+            Assert.Equal(new[] {AffectionType.Positive, AffectionType.Positive, AffectionType.Positive, AffectionType.Negative},
+                new[] {Rate(0.25f, true), Rate(0.5f, false), Rate(1f, true), Rate(-0.5f, true)});
+        }
+
+        [Fact]
         public void StatisticsAndEffectsAreSavedAndLoadedBack()
         {
             using var game = SaveTests.Start();
@@ -150,40 +167,46 @@ namespace ElleLia.Core.Tests.Statistics
             var player = game.Project.Player;
             var health = StatisticsTests.Statistics(game).GetExhaustibleStatistic(Game.Health);
             effects.AddEffect(player, new ICondition[] {Ticks(4), HealthAtLeast(30), Ticks(1)}, game.StrengthBoost, Boost(5f));
+            effects.AddEffect(player, new ICondition[] {new PermanentCondition()}, game.SecondWind, new ResetRegenerationCooldownEffect.Parameters());
             health.RemoveValue(10f);
+            effects.AddEffect(player, new ICondition[] {new PermanentCondition()}, game.Heal, new ExStatisticEffect.Parameters {ValueToAdd = 20f});
             game.Step(2, 0.05f);
             game.Project.GetElement<ITimeProjectManager>().SetTimeMode(TimeMode.Pause);
             save.SaveFile(null);
             SaveTests.Finish(game, save);
 
             health.SetValue(90f);
-            effects.RemoveEffect(player, game.StrengthBoost);
             save.LoadFile(null);
             SaveTests.Finish(game, save);
+            health.Regenerate();
             var conditions = effects.GetEffect(player, game.StrengthBoost).Conditions;
             var loaded = (health.GetValue(), StatisticsTests.Statistics(game).GetStatistic(Game.Strength).GetValue(),
                 ((TimeCondition) conditions[0]).Progress, conditions[1].IsMet, conditions[2].IsMet);
             health.SetValue(10f);
 
-            Assert.Equal((40f, 15f, 0.75f, true, true), loaded);
+            Assert.Equal((60f, 15f, 0.75f, true, true), loaded);
             Assert.False(conditions[1].IsMet);
-            Assert.Single(effects.GetEffects(player));
+            Assert.Equal(3, effects.GetEffects(player).Length);
         }
 
         [Fact]
-        public void ASavedEffectWhoseDefinitionIsGoneIsLeftNull()
+        public void ASavedEffectWhoseDefinitionIsGoneIsSkipped()
         {
             using var game = SaveTests.Start();
             using var logs = new Logs();
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            var effects = game.Scene.GetElement<IEffectsSceneManager>();
+            effects.AddEffect(game.Project.Player, new ICondition[] {new PermanentCondition()}, game.SecondWind, new ResetRegenerationCooldownEffect.Parameters());
             save.SaveFile(null);
             SaveTests.Finish(game, save);
 
             game.EffectsDatabase.Elements = new EffectDefinitionSO[] {game.StrengthBoost, game.SecondWind};
-            save.LoadFile(null);
+            var loaded = false;
+            save.LoadFile(new SaveController.CallbackArgs {SuccessCallback = () => loaded = true});
             SaveTests.Finish(game, save);
 
             Assert.Contains(logs.Entries, e => e.Text == "Loaded somehow wrong definition ;-;");
+            Assert.True(loaded && effects.HasEffect(game.Project.Player, game.SecondWind));
         }
 
         [Fact]
@@ -219,6 +242,24 @@ namespace ElleLia.Core.Tests.Statistics
             Assert.False(Check(Gender.Male, game.Player.GetComponent<Character>()));
             Assert.False(Check(Gender.Female, null));
             Assert.False(Check(Gender.Unknown, new GameObject("Statue").AddComponent<Character>()));
+        }
+
+        [Fact]
+        public void CheckGenderAnswersTheLoadedGender()
+        {
+            using var game = SaveTests.Start(g => g.BuildingScene += _ => g.Player.AddComponent<Character>());
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            save.SaveFile(null);
+            SaveTests.Finish(game, save);
+
+            game.BuildingScene += g => Assets.Fill(g.Player.GetComponent<ObjectInstaller>(), ("_gender", Gender.Male));
+            EngineHost.LoadScene(0);
+            save.LoadFile(null);
+            SaveTests.Finish(game, save);
+            var condition = Assets.Fill(new CheckGenderCondition(), ("_gender", Gender.Female),
+                ("_object", new PropertyGetGameObject(new GetGameObjectCharactersInstance(game.Player.GetComponent<Character>()))));
+
+            Assert.True(condition.Check(new Args(game.Player)));
         }
 
         [Fact]

@@ -28,6 +28,11 @@ namespace ElleLia.Core.Effects.Logic
         protected readonly IList<TEffectData> _datas = new List<TEffectData>();
         protected readonly IList<TEffectData> _datasToRemove = new List<TEffectData>();
 
+        /// <summary>
+        /// True while Load adds a restored effect, whose change is already in the saved values.
+        /// </summary>
+        protected bool _isLoading;
+
 
         protected EffectsController(TDefinition p_definition)
         {
@@ -40,6 +45,8 @@ namespace ElleLia.Core.Effects.Logic
 
         public virtual void Dispose()
         {
+            // Each effect is removed as usual, so its changes are undone and its conditions stop.
+            for (int i = _datas.Count - 1; i >= 0; i--) RemoveEffectData(_datas[i]);
             _datas.Clear();
             _datasToRemove.Clear();
         }
@@ -53,8 +60,10 @@ namespace ElleLia.Core.Effects.Logic
             if (GetEffectData(p_data.Container) is TEffectData currentEffectData)
             {
                 // Replacing goes through a normal removal, so listeners see a removed event for
-                // the old effect before the added event for the new one.
+                // the old effect, then the overriden and added events for the new one.
                 RemoveEffectData(currentEffectData);
+                OnOverride(currentEffectData, data);
+                OnEffectOverriden?.Invoke(new EffectArgs {Controller = this, Data = data});
             }
 
             _datas.Add(data);
@@ -208,7 +217,7 @@ namespace ElleLia.Core.Effects.Logic
         public void Load(ILoadRegisterController p_register, EffectsDatabaseSO p_effectsDatabase, IProjectContainer p_container)
         {
             // The definition is restored from the database by id; a failed cast or unknown id
-            // leaves it null and loading stops.
+            // leaves it null, loading stops and the scene manager skips this controller.
             _definition = p_effectsDatabase.GetElementByID(p_register.GetValue<UintID>(0), false) as TDefinition;
 
             var effectDataRegisters = p_register.GetValue<Dictionary<System.Guid, System.Type>>(1);
@@ -231,7 +240,9 @@ namespace ElleLia.Core.Effects.Logic
                     // with a fully restored scene.
                     p_register.SubscribePostLoadedCallback(() => 
                     {
+                        _isLoading = true;
                         AddEffectData(dataInstance);
+                        _isLoading = false;
                     });
                 });
             }

@@ -217,6 +217,8 @@ namespace ElleLia.Core.Effects.Logic
                     // Controller types need a constructor taking the scene container.
                     IEffectsController controller = (IEffectsController)Activator.CreateInstance(controllerType, Container);
                     controller.Load(register, _database, Container.Project);
+                    // A controller whose definition did not load is skipped.
+                    if (controller.Definition is null) return;
                     // Registering subscribes the controller's events only after its effects were
                     // loaded, but effects join later through post-load callbacks, so their add
                     // events are still published.

@@ -59,34 +59,19 @@ namespace ElleLia.Core.Statistics.Data
 
                     float valueToAdd = Params.ValueToAdd;
 
-                    // The branches are tested in order, and the percentage flag can change the
-                    // rating for the same number. A NaN value fails both the < 1 and > 0 tests and
-                    // reaches the exception at the end.
-                    if (valueToAdd < 1f)
+                    // The rating follows only the sign of the value, flat or percentage: above 0
+                    // is Positive, below 0 is Negative, and 0 is Neutral. NaN throws.
+                    if (valueToAdd > 0f)
                     {
-                        if (valueToAdd < 0f || Params.IsPercentage)
-                        {
-                            tempAffectionType = AffectionType.Negative;
-                        }
-                        else
-                        {
-                            tempAffectionType = AffectionType.Neutral;
-                        }
+                        tempAffectionType = AffectionType.Positive;
                     }
-                    else if (valueToAdd > 0f)
+                    else if (valueToAdd < 0f)
                     {
-                        if (!Params.IsPercentage)
-                        {
-                            tempAffectionType = AffectionType.Positive;
-                        }
-                        else if (valueToAdd > 1f)
-                        {
-                            tempAffectionType = AffectionType.Negative;
-                        }
-                        else
-                        {
-                            throw new ArgumentOutOfRangeException();
-                        }
+                        tempAffectionType = AffectionType.Negative;
+                    }
+                    else if (valueToAdd == 0f)
+                    {
+                        tempAffectionType = AffectionType.Neutral;
                     }
                     else
                     {

@@ -82,6 +82,8 @@ namespace ElleLia.Core.Statistics.Logic
                 // Cleared, so the condition can be activated again.
                 _exStatistic = null;
             }
+            // A reused condition starts unmet, as a copy does.
+            _isMet = false;
         }
 
         /// <summary>

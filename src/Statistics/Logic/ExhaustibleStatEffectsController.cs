@@ -18,6 +18,9 @@ namespace ElleLia.Core.Statistics.Logic
 
         protected override void OnAdd(ExStatisticEffect.Data p_data)
         {
+            // A restored effect's amount is already in the saved value.
+            if (_isLoading) return;
+
             // This throws when the object lacks the statistic, because it uses the default that
             // throws errors.
             IExhaustibleStatistic stat = p_data.Container.GetElement<IStatisticsObjectManager>(true).GetExhaustibleStatistic(_definition.StatisticReference);

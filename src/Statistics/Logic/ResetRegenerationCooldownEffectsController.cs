@@ -18,6 +18,9 @@ namespace ElleLia.Core.Statistics.Logic
 
         protected override void OnAdd(ResetRegenerationCooldownEffect.Data p_data)
         {
+            // A restored effect's timers are already in the saved values.
+            if (_isLoading) return;
+
             // The lookup throws when the statistic is missing, so the null-conditional below never
             // takes effect.
             IExhaustibleStatistic stat = p_data.Container.GetElement<IStatisticsObjectManager>(true).GetExhaustibleStatistic(_definition.StatisticReference);
