@@ -52,9 +52,9 @@ namespace ElleLia.Example
 
             var nodeContainer = Assets.Create<SaveContainerDefinitionSO>("Quest_Node_Container", ("_elementsInOrder", new List<SaveContainerElement>
             {
-                SaveLayout.Element(SaveLayout.Register("Quest_Node", "6d6a40fe-6b38-4c0d-a369-4a7fc157744d", ("Done", typeof(bool))))
+                SaveLayout.Element(SaveLayout.Register("Quest_Node", "6d6a40fe-6b38-4c0d-a369-4a7fc157744d", ("Done", typeof(bool))), SaveLayout.AssetGuid("Quest_Node_Container/Quest_Node"))
             }));
-            SaveLayout.AddToDatabase(null, nodeContainer, Guid.NewGuid());
+            SaveLayout.AddToDatabase(null, nodeContainer, SaveLayout.AssetGuid(nodeContainer.name));
             SaveLayout.Register("Quest", "c1b71654-8943-4feb-8715-79d7803494f9", ("Started", typeof(bool)), ("Finished", typeof(bool)));
             Assets.Fill(QuestsDatabase, ("<QuestToSaveContainer>k__BackingField", new Dictionary<QuestSchemeSO, QuestSchemeSaveContainerSO>
             {
@@ -62,14 +62,14 @@ namespace ElleLia.Example
                 [LostLetter] = SaveContainer(LostLetter, nodeContainer, Letter, Deliver)
             }));
             SceneInstallers.Add(Assets.Create<QuestSceneInstaller>("QuestSceneInstaller", ("_saveReference",
-                SaveLayout.AddToBase(SaveLayout.Register("Quests", Guid.NewGuid().ToString(), ("Active", typeof(Guid[])), ("Registers", typeof(Dictionary<UintID, Guid>)))))));
+                SaveLayout.AddToBase(SaveLayout.Register("Quests", SaveLayout.AssetGuid("Quests").ToString(), ("Active", typeof(Guid[])), ("Registers", typeof(Dictionary<UintID, Guid>)))))));
 
             GroupNode Step(string p_name, string p_english, string p_french, NodeType p_type = NodeType.Normal,
                 QuestActivation activation = QuestActivation.PreviousStep, Node[] next = null, QuestNode[] children = null)
             {
                 english[p_name] = p_english;
                 french[p_name] = p_french;
-                return Assets.Create<GroupNode>($"{p_name}_{Guid.NewGuid()}", ("_nodeType", p_type), ("_activationType", activation),
+                return Assets.Create<GroupNode>($"{p_name}_{SaveLayout.AssetGuid(p_name)}", ("_nodeType", p_type), ("_activationType", activation),
                     ("_nodes", next ?? new Node[0]), ("_questNodes", children ?? new QuestNode[0]), ("_localization", new LocalizedString("Quests", p_name)));
             }
         }
@@ -88,7 +88,7 @@ namespace ElleLia.Example
         {
             var container = Assets.Create<SaveContainerDefinitionSO>(p_scheme.name + "_Container",
                 ("_elementsInOrder", p_steps.Select(s => SaveLayout.Element(p_nodeContainer, new Guid(s.GetGuid()))).ToList()));
-            SaveLayout.AddToDatabase(null, container, Guid.NewGuid());
+            SaveLayout.AddToDatabase(null, container, SaveLayout.AssetGuid(container.name));
             return Assets.Create<QuestSchemeSaveContainerSO>(p_scheme.name + "_Save", ("_quest", p_scheme), ("_baseSaveContainer", container));
         }
     }

@@ -44,26 +44,26 @@ namespace ElleLia.Example
             EffectsDatabase.DatabaseID = new UshortID(0x0002);
             EffectsDatabase.Elements = new EffectDefinitionSO[] {StrengthBoost, Heal, SecondWind};
             EffectsDatabase.SaveRegisters = Assets.Fill(new EffectsSaveRegisters(),
-                ("_baseEffectControllerRegister", SaveLayout.Register("Effects_Controller", Guid.NewGuid().ToString(), ("Definition", typeof(UintID)), ("Effects", typeof(Dictionary<Guid, Type>)))),
+                ("_baseEffectControllerRegister", SaveLayout.Register("Effects_Controller", SaveLayout.AssetGuid("Effects_Controller").ToString(), ("Definition", typeof(UintID)), ("Effects", typeof(Dictionary<Guid, Type>)))),
                 ("_dataRegisters", TypeRegisters<IEffectData>(
-                    (typeof(StatisticEffect.Data), SaveLayout.Register("Statistic_Effect", Guid.NewGuid().ToString(), ("Modifier", typeof(StatisticModifier)))),
-                    (typeof(ExStatisticEffect.Data), SaveLayout.Register("Exhaustible_Statistic_Effect", Guid.NewGuid().ToString(), ("Value", typeof(float)), ("Percentage", typeof(bool)))),
-                    (typeof(ResetRegenerationCooldownEffect.Data), SaveLayout.Register("Reset_Regeneration_Effect", Guid.NewGuid().ToString())))),
+                    (typeof(StatisticEffect.Data), SaveLayout.Register("Statistic_Effect", SaveLayout.AssetGuid("Statistic_Effect").ToString(), ("Modifier", typeof(StatisticModifier)))),
+                    (typeof(ExStatisticEffect.Data), SaveLayout.Register("Exhaustible_Statistic_Effect", SaveLayout.AssetGuid("Exhaustible_Statistic_Effect").ToString(), ("Value", typeof(float)), ("Percentage", typeof(bool)))),
+                    (typeof(ResetRegenerationCooldownEffect.Data), SaveLayout.Register("Reset_Regeneration_Effect", SaveLayout.AssetGuid("Reset_Regeneration_Effect").ToString())))),
                 ("_conditionRegisters", TypeRegisters<ICondition>(
-                    (typeof(TimeCondition), SaveLayout.Register("Time_Condition", Guid.NewGuid().ToString(), ("Key", typeof(bool)), ("Ticks", typeof(uint)), ("Ticks_Left", typeof(uint)), ("Met", typeof(bool)))),
-                    (typeof(PermanentCondition), SaveLayout.Register("Permanent_Condition", Guid.NewGuid().ToString())),
-                    (typeof(ExStatCondition), SaveLayout.Register("Exhaustible_Statistic_Condition", Guid.NewGuid().ToString(), ("Type", ExStatConditionType),
+                    (typeof(TimeCondition), SaveLayout.Register("Time_Condition", SaveLayout.AssetGuid("Time_Condition").ToString(), ("Key", typeof(bool)), ("Ticks", typeof(uint)), ("Ticks_Left", typeof(uint)), ("Met", typeof(bool)))),
+                    (typeof(PermanentCondition), SaveLayout.Register("Permanent_Condition", SaveLayout.AssetGuid("Permanent_Condition").ToString())),
+                    (typeof(ExStatCondition), SaveLayout.Register("Exhaustible_Statistic_Condition", SaveLayout.AssetGuid("Exhaustible_Statistic_Condition").ToString(), ("Type", ExStatConditionType),
                         ("Key", typeof(bool)), ("Statistic", typeof(UintID)), ("Threshold", typeof(int)), ("Met", typeof(bool)))))));
             p_container.Databases = p_container.Databases.Append(EffectsDatabase).ToArray();
 
             SaveLayout.Register("Statistics", "d299f2c0-9741-43e7-8cf5-09af2e66ed82", ("Exhaustibles", typeof(Dictionary<UintID, Guid>)));
-            var exhaustibleRegister = SaveLayout.Register("Exhaustible_Statistic", Guid.NewGuid().ToString(), ("Previous_Mode", typeof(int)), ("Mode", typeof(int)),
+            var exhaustibleRegister = SaveLayout.Register("Exhaustible_Statistic", SaveLayout.AssetGuid("Exhaustible_Statistic").ToString(), ("Previous_Mode", typeof(int)), ("Mode", typeof(int)),
                 ("Regeneration_Timer", typeof(float)), ("Cooldown_Timer", typeof(float)), ("Value", typeof(float)), ("Percentage", typeof(float)));
             SceneInstallers.Add(Assets.Create<StatisticsSceneInstallerSO>("StatisticsSceneInstaller",
                 ("_config", Assets.Create<StatisticsSceneConfigSO>("StatisticsSceneConfig", ("_statisticRegister", exhaustibleRegister)))));
             SceneInstallers.Add(Assets.Create<EffectsSceneInstaller>("EffectsSceneInstaller",
                 ("_config", Assets.Create<EffectsSceneConfigSO>("EffectsSceneConfig", ("_useCustomTick", true),
-                    ("_saveRef", (SaveContainerElementRef) SaveLayout.AddToBase(SaveLayout.Register("Effects", Guid.NewGuid().ToString(), ("Controllers", typeof(Dictionary<Guid, Type>)))))))));
+                    ("_saveRef", (SaveContainerElementRef) SaveLayout.AddToBase(SaveLayout.Register("Effects", SaveLayout.AssetGuid("Effects").ToString(), ("Controllers", typeof(Dictionary<Guid, Type>)))))))));
 
             PlayerStatistics = Assets.Create<StatisticsObjectConfigSO>("PlayerStatistics",
                 ("_statisticsData", Assets.Fill(new ManagerStatisticData(), ("_statistics", new[] {Statistic(Strength, 10f), Statistic(MaxHealth, 100f)}))),

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Save.Data;
 using ElleLia.Core.Statistics.Data;
@@ -52,11 +54,11 @@ namespace ElleLia.Example
             UseFile(Assets.Create<SaveFileDefinitionSO>("Game_File"));
             Database = Assets.Create<SaveElementsDatabaseSO>("Save_Elements_Database");
             _databaseElements = (IList) typeof(SaveElementsDatabaseSO).GetField("_elements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Database);
-            AddToDatabase(null, BaseContainer, Guid.NewGuid());
+            AddToDatabase(null, BaseContainer, AssetGuid(BaseContainer.name));
 
             Register("ObjectContainer", ObjectContainerRegisterGuid, ("Position", typeof(Vector3)), ("Rotation", typeof(Quaternion)),
                 ("Active", typeof(bool)), ("Guid", typeof(Guid)), ("Gender", typeof(int)), ("Enabled", typeof(bool)), ("Initialized", typeof(bool)));
-            ObjectsReference = AddToBase(Register("Objects", Guid.NewGuid().ToString(), ("Registers", typeof(Dictionary<string, Guid>))));
+            ObjectsReference = AddToBase(Register("Objects", AssetGuid("Objects").ToString(), ("Registers", typeof(Dictionary<string, Guid>))));
         }
 
         /// <summary>
@@ -101,7 +103,7 @@ namespace ElleLia.Example
         /// </summary>
         public SaveContainerElementRefSO AddToBase(RegisterDefinitionSO p_register)
         {
-            var element = Element(p_register);
+            var element = Element(p_register, AssetGuid($"{BaseContainer.name}/{p_register.name}"));
             _baseElements.Add(element);
 
             var reference = Assets.Create<SaveContainerElementRefSO>(p_register.name + "_Reference");
@@ -121,6 +123,11 @@ namespace ElleLia.Example
                 ? Assets.Fill(element, ("_type", SaveContainerElement.ElementType.REGISTER), ("_registerDefinition", p_definition))
                 : Assets.Fill(element, ("_type", SaveContainerElement.ElementType.SUBCONTAINER), ("_subContainerDefinition", p_definition));
         }
+
+        /// <summary>
+        /// The GUID that an asset keeps in its file, made from its name, so every launch gives it the same one.
+        /// </summary>
+        internal static Guid AssetGuid(string p_name) => new Guid(MD5.HashData(Encoding.UTF8.GetBytes(p_name)));
 
         internal void AddToDatabase(RegisterDefinitionSO p_register, SaveContainerDefinitionSO p_container, Guid p_guid)
         {

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Input.Logic;
 using ElleLia.Core.Save.Data;
+using ElleLia.Core.Save.Logic;
 using ElleLia.Core.Save.Utility;
 using UnityEngine;
 using Xunit;
@@ -46,27 +49,36 @@ namespace ElleLia.Core.Tests.Save
             Assert.Equal((ulong) int.MaxValue, ScriptableObject.CreateInstance<IgnoreLastBitToLongTypeConverterSO>().Convert(-1));
         }
 
-        private enum Slot
-        {
-            Head,
-            Body,
-            Feet
-        }
-
         [Fact]
         public void EnumDictionariesGoToIntsAndBack()
         {
-            var items = new Dictionary<Slot, Slot> {[Slot.Head] = Slot.Feet, [Slot.Body] = Slot.Head};
+            SaveContainerElementRefSO layouts = null;
+            using var game = SaveTests.Start(g => layouts = g.SaveLayout.AddToBase(g.SaveLayout.Register("Layouts", Guid.NewGuid().ToString(),
+                ("Keys", typeof(Dictionary<int, int>)), ("Values", typeof(Dictionary<int, int>)), ("Both", typeof(Dictionary<int, int>)))));
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            var keys = new Dictionary<InputLayout, int> {[InputLayout.UI] = 1, [InputLayout.SwitchDevice] = 2};
+            var values = new Dictionary<int, GameType> {[1] = GameType.DLC2, [2] = GameType.Vanilla};
+            var both = new Dictionary<InputLayout, GameType> {[InputLayout.UI] = GameType.DLC2, [InputLayout.SwitchDevice] = GameType.Vanilla};
+            var loaded = new List<object>();
+            save.SubscribeCallbacks(layouts, r =>
+            {
+                r.SetValue(0u, SaveUtility.DictionaryEnumKeysToInt(keys));
+                r.SetValue(1u, SaveUtility.DictionaryEnumValuesToInt(values));
+                r.SetValue(2u, SaveUtility.DictionaryEnumToInt(both));
+            }, r => loaded.AddRange(new object[]
+            {
+                SaveUtility.DictionaryIntToEnumKeys<InputLayout, int>(r.GetValue<Dictionary<int, int>>(0u)),
+                SaveUtility.DictionaryEnumValuesToInt<int, GameType>(r.GetValue<Dictionary<int, int>>(1u)),
+                SaveUtility.DictionaryEnumToInt<InputLayout, GameType>(r.GetValue<Dictionary<int, int>>(2u))
+            }));
 
-            var keys = SaveUtility.DictionaryEnumKeysToInt(items);
-            var values = SaveUtility.DictionaryEnumValuesToInt(items);
-            var both = SaveUtility.DictionaryEnumToInt(items);
+            save.SaveFile(null);
+            SaveTests.Finish(game, save);
+            save.LoadFile(null);
+            SaveTests.Finish(game, save);
 
-            Assert.Equal(new Dictionary<int, Slot> {[0] = Slot.Feet, [1] = Slot.Head}, keys);
-            Assert.Equal(new Dictionary<Slot, int> {[Slot.Head] = 2, [Slot.Body] = 0}, values);
-            Assert.Equal(items, SaveUtility.DictionaryIntToEnumKeys<Slot, Slot>(keys));
-            Assert.Equal(items, SaveUtility.DictionaryEnumValuesToInt<Slot, Slot>(values));
-            Assert.Equal(items, SaveUtility.DictionaryEnumToInt<Slot, Slot>(both));
+            Assert.Equal(new Dictionary<int, int> {[2] = 2, [4] = 0}, SaveUtility.DictionaryEnumToInt(both));
+            Assert.Equal(new object[] {keys, values, both}, loaded);
             Assert.Equal(new Dictionary<string, int> {["2"] = 4}, SaveUtility.ConvertDictionary(new Dictionary<int, int> {[2] = 2}, k => k.ToString(), v => v * 2));
         }
     }

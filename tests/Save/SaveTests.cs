@@ -78,22 +78,67 @@ namespace ElleLia.Core.Tests.Save
         {
             using var game = Start();
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            var backpack = GameObject.Find("Backpack");
+            backpack.transform.position = new Vector3(1, 3, 3);
+            save.SaveFile(null);
+            Finish(game, save);
+
+            backpack.transform.rotation = Quaternion.Euler(0, 90, 0);
+            game.Player.transform.position = new Vector3(9, 9, 9);
+            backpack.SetActive(false);
+            save.LoadFile(null);
+            Finish(game, save);
+
+            Assert.Equal(new Vector3(1, 3, 3), backpack.transform.position);
+            Assert.Equal(Quaternion.identity, backpack.transform.rotation);
+            Assert.Equal(Vector3.zero, game.Player.transform.position);
+            Assert.True(backpack.activeSelf);
+            Assert.True(game.Project.Player.IsEnabled);
+        }
+
+        [Fact]
+        public void ObjectsWithoutAGuidAreNotSaved()
+        {
+            using var game = Start();
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
             var crate = GameObject.Find("Crate");
             save.SaveFile(null);
             Finish(game, save);
 
             crate.transform.position = Vector3.zero;
-            crate.transform.rotation = Quaternion.Euler(0, 90, 0);
-            game.Player.transform.position = new Vector3(9, 9, 9);
-            crate.SetActive(false);
+            var spawned = game.Scene.InstantiatePrefab(game.SpawnPrefab, new Vector3(7, 0, 7), Quaternion.identity, null);
             save.LoadFile(null);
             Finish(game, save);
 
-            Assert.Equal(new Vector3(2, 0, 5), crate.transform.position);
-            Assert.Equal(Quaternion.identity, crate.transform.rotation);
-            Assert.Equal(Vector3.zero, game.Player.transform.position);
-            Assert.True(crate.activeSelf);
-            Assert.True(game.Project.Player.IsEnabled);
+            Assert.Equal(new Vector3(7, 0, 7), spawned.transform.position);
+            Assert.Equal(Vector3.zero, crate.transform.position);
+        }
+
+        [Fact]
+        public void ASaveMadeInOneLaunchLoadsInTheNext()
+        {
+            SaveContainerElementRefSO hero = null;
+            void Setup(Game g) => hero = g.SaveLayout.AddToBase(g.SaveLayout.Register("Hero", "3f2a9c1e-5b7d-4e8f-9a1b-2c3d4e5f6a7b", ("Level", typeof(int)), ("Name", typeof(string))));
+            using (var first = Start(Setup))
+            {
+                var firstSave = first.Project.GetElement<ISaveProjectManager>().Controller;
+                firstSave.SubscribeCallbacks(hero, r => { r.SetValue(0u, 42); r.SetValue(1u, "Aria"); }, r => { });
+                first.Player.transform.position = new Vector3(4, 0, 4);
+                first.Barn.PublishOnProcess();
+                firstSave.SaveFile(null);
+                Finish(first, firstSave);
+            }
+
+            using var game = Game.Start(Setup);
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            var loaded = new List<object>();
+            save.SubscribeCallbacks(hero, r => { }, r => loaded.AddRange(new object[] {r.GetValue<int>(0u), r.GetValue<string>(1u)}));
+            save.LoadFile(null);
+            Finish(game, save);
+
+            Assert.Equal(new Vector3(4, 0, 4), game.Player.transform.position);
+            Assert.Equal(new object[] {42, "Aria"}, loaded);
+            Assert.True(game.Barn.IsDone);
         }
 
         [Fact]

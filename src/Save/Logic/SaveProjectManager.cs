@@ -81,7 +81,9 @@ namespace ElleLia.Core.Save.Logic
 
         private IEnumerable<(string Key, ISaveable Saveable)> GetSaveables()
         {
-            IObjectContainer[] objects = Container.Player?.Scene.Objects.ToArray() ?? Array.Empty<IObjectContainer>();
+            // Parents come before their children, whose world positions are saved; an object with the
+            // empty Guid can't be told apart from another, so it is not saved or loaded by its key.
+            IObjectContainer[] objects = Container.Player?.Scene.Objects.Where(o => o.Guid != Guid.Empty).OrderBy(Depth).ToArray() ?? Array.Empty<IObjectContainer>();
 
             foreach (IObjectContainer objectContainer in objects)
             {
@@ -90,6 +92,17 @@ namespace ElleLia.Core.Save.Logic
                     yield return ($"{objectContainer.Guid}/{saveable.SaveRegisterID}", saveable);
                 }
             }
+        }
+
+        private static int Depth(IObjectContainer p_object)
+        {
+            var depth = 0;
+            for (var parent = p_object.GameObject.transform.parent; parent != null; parent = parent.parent)
+            {
+                depth++;
+            }
+
+            return depth;
         }
 
         #endregion

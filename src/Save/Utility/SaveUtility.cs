@@ -15,9 +15,9 @@ namespace ElleLia.Core.Save.Utility
     
             foreach (var (key, value) in p_dictionary)
             {
-                // The key is stored as its underlying numeric value, not its position among the
-                // declared members.
-                int intKey = (int)Enum.ToObject(typeof(TEnumKey), key);
+                // The key is stored as its numeric value, not its position among the declared
+                // members, whatever the enum's underlying type.
+                int intKey = Convert.ToInt32(key);
                 
                 // Writing through the indexer means a repeated int key overwrites the earlier
                 // entry instead of throwing.
@@ -34,9 +34,8 @@ namespace ElleLia.Core.Save.Utility
             
             foreach (var (key, value) in p_dictionary)
             {
-                // Each enum value is replaced by its underlying numeric value. The keys are kept
-                // as they are.
-                output[key] = (int)Enum.ToObject(typeof(TEnumValue), value);
+                // Each enum value is replaced by its numeric value. The keys are kept as they are.
+                output[key] = Convert.ToInt32(value);
             }
 
             return output;
@@ -50,8 +49,8 @@ namespace ElleLia.Core.Save.Utility
             
             foreach (var (key, value) in p_dictionary)
             {
-                int intKey = (int)Enum.ToObject(typeof(TEnumValue), key);
-                int intValue = (int)Enum.ToObject(typeof(TEnumKey), value);
+                int intKey = Convert.ToInt32(key);
+                int intValue = Convert.ToInt32(value);
                 
                 output[intKey] = intValue;
             }
@@ -63,14 +62,10 @@ namespace ElleLia.Core.Save.Utility
             where TEnumKey : Enum
         {
             var output = new Dictionary<TEnumKey, TValue>(p_dictionary.Count);
-            // Enum.GetValues returns the members sorted by their numeric value. Each int is used
-            // as a position in that array, so an int outside 0 to count-1 throws
-            // IndexOutOfRangeException.
-            var enumValues = (TEnumKey[])Enum.GetValues(typeof(TEnumKey));
-            
+            // Each int is read as the member's numeric value.
             foreach (var (key, value) in p_dictionary)
             {
-                output[enumValues[key]] = value;
+                output[(TEnumKey)Enum.ToObject(typeof(TEnumKey), key)] = value;
             }
 
             return output;
@@ -80,13 +75,10 @@ namespace ElleLia.Core.Save.Utility
             where TEnumValue : Enum
         {
             var output = new Dictionary<TKey, TEnumValue>(p_dictionary.Count);
-            // Each int is used as an index into the sorted member array, not parsed as a numeric
-            // value. For example, with members A=5 and B=10, index 1 gives B.
-            var enumValues = (TEnumValue[])Enum.GetValues(typeof(TEnumValue));
-            
+            // Each int is read as the member's numeric value.
             foreach (var (key, value) in p_dictionary)
             {
-                output[key] = enumValues[value];
+                output[key] = (TEnumValue)Enum.ToObject(typeof(TEnumValue), value);
             }
 
             return output;
@@ -97,14 +89,10 @@ namespace ElleLia.Core.Save.Utility
             where TEnumValue : Enum
         {
             var output = new Dictionary<TEnumKey, TEnumValue>(p_dictionary.Count);
-            // Both keys and values are used as positions in the sorted member arrays, and each
-            // must be within range of its array.
-            var enumKeys = (TEnumKey[])Enum.GetValues(typeof(TEnumKey));
-            var enumValues = (TEnumValue[])Enum.GetValues(typeof(TEnumValue));
-            
+            // Both keys and values are read as the members' numeric values.
             foreach (var (key, value) in p_dictionary)
             {
-                output[enumKeys[key]] = enumValues[value];
+                output[(TEnumKey)Enum.ToObject(typeof(TEnumKey), key)] = (TEnumValue)Enum.ToObject(typeof(TEnumValue), value);
             }
 
             return output;
