@@ -129,6 +129,7 @@ namespace ElleLia.Core.Tests.Quests
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
             game.Barn.PublishOnProcess();
             game.Well.PublishOnProcess();
+            game.Watch.PublishOnProcess();
             save.SaveFile(null);
             SaveTests.Finish(game, save);
 
@@ -146,9 +147,29 @@ namespace ElleLia.Core.Tests.Quests
             Assert.True(loaded);
             Assert.Equal((true, false), (quest.IsStarted, quest.IsFinished));
             Assert.Equal((true, true, false), (game.Gather.IsDone, game.Well.IsDone, game.Talk.IsDone));
-            Assert.Equal(new Node[] {game.Gather, game.Watch}, quest.ActiveNodes);
+            Assert.Equal(new Node[] {game.Talk}, quest.ActiveNodes);
             Assert.Equal(new[] {quest}, quests.ActiveQuests);
             Assert.Equal(new[] {"start Lost_Letter", "update Lost_Letter", "finish Lost_Letter"}, events);
+        }
+
+        [Fact]
+        public void ALoadDisposesTheOldQuestsWithoutFinishingThem()
+        {
+            using var game = SaveTests.Start();
+            var quests = Quests(game);
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            save.SaveFile(null);
+            SaveTests.Finish(game, save);
+            quests.StartQuest(game.LostLetter);
+            var events = Events(quests);
+
+            save.LoadFile(null);
+            SaveTests.Finish(game, save);
+            game.Barn.PublishOnProcess();
+            game.Well.PublishOnProcess();
+
+            Assert.Equal(new[] {"start Find_The_Key", "update Find_The_Key"}, events);
+            Assert.Single(quests.ActiveQuests);
         }
 
         [Fact]

@@ -112,7 +112,8 @@ namespace ElleLia.Core.Quests.Logic
 
         /// <summary>
         /// Roots become visible; deeper nodes marked QuestStart run in the background, invisible,
-        /// since they wait on no earlier step.
+        /// since they wait on no earlier step. Done ones, e.g. after a load, stay done, and a done
+        /// root hands on to the steps after it.
         /// </summary>
         public virtual void Activate()
         {
@@ -120,7 +121,14 @@ namespace ElleLia.Core.Quests.Logic
 
             foreach (QuestNode node in Scheme.Nodes)
             {
-                ActivateNode(node, true);
+                if (node.IsDone)
+                {
+                    ActivateNextNode(node);
+                }
+                else
+                {
+                    ActivateNode(node, true);
+                }
 
                 nodes.AddRange(node.Nodes);
             }
@@ -131,7 +139,7 @@ namespace ElleLia.Core.Quests.Logic
                 nodes.RemoveAt(0);
                 nodes.AddRange(node.Nodes);
 
-                if (node is QuestNode questNode && questNode.ActivationType == QuestActivation.QuestStart)
+                if (node is QuestNode questNode && questNode.ActivationType == QuestActivation.QuestStart && !questNode.IsDone)
                 {
                     ActivateNode(node, false);
                 }

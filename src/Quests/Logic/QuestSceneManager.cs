@@ -236,15 +236,14 @@ namespace ElleLia.Core.Quests.Logic
 
         public void Load(ILoadRegisterController p_register)
         {
-            // Each Finish runs FinishQuestHandler, which removes index 0, so the loop drains the
-            // list. A quest that does not raise OnFinish would keep this loop running forever.
-            while (this._activeQuests.Count > 0)
+            // Old quest objects are disposed, so they drop their handlers on the step assets, before
+            // being rebuilt from the database.
+            foreach (Quest quest in this._quests)
             {
-                this._activeQuests[0].Finish();
+                quest.Dispose();
             }
 
             this._activeQuests.Clear();
-            // Old quest objects are dropped, not disposed, before being rebuilt from the database.
             this._quests.Clear();
 
             HashSet<Guid> activeQuests = p_register.GetValue<Guid[]>(0).ToHashSet();
