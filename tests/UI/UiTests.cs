@@ -1,8 +1,8 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ElleLia.Core.Input.Logic;
+using ElleLia.Core.Management.Logic;
 using ElleLia.Core.Tests.Input;
 using ElleLia.Core.UI.Data;
 using ElleLia.Core.UI.Logic;
@@ -44,6 +44,9 @@ namespace ElleLia.Core.Tests.UI
 
         private static GameObject Selected => EventSystem.current.currentSelectedGameObject;
 
+        private static void AssertLast(PanelController p_panel) =>
+            Assert.Equal(p_panel.PanelReferences.PanelTransform.parent.childCount - 1, p_panel.PanelReferences.PanelTransform.GetSiblingIndex());
+
         [Fact]
         public void TheCanvasIsBuiltAtSceneStartWithItsPanelsSubPanelAndHiddenTooltip()
         {
@@ -68,8 +71,6 @@ namespace ElleLia.Core.Tests.UI
         [Fact]
         public void PanelsFadeInOverFramesForceShowsAtOnceOnTopPanelsStayAboveAndBlockedPanelsWait()
         {
-            // The panels' shared always-on-top count is static, and earlier games in this process leave theirs.
-            ((IList) typeof(PanelController).GetField("_sharedSiblingOffsetData", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             using var game = Game.Start();
             var (inventory, map, menu) = (Panel(game, game.Inventory), Panel(game, game.Map), Panel(game, game.Menu));
             var activations = new List<bool>();
@@ -102,6 +103,34 @@ namespace ElleLia.Core.Tests.UI
         }
 
         [Fact]
+        public void AnOnTopPanelShownAgainIsCountedOnce()
+        {
+            using var game = Game.Start();
+            var (hud, menu) = (Panel(game, game.Hud), Panel(game, game.Menu));
+
+            hud.ShowHidePanel(false, true);
+            menu.ShowHidePanel(true, true);
+            menu.ShowHidePanel(true, true);
+            menu.ShowHidePanel(false, true);
+            hud.ShowHidePanel(true, true);
+
+            AssertLast(hud);
+        }
+
+        [Fact]
+        public void TheOnTopCountOfAnUnloadedSceneIsGivenBack()
+        {
+            using var game = Game.Start();
+            Panel(game, game.Menu).ShowHidePanel(true, true);
+
+            game.Project.GetElement<IScenesProjectManager>().LoadScene(1);
+            game.Step();
+            Panel(game, game.Inventory).ShowHidePanel(true, true);
+
+            AssertLast(Panel(game, game.Inventory));
+        }
+
+        [Fact]
         public void TheCloseKeyHidesTheLastOpenedClosablePanelThenOpensTheFallback()
         {
             using var game = Game.Start();
@@ -130,13 +159,37 @@ namespace ElleLia.Core.Tests.UI
             inventory.ShowHidePanel(true, 0f);
             menu.ShowHidePanel(true, 0f);
             var active = ui.GetActivePanels();
-            ui.DisableAllCorePanels(0f);
+            ui.DisableAllCorePanels();
 
             Assert.Equal("Map (Core Panel)", ui.GetPanel<DefaultPanelController>("Map (Core Panel)").PanelName);
             Assert.Same(hud, ui.GetPanel<DefaultPanelController>());
             Assert.Null(ui.GetPanel<DefaultPanelController>("Shop"));
             Assert.Equal(new[] {hud, inventory, menu}, active);
             Assert.Equal(new[] {menu}, ui.GetActivePanels());
+        }
+
+        private sealed class GamePanel : PanelController
+        {
+            public GamePanel(ref PanelControllerBaseData p_baseData) : base(ref p_baseData)
+            {
+            }
+        }
+
+        private sealed class GamePanelSchemeSO : PanelControllerSchemeSO
+        {
+            public override PanelController CreatePanelController(ref PanelControllerBaseData p_baseData) => new GamePanel(ref p_baseData);
+        }
+
+        [Fact]
+        public void APanelSearchedByNameSkipsTheSubPanelsOfAnotherName()
+        {
+            using var game = Game.Start(g =>
+            {
+                var inventory = Assets.Create<GamePanelSchemeSO>("Inventory", ("PanelName", g.Inventory.PanelName), ("SubPanelControllersSchemes", new PanelControllerSchemeSO[] {g.Details}));
+                Assets.Fill(g.SceneInstallers.OfType<UiSceneInstallerSO>().Single(), ("_uiPanelControllerSchemes", new PanelControllerSchemeSO[] {g.Hud, inventory, g.Map, g.Menu}));
+            });
+
+            Assert.Equal("Map (Core Panel)", Ui(game).GetPanel<DefaultPanelController>("Map (Core Panel)").PanelName);
         }
 
         [Fact]
@@ -166,6 +219,21 @@ namespace ElleLia.Core.Tests.UI
         }
 
         [Fact]
+        public void TheMouseMovesTheSelectionOffTheStartElement()
+        {
+            using var game = Game.Start();
+            Click(game, new Vector2(100f, 100f));
+            Panel(game, game.Inventory).ShowHidePanel(true, 0f);
+
+            Mouse.current.HostSetPosition(Shield);
+            game.Step();
+            Mouse.current.HostSetPosition(Close);
+            game.Step();
+
+            Assert.Equal(new[] {false, false, true}, new[] {1, 2, 3}.Select(i => Element(game, i).IsSelected));
+        }
+
+        [Fact]
         public void ATooltipShowsBesideItsControlOrFollowsTheMouseAndIsRescaledWithTheScreen()
         {
             using var game = Game.Start();
@@ -177,13 +245,14 @@ namespace ElleLia.Core.Tests.UI
             var sizes = new List<(Vector2, Vector2)>();
             ui.OnScreenSizeChanged += (p_old, p_new) => sizes.Add((p_old, p_new));
 
-            tooltip.ShowTooltip(invoker, SnapMode.Anchor);
-            var beside = (rect.position, rect.GetComponent<CanvasGroup>().alpha);
             Mouse.current.HostSetPosition(new Vector2(100f, 100f));
             tooltip.ShowTooltipAndSnapToMouse();
             Mouse.current.HostSetPosition(new Vector2(500f, 300f));
             game.Step();
             var followed = rect.position;
+            tooltip.ShowTooltip(invoker, SnapMode.Anchor);
+            game.Step();
+            var beside = (rect.position, rect.GetComponent<CanvasGroup>().alpha);
             Screen.SetCurrentResolution(960, 540);
             Mouse.current.HostSetPosition(new Vector2(800f, 100f));
             game.Step();
@@ -199,6 +268,20 @@ namespace ElleLia.Core.Tests.UI
             Assert.Equal(new[] {(new Vector2(1920f, 1080f), new Vector2(960f, 540f))}, sizes);
             Assert.Equal(new Vector3(710f, 140f), rescaled);
             Assert.Equal((rescaled, 0f), (rect.position, rect.GetComponent<CanvasGroup>().alpha));
+        }
+
+        [Fact]
+        public void AControlTooltipIsPlacedWithItsScaledSize()
+        {
+            using var game = Game.Start();
+            Screen.SetCurrentResolution(2880, 1620);
+            game.Step();
+            var invoker = new GameObject("Invoker", typeof(RectTransform)).GetComponent<RectTransform>();
+            invoker.position = new Vector3(2250f, 650f);
+
+            Tooltip(game).ShowTooltip(invoker, SnapMode.Anchor);
+
+            Assert.Equal(new Vector3(2525f, 775f), Tooltip(game).TooltipReferences.Transform.position);
         }
 
         private sealed class Slot : IDraggable

@@ -171,6 +171,12 @@ namespace ElleLia.Core.UI.Logic
                     continue;
                 }
 
+                if (_currentSelected == null)
+                {
+                    // As on the key path, an element already flagged as selected is taken first.
+                    _currentSelected = _selectables.FirstOrDefault(x => x.Value.IsSelected).Key;
+                }
+
                 if (hit != _currentSelected)
                 {
                     if (_currentSelected != null)

@@ -115,6 +115,8 @@ namespace ElleLia.Core.UI.Logic
             Tooltips.Clear();
 
             LocalizationManager.OnLocaleChanged -= LocaleChangedHandler;
+            // A shown on-top panel gives back its count, so the next scene's panels do not inherit it.
+            _cachedSiblingData.SiblingOffset -= _isCountedOnTop ? 1 : 0;
 
             OnDispose();
         }
@@ -309,13 +311,13 @@ namespace ElleLia.Core.UI.Logic
             if (p_show)
             {
                 PreActivationLogic();
-                // Always-on-top panels go last and increase the shared offset. Other panels are
-                // placed just below the stack of on-top siblings. Example: with 10 children and
-                // offset 2, the index is 10 - 2 - 1 = 7.
+                // Always-on-top panels go last and increase the shared offset once, however often
+                // shown. Other panels are placed just below the stack of on-top siblings. Example:
+                // with 10 children and offset 2, the index is 10 - 2 - 1 = 7.
                 if (AdditionalPanelData.IsAlwaysOnTop)
                 {
                     PanelReferences.PanelTransform.SetAsLastSibling();
-                    _cachedSiblingData.SiblingOffset++;
+                    _cachedSiblingData.SiblingOffset += _isCountedOnTop ? 0 : 1;
                     _isCountedOnTop = true;
                 }
                 else

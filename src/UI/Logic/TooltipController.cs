@@ -51,7 +51,7 @@ namespace ElleLia.Core.UI.Logic
 				TooltipReferences.Transform.sizeDelta = TooltipReferences.ElementToScaleWith.sizeDelta;
 			}
 			
-			_size = TooltipReferences.Transform.sizeDelta;
+			_size = TooltipReferences.Transform.sizeDelta * _scaleFactor;
 
 			Vector2 _invokerPosition = p_invoker.position;
 			Vector2 _anchoredPosition = new(_size.x / 2f, _size.y / 2f);
@@ -74,6 +74,7 @@ namespace ElleLia.Core.UI.Logic
 			}
 			
 			TooltipReferences.Transform.position = _invokerPosition + _anchoredPosition;
+			_snapToMouse = false;
 			// Moving to the last sibling draws the tooltip above its siblings.
 			TooltipReferences.Transform.SetSiblingIndex(TooltipReferences.Transform.parent.childCount - 1);
 			_canvasGroup.alpha = 1f;

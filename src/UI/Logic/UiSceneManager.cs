@@ -196,11 +196,18 @@ namespace ElleLia.Core.UI.Logic
 		{
 			foreach (var corePanel in _corePanels)
 			{
-				// The default fade of -1 means no panel is closed; the panel that opens when all
-				// others are closed always stays open.
-				if (corePanel.IsActive && _navigationController.OpenPanelOnOtherClosed != corePanel && p_fadeTime != -1)
+				// A negative fade time, the default, closes each panel with its own fade-out; the
+				// panel that opens when all others are closed always stays open.
+				if (corePanel.IsActive && _navigationController.OpenPanelOnOtherClosed != corePanel)
 				{
-					corePanel.ShowHidePanel(false, p_fadeTime, true);
+					if (p_fadeTime < 0)
+					{
+						corePanel.ShowHidePanel(false, true);
+					}
+					else
+					{
+						corePanel.ShowHidePanel(false, p_fadeTime, true);
+					}
 				}
 			}
 		}
@@ -245,9 +252,7 @@ namespace ElleLia.Core.UI.Logic
 				}
 				else
 				{
-					// The name is not passed down, so the first sub-panel of type T is returned
-					// whatever its name.
-					var result = FindPanelController<T>(p_panels[i].SubPanels.Values.ToList());
+					var result = FindPanelController<T>(p_panels[i].SubPanels.Values.ToList(), p_name);
 
 					if (result != null)
 					{
