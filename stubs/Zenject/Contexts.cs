@@ -2,7 +2,8 @@
 // context runs its ScriptableObject installers into its container, injects the MonoBehaviours of its
 // objects, makes the NonLazy instances and initializes the IInitializables; then it ticks the tick
 // interfaces every frame and disposes the IDisposables when it is destroyed. The ProjectContext lives
-// across scene loads; each SceneContext's container is a child of the project's.
+// across scene loads; each SceneContext's container is a child of the project's, with a SignalBus of its
+// own that goes with its scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +74,11 @@ namespace Zenject
     /// <summary>A scene's context: it runs when its object wakes, with the objects of its scene.</summary>
     public class SceneContext : Context
     {
-        private void Awake() =>
-            Run(new DiContainer(ProjectContext.Instance.Container), gameObject.scene.GetRootGameObjects());
+        private void Awake()
+        {
+            var container = new DiContainer(ProjectContext.Instance.Container);
+            container.Bind<SignalBus>().AsSingle();
+            Run(container, gameObject.scene.GetRootGameObjects());
+        }
     }
 }

@@ -28,6 +28,8 @@ namespace Zenject
 
         public DiContainer(DiContainer parent) => _parent = parent;
 
+        internal DiContainer Parent => _parent;
+
         /// <summary>The context's object, under which new prefab instances are placed.</summary>
         internal Transform DefaultParent { get; set; }
 

@@ -1,7 +1,8 @@
 // Small working replacement for Zenject's SignalBus (Extenject, not served on NuGet). Signals are
 // declared by type and optional identifier; firing or subscribing an undeclared signal throws and the
 // Try forms don't; abstract fire also reaches the subscribers of the signal's declared interfaces;
-// unsubscribing needs the same delegate.
+// unsubscribing needs the same delegate. A scene container's own bus finds the project's declarations
+// through its parent bus.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,9 @@ namespace Zenject
         }
 
         private readonly Dictionary<(Type, object), Declaration> _declarations = new Dictionary<(Type, object), Declaration>();
+        private readonly SignalBus _parent;
+
+        public SignalBus(DiContainer container) => _parent = container.Parent?.Resolve<SignalBus>();
 
         #region Declaration
 
@@ -44,11 +48,13 @@ namespace Zenject
 
         public bool IsSignalDeclared<TSignal>(object identifier) => IsSignalDeclared(typeof(TSignal), identifier);
 
-        public bool IsSignalDeclared(Type signalType, object identifier) => _declarations.ContainsKey((signalType, identifier));
+        public bool IsSignalDeclared(Type signalType, object identifier) =>
+            _declarations.ContainsKey((signalType, identifier)) || _parent != null && _parent.IsSignalDeclared(signalType, identifier);
 
         private Declaration Get(Type p_signalType, object p_identifier, bool p_required)
         {
-            if (_declarations.TryGetValue((p_signalType, p_identifier), out var declaration) || !p_required) return declaration;
+            if (_declarations.TryGetValue((p_signalType, p_identifier), out var declaration)) return declaration;
+            if (_parent != null || !p_required) return _parent?.Get(p_signalType, p_identifier, p_required);
             throw new ZenjectException($"Signal '{p_signalType}' with id '{p_identifier}' is not declared");
         }
 

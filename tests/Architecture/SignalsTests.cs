@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
+using ElleLia.Core.Management.Logic;
 using ElleLia.Example;
 using Xunit;
 using Zenject;
@@ -21,6 +22,10 @@ namespace ElleLia.Core.Tests.Architecture
     }
 
     public sealed class Siren : ISceneSignal
+    {
+    }
+
+    public sealed class DoorOpened : ISceneSignal
     {
     }
 
@@ -69,6 +74,25 @@ namespace ElleLia.Core.Tests.Architecture
             Assert.Throws<ZenjectException>(() => sceneBus.Fire(new Siren()));
             sceneBus.TryFire(new Siren());
             Assert.Throws<ZenjectException>(() => projectBus.Unsubscribe(onPing));
+        }
+
+        [Fact]
+        public void SceneSignalsEndWithTheirSceneAndProjectSignalsStayDeclared()
+        {
+            using var game = Game.Start();
+            var heardInMain = 0;
+            game.Project.ProjectSignalBus.DeclareSignal<Ping>();
+            game.Scene.SceneSignalBus.DeclareSignal<DoorOpened>();
+            game.Scene.SceneSignalBus.Subscribe<DoorOpened>(() => heardInMain++);
+
+            game.Project.GetElement<IScenesProjectManager>().LoadScene(1);
+            game.Step();
+            var townBus = game.Scene.SceneSignalBus;
+            townBus.DeclareSignal<DoorOpened>();
+            townBus.Fire(new DoorOpened());
+
+            Assert.Equal(0, heardInMain);
+            Assert.True(((ISignalBus) townBus).IsSignalDeclared<Ping>());
         }
 
         [Fact]
