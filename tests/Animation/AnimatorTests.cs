@@ -203,7 +203,7 @@ namespace ElleLia.Core.Tests.Animation
         }
 
         [Fact]
-        public void APlayWithoutConfigurationEndsAndTheQueuedPlayThenStarts()
+        public void APlayWithoutConfigurationShowsAtFullWeightEndsAndTheQueuedPlayThenStarts()
         {
             using var game = Game.Start();
             var manager = Manager(game);
@@ -212,8 +212,11 @@ namespace ElleLia.Core.Tests.Animation
             manager.Play(game.AnimationAudio.Bow.Animation).Ended(() => log.Add("bow ended"));
             manager.Play(game.AnimationAudio.Nod.Animation, new AnimationPlayConfiguration {PlayMode = PlayMode.Queue})
                 .Started(() => log.Add("nod started"));
-            game.Step(6, Dt);
+            game.Step(2, Dt);
+            var weight = Weight(Gestures(manager).GetInput(0));
+            game.Step(4, Dt);
 
+            Assert.Equal(1f, weight);
             Assert.Equal(new[] {"bow ended", "nod started"}, log);
         }
 
