@@ -221,6 +221,23 @@ namespace ElleLia.Core.Tests.Animation
         }
 
         [Fact]
+        public void ASetEnteredThenStoppedInOneFrameIsStillAnnounced()
+        {
+            using var game = Game.Start();
+            var manager = Manager(game);
+            var guard = AnimationAudio.Set("Guard", null, null);
+            var changes = new List<AnimationSetSO>();
+            game.Step();
+            manager.OnSetChanged += changes.Add;
+
+            manager.EnterSet(guard);
+            manager.Stop();
+            game.Step(2);
+
+            Assert.Equal(new[] {guard}, changes);
+        }
+
+        [Fact]
         public void ALoopingGesturePlaysAfterItsDelayAndStaysUntilTheNextCoversIt()
         {
             using var game = Game.Start();

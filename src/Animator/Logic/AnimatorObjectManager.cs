@@ -143,12 +143,6 @@ namespace ElleLia.Core.Animator.Logic
             // The gesture ends on the next frame, and its routine then ends its task and starts the
             // next queued play.
             Gestures.Stop(0f, 0f);
-
-            if (_setCoroutine != null)
-            {
-                _coroutinesManager.StopCoroutine(_setCoroutine, this);
-                _setCoroutine = null;
-            }
         }
 
         /// <summary>
