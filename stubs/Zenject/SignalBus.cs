@@ -35,7 +35,7 @@ namespace Zenject
         public void DeclareSignal<TSignal>(object identifier = null, SignalMissingHandlerResponses? missingHandlerResponse = null,
             bool? forceAsync = null, int? asyncTickPriority = null)
         {
-            if (IsSignalDeclared(typeof(TSignal), identifier))
+            if (_declarations.ContainsKey((typeof(TSignal), identifier)))
                 throw new ZenjectException($"Signal '{typeof(TSignal)}' with id '{identifier}' is already declared");
 
             _declarations[(typeof(TSignal), identifier)] = new Declaration
