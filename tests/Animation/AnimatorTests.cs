@@ -203,7 +203,7 @@ namespace ElleLia.Core.Tests.Animation
         }
 
         [Fact]
-        public void APlayWithoutConfigurationEndsAndTheQueuedPlayThenStarts()
+        public void APlayWithoutConfigurationShowsAtFullWeightEndsAndTheQueuedPlayThenStarts()
         {
             using var game = Game.Start();
             var manager = Manager(game);
@@ -212,9 +212,29 @@ namespace ElleLia.Core.Tests.Animation
             manager.Play(game.AnimationAudio.Bow.Animation).Ended(() => log.Add("bow ended"));
             manager.Play(game.AnimationAudio.Nod.Animation, new AnimationPlayConfiguration {PlayMode = PlayMode.Queue})
                 .Started(() => log.Add("nod started"));
-            game.Step(6, Dt);
+            game.Step(2, Dt);
+            var weight = Weight(Gestures(manager).GetInput(0));
+            game.Step(4, Dt);
 
+            Assert.Equal(1f, weight);
             Assert.Equal(new[] {"bow ended", "nod started"}, log);
+        }
+
+        [Fact]
+        public void ASetEnteredThenStoppedInOneFrameIsStillAnnounced()
+        {
+            using var game = Game.Start();
+            var manager = Manager(game);
+            var guard = AnimationAudio.Set("Guard", null, null);
+            var changes = new List<AnimationSetSO>();
+            game.Step();
+            manager.OnSetChanged += changes.Add;
+
+            manager.EnterSet(guard);
+            manager.Stop();
+            game.Step(2);
+
+            Assert.Equal(new[] {guard}, changes);
         }
 
         [Fact]
