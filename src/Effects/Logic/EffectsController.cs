@@ -46,7 +46,11 @@ namespace ElleLia.Core.Effects.Logic
         public virtual void Dispose()
         {
             // Each effect is removed as usual, so its changes are undone and its conditions stop.
-            for (int i = _datas.Count - 1; i >= 0; i--) RemoveEffectData(_datas[i]);
+            for (int i = _datas.Count - 1; i >= 0; i--)
+            {
+                RemoveEffectData(_datas[i]);
+            }
+
             _datas.Clear();
             _datasToRemove.Clear();
         }
