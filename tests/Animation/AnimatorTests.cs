@@ -90,6 +90,7 @@ namespace ElleLia.Core.Tests.Animation
             manager.Play(assets.Nod.Animation);
             game.Step(1, Dt);
             var nod = gestures.GetInput(0);
+            var nodParts = new[] {nod.GetInput(0), nod.GetInput(0).GetInput(1)};
             manager.Play(assets.ShrugData, new AnimationPlayConfiguration {PlayMode = PlayMode.Force});
             game.Step(2, Dt);
 
@@ -98,6 +99,7 @@ namespace ElleLia.Core.Tests.Animation
             Assert.Single(AkSoundEngine.Posts, p_post => p_post.GameObject == game.Player && p_post.Name == "Wave_Whoosh");
             Assert.True(bow.IsValid());
             Assert.False(nod.IsValid());
+            Assert.DoesNotContain(nodParts, p_part => p_part.IsValid());
         }
 
         [Fact]

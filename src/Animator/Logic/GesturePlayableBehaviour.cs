@@ -103,7 +103,7 @@ namespace ElleLia.Core.Animator.Logic
             
             // Teardown runs one frame after the playable is marked done, so the final weight has
             // been applied first; it rewires the output straight to the base input and then
-            // destroys this playable.
+            // destroys this playable, its mixer and its clip controller.
             if (this._shouldDestroy)
             {
                 Playable mixer = p_playable.GetInput(0);
@@ -119,6 +119,8 @@ namespace ElleLia.Core.Animator.Logic
                 output.SetInputWeight(0, 1f);
                 
                 p_playable.Destroy();
+                mixer.Destroy();
+                this._animatorPlayable.Destroy();
                 this.OnDestroyed();
                 return;
             }
