@@ -210,9 +210,10 @@ namespace ElleLia.Core.Tests.Animation
             using var game = Game.Start();
             var manager = Manager(game);
             var log = new List<string>();
+            var face = Assets.Create<AnimationLayerDefinitionSO>("Face", ("_avatarMask", new AvatarMask {name = "Face"}), ("_index", 2u));
 
             manager.Play(game.AnimationAudio.Bow.Animation).Ended(() => log.Add("bow ended"));
-            manager.Play(game.AnimationAudio.Nod.Animation, new AnimationPlayConfiguration {PlayMode = PlayMode.Queue})
+            manager.Play(game.AnimationAudio.Nod.Animation, new AnimationPlayConfiguration {PlayMode = PlayMode.Queue, Layer = face})
                 .Started(() => log.Add("nod started"));
             game.Step(2, Dt);
             var weight = Weight(Gestures(manager).GetInput(0));

@@ -12,7 +12,7 @@ namespace ElleLia.Core.Animator.Data
         
         public AvatarMask AvatarMask => this._avatarMask;
         /// <summary>
-        /// Passed as the mixer layer index when the mask is applied.
+        /// Not read by the gestures: the mask always goes on input 1 of a gesture's two-input mixer.
         /// </summary>
         public uint       Index      => this._index;
     }

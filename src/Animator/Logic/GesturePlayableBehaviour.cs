@@ -74,10 +74,10 @@ namespace ElleLia.Core.Animator.Logic
             this._scriptPlayable.ConnectInput(0, mixerPlayable, 0);
             this._scriptPlayable.SetInputWeight(0, 1f);
 
-            // The mask is applied only if the layer asset has one; with no mask the gesture covers
-            // the whole body.
+            // The mask is applied only if the layer asset has one, on input 1, the gesture's; with
+            // no mask the gesture covers the whole body.
             if (this._layer && this._layer.AvatarMask)
-                mixerPlayable.SetLayerMaskFromAvatarMask(this._layer.Index, this._layer.AvatarMask);
+                mixerPlayable.SetLayerMaskFromAvatarMask(1, this._layer.AvatarMask);
             
             // Input 1 starts at weight zero so the gesture is invisible until the fade raises it.
             mixerPlayable.SetLayerAdditive(1, false);
