@@ -120,6 +120,7 @@ namespace ElleLia.Core.Tests.Animation
             var inCombat = new[] {manager.GetSetAnimation(attack, false), manager.GetSetAnimation(assets.Shrug, false),
                 manager.GetSetAnimation(assets.Greet, true), manager.GetSetAnimation(assets.Greet, false)};
             manager.ExitSet(assets.DefaultSet);
+            manager.EnterSet(assets.FallbackSet);
             manager.ExitSet();
             game.Step();
             var picks = new[] {PlaySetMode.DefaultAnimation, PlaySetMode.NextAnimation, PlaySetMode.NextAnimation, PlaySetMode.NextAnimation,

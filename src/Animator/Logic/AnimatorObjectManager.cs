@@ -31,6 +31,7 @@ namespace ElleLia.Core.Animator.Logic
         private ScriptPlayable<SetsPlayableOutput> _setsOutput;
         private Coroutine _gestureCoroutine;
         private Coroutine _setCoroutine;
+        private Action _setEndedHandler;
         private readonly Queue<AnimationQueueElement> _clipsQueue = new();
         private readonly AnimationSetSO _defaultSet;
         private AnimationSetSO _currentSet;
@@ -267,16 +268,18 @@ namespace ElleLia.Core.Animator.Logic
 
             IEnumerator animationStateRoutine = Sets.SetState();
 
+            // A stopped routine never clears its handlers, so its set's handler is removed here;
+            // a routine that ended has cleared them already.
             if (_setCoroutine != null)
             {
                 _coroutinesManager.StopCoroutine(_setCoroutine, this);
                 _setCoroutine = null;
+                Sets.OnSetEnded -= _setEndedHandler;
             }
 
-            // These handlers are added on every EnterSet call and never removed, so each earlier
-            // set's OnSetChanged handler fires again on later set endings.
             Sets.OnSetStarted += () => { };
-            Sets.OnSetEnded += () => { OnSetChanged?.Invoke(p_animationState); };
+            _setEndedHandler = () => { OnSetChanged?.Invoke(p_animationState); };
+            Sets.OnSetEnded += _setEndedHandler;
 
             _setCoroutine = _coroutinesManager.StartCoroutine(animationStateRoutine, this);
         }
