@@ -13,8 +13,9 @@ namespace ElleLia.Core.Animator.Data
         public AnimationActionSO Action;
         public AnimationDataSO[]  Animations;
         
+        // -1 until the first pick, so a first Next gives clip 0.
         [HideInInspector]
-        public int LastIndex;
+        public int LastIndex = -1;
     }
     
     [CreateAssetMenu(menuName = "Core/Animations/Sets/Animation Set", fileName = "Animation_Set")]
