@@ -86,6 +86,8 @@ namespace ElleLia.Core.Tests.Architecture
             Assert.Empty(entities.GetCreatedEntities<Crop>(new UintID(0x00990000), false));
             Assert.Empty(entities.GetCreatedEntities<Crop>(new UshortID(0x0099), false));
             Assert.Throws<KeyNotFoundException>(() => entities.GetCreatedEntities<Crop>(new UintID(0x00990000)));
+            Assert.Null(entities.CreateEntity<Crop>(new UlongID(0x00120099, 1), "", false));
+            Assert.Null(entities.CreateEntity<Crop>(new UlongID(0x00990000, 1), "", false));
         }
     }
 }

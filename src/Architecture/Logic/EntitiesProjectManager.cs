@@ -89,9 +89,9 @@ namespace ElleLia.Core.Architecture.Logic
             where TScheme : class, IEntityScheme<TEntity>
             where TEntity : class, IEntity
         {
-            // The database id is taken from the scheme id. If no database is found and errors are
-            // off, Elements is read on null and throws.
-            var schemes = GetEntityDatabase<IEntityDatabase<TScheme, TEntity>, TScheme, TEntity>(p_schemeID.GetUshortID(), p_throwError).Elements;
+            // The database id is taken from the scheme id. A missing database, or one of another
+            // type, gives no schemes, so the lookup below misses.
+            var schemes = GetEntityDatabase<IEntityDatabase<TScheme, TEntity>, TScheme, TEntity>(p_schemeID.GetUshortID(), p_throwError)?.Elements ?? Array.Empty<TScheme>();
             foreach (var scheme in schemes)
             {
                 if(scheme.ElementID == p_schemeID) return scheme;
@@ -131,9 +131,7 @@ namespace ElleLia.Core.Architecture.Logic
             where TEntity : class, IEntity 
         {
             var schemeID = p_entityID.GetUintID();
-            // p_throwError is not forwarded here, so a missing scheme throws from GetEntityScheme
-            // either way.
-            var scheme = GetEntityScheme<IEntityScheme<TEntity>, TEntity>(schemeID);
+            var scheme = GetEntityScheme<IEntityScheme<TEntity>, TEntity>(schemeID, p_throwError);
             if (scheme == null && p_throwError)
                 throw new NullReferenceException($"Entity Scheme could not be found! Scheme ID: \"{schemeID}\"");
             
