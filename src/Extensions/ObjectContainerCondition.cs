@@ -9,7 +9,7 @@ namespace ElleLia.Core.Extensions
 {
     /// <summary>
     /// Base for visual-scripting conditions that need an object's container and one of its
-    /// elements; both are cached per Self object so later runs skip the lookup.
+    /// elements; both are cached per target object so later runs skip the lookup.
     /// </summary>
     public class ObjectContainerCondition<TContainerManager> : Condition where TContainerManager : class, IContainerElement<IObjectContainer>
     {
@@ -36,14 +36,15 @@ namespace ElleLia.Core.Extensions
 
         private bool TryGetCachedContainer(Args p_args, out IObjectContainer p_container)
         {
+            var target = _character.Get(p_args);
             // A cached entry that is null is ignored and resolved again rather than trusted.
-            if (_cacheContainer.TryGetValue(p_args.Self, out p_container) && p_container != null) return true;
+            if (target != null && _cacheContainer.TryGetValue(target, out p_container) && p_container != null) return true;
 
             p_container = _character.GetContainer(p_args);
 
             if (p_container != null)
             {
-                _cacheContainer[p_args.Self] = p_container;
+                _cacheContainer[target] = p_container;
                 return true;
             }
 
@@ -52,14 +53,15 @@ namespace ElleLia.Core.Extensions
 
         private bool TryGetCachedManager(Args p_args, out TContainerManager p_manager)
         {
-            if (_cacheManager.TryGetValue(p_args.Self, out p_manager) && p_manager != null) return true;
+            var target = _character.Get(p_args);
+            if (_cacheManager.TryGetValue(target, out p_manager) && p_manager != null) return true;
 
             // Indexes the container cache directly, so this is only valid after
-            // TryGetCachedContainer succeeded for the same Self.
-            p_manager = _cacheContainer[p_args.Self].GetElement<TContainerManager>(false);
+            // TryGetCachedContainer succeeded for the same target.
+            p_manager = _cacheContainer[target].GetElement<TContainerManager>(false);
             if (p_manager != null)
             {
-                _cacheManager[p_args.Self] = p_manager;
+                _cacheManager[target] = p_manager;
                 return true;
             }
 

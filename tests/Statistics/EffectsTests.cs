@@ -267,12 +267,16 @@ namespace ElleLia.Core.Tests.Statistics
         {
             using var game = Game.Start();
             var condition = new ObjectContainerCondition<LimitterObjectManager>();
+            var onTarget = new ObjectContainerCondition<LimitterObjectManager>();
+            bool CheckOn(GameObject p_target) => Assets.Fill(onTarget, ("_character",
+                new PropertyGetGameObject(new GetGameObjectCharactersInstance(p_target.AddComponent<Character>())))).Check(new Args(game.Player));
 
             var player = condition.Check(new Args(game.Player));
+            var targets = CheckOn(game.Player) && !CheckOn(GameObject.Find("Crate"));
             UnityEngine.Object.Destroy(game.Player.GetComponent<ObjectInstaller>());
             var cached = condition.Check(new Args(game.Player));
 
-            Assert.True(player && cached);
+            Assert.True(player && cached && targets);
             Assert.False(condition.Check(new Args(GameObject.Find("Crate"))));
             Assert.False(condition.Check(new Args(new GameObject("Rock"))));
         }
