@@ -75,6 +75,8 @@ namespace ElleLia.Core.Architecture.Logic
 
         public void OnDestroy()
         {
+            // A destroyed object stops listening to its scene, which would dispose it once more.
+            if (_container != null) _container.Scene.OnDisposed -= Dispose;
             Dispose();
         }
 
