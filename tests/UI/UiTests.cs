@@ -219,6 +219,51 @@ namespace ElleLia.Core.Tests.UI
         }
 
         [Fact]
+        public void ARemovedItemOrElementIsUnselectedAndNavigationGoesOn()
+        {
+            using var logs = new Logs();
+            var item = EngineHost.CreatePrefab("Item");
+            item.AddComponent<RectTransform>();
+            using var game = Game.Start(g =>
+            {
+                var shieldInPrefab = g.CanvasPrefab.GetComponentsInChildren<PanelCreator>(true)[1].PanelElements[1];
+                Assets.Fill(shieldInPrefab, ("_isRuntimeExpanding", true), ("_runtimePrefab", item), ("_runtimeInCreateTransform", shieldInPrefab.Transform));
+            });
+            var shield = Element(game, 2);
+            var events = new List<string>();
+            shield.OnSelect += (_, p_transform) => events.Add("+" + p_transform.name);
+            shield.OnUnSelect += (_, p_transform) => events.Add("-" + p_transform.name);
+            Panel(game, game.Inventory).ShowHidePanel(true, 0f);
+            var (a, b) = (shield.AddRuntimeElement(), shield.AddRuntimeElement());
+            (a.name, a.anchoredPosition, b.name, b.anchoredPosition) = ("A", Vector2.zero, "B", new Vector2(50f, 0f));
+
+            Navigate(game, 1f);
+            shield.DestroyRuntimeElement(a);
+            Navigate(game, 1f);
+            Navigate(game, -1f);
+            Navigate(game, 1f);
+            shield.DestroyAllRuntimeElements();
+            var navigation = (NavigationController) typeof(UiSceneManager).GetField("_navigationController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Ui(game));
+            navigation.RemoveSelectable(shield);
+            game.Step();
+
+            Assert.Equal(new[] {"+A", "-A", "+B", "-B"}, events);
+            Assert.DoesNotContain(logs.Entries, e => e.Type == LogType.Exception);
+            Assert.Null(Selected);
+        }
+
+        [Fact]
+        public void ACanvasWithoutCorePanelsTicks()
+        {
+            using var logs = new Logs();
+            using var game = Game.Start(g => g.CanvasPrefab.GetComponent<CanvasCreator>().UiCanvas.CorePanels = null);
+
+            game.Step();
+
+            Assert.DoesNotContain(logs.Entries, e => e.Type == LogType.Exception);
+        }
+
+        [Fact]
         public void TheMouseMovesTheSelectionOffTheStartElement()
         {
             using var game = Game.Start();
@@ -253,6 +298,9 @@ namespace ElleLia.Core.Tests.UI
             tooltip.ShowTooltip(invoker, SnapMode.Anchor);
             game.Step();
             var beside = (rect.position, rect.GetComponent<CanvasGroup>().alpha);
+            invoker.position = new Vector3(1700f, 540f);
+            tooltip.ShowTooltip(invoker, SnapMode.Anchor);
+            var nearTheEdge = rect.position;
             Screen.SetCurrentResolution(960, 540);
             Mouse.current.HostSetPosition(new Vector2(800f, 100f));
             game.Step();
@@ -264,6 +312,7 @@ namespace ElleLia.Core.Tests.UI
             game.Step();
 
             Assert.Equal((new Vector3(1600f, 640f), 1f), beside);
+            Assert.Equal(new Vector3(1500f, 640f), nearTheEdge);
             Assert.Equal(new Vector3(665f, 365f), followed);
             Assert.Equal(new[] {(new Vector2(1920f, 1080f), new Vector2(960f, 540f))}, sizes);
             Assert.Equal(new Vector3(710f, 140f), rescaled);

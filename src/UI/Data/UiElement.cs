@@ -176,6 +176,9 @@ namespace ElleLia.Core.UI.Data
             if (!_isRuntimeExpanding || !_runtimeElements.Contains(p_runtimeElement)) 
                 return;
             _runtimeElements.Remove(p_runtimeElement);
+            // The selected item is unselected before it goes, so no selection outlives its item.
+            if (_currentSelectedRuntimeElement == p_runtimeElement)
+                CurrentSelectedRuntimeElement = null;
             UnityEngine.Object.Destroy(p_runtimeElement.gameObject);
             // This fires after Destroy is called, and Unity destroys the object at the end of the
             // frame, so listeners still get a live reference.
@@ -187,6 +190,7 @@ namespace ElleLia.Core.UI.Data
             if (!_isRuntimeExpanding || _runtimeElements.Count == 0) 
                 return;
 
+            CurrentSelectedRuntimeElement = null;
             // Listeners get the notice before each destroy, the opposite of DestroyRuntimeElement.
             for (int i = 0; i < _runtimeElements.Count; i++)
             {

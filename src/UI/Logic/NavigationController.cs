@@ -95,6 +95,8 @@ namespace ElleLia.Core.UI.Logic
         internal void RemoveSelectable(UiElement p_selectable)
         {
             _selectables.Remove(p_selectable.Transform);
+            if (p_selectable.Transform == _currentSelected)
+                _currentSelected = null;
         }
 
         /// <summary>
@@ -151,8 +153,8 @@ namespace ElleLia.Core.UI.Logic
 
         private void OnInputChange(InputDeviceType p_inputDeviceType)
         {
-            // Switching to the mouse device type sets _mouseEnabled to false.
-            if (p_inputDeviceType == InputDeviceType.KeyboardAndMouse)
+            // Switching to the gamepad sets _mouseEnabled to false.
+            if (p_inputDeviceType == InputDeviceType.Gamepad)
             {
                 _mouseEnabled = false;
             }
@@ -236,9 +238,9 @@ namespace ElleLia.Core.UI.Logic
 
             RectTransform nextSelectedTransform = SelectNext(p_axis, _selectables[_currentSelected].ElementGUID);
             
-            // Expanding elements first move through their runtime children. The step leaves the
-            // element only when no child lies in that direction.
-            if (_selectables[_currentSelected].IsRuntimeExpanding)
+            // Expanding elements first move through their runtime children from the selected one.
+            // The step leaves the element only when no child lies in that direction.
+            if (_selectables[_currentSelected].IsRuntimeExpanding && _selectables[_currentSelected].CurrentSelectedRuntimeElement != null)
             {
                 RectTransform nextRuntimeElement = _selectables[_currentSelected].GetNextRuntimeElementByInput(p_axis);
                 if (nextRuntimeElement != null)

@@ -26,9 +26,9 @@ namespace ElleLia.Core.UI.Logic
 		internal CanvasGroup PanelCanvasGroup => gameObject != null ? gameObject.GetComponent<CanvasGroup>() : null;
 		/// <summary>
 		/// Expects the "name/hexID" format built by GetPossibleActiveElements and returns the part
-		/// after the first slash.
+		/// after the last slash, as the name may hold slashes too.
 		/// </summary>
-		internal string StartActiveElementID => string.IsNullOrEmpty(_startActiveElement) ? null : _startActiveElement.Split('/')[1];
+		internal string StartActiveElementID => string.IsNullOrEmpty(_startActiveElement) ? null : _startActiveElement.Substring(_startActiveElement.LastIndexOf('/') + 1);
 
 		private void Start()
 		{
@@ -190,8 +190,8 @@ namespace ElleLia.Core.UI.Logic
 				{
 					if(_element.IsSelectable && _element.Transform != null)
 					{
-						// The format must stay "name/hexID" because StartActiveElementID splits on
-						// '/'.
+						// The format must stay "name/hexID" because StartActiveElementID takes what
+						// follows the last '/'.
 						_result.Add(_element.ElementName + "/" + _element.ElementHexID);
 					}
 				}

@@ -56,10 +56,10 @@ namespace ElleLia.Core.UI.Logic
 			Vector2 _invokerPosition = p_invoker.position;
 			Vector2 _anchoredPosition = new(_size.x / 2f, _size.y / 2f);
 			// A value of -1 on an axis flips the tooltip to the left or below the invoker. For
-			// example, with a 1920 wide screen, an invoker at x 1800 and a tooltip 300 wide, 1800
-			// + 150 > 1920, so it is placed at x 1650.
-			Vector2 _posModifier = new(_invokerPosition.x + (_size.x / 2f) > _screenSize.x ? -1 : 1,
-			                           _invokerPosition.y + (_size.y / 2f) > _screenSize.y ? -1 : 1);
+			// example, with a 1920 wide screen, an invoker at x 1700 and a tooltip 300 wide, 1700
+			// + 300 > 1920, so it is placed at x 1550.
+			Vector2 _posModifier = new(_invokerPosition.x + _size.x > _screenSize.x ? -1 : 1,
+			                           _invokerPosition.y + _size.y > _screenSize.y ? -1 : 1);
 			
 			_anchoredPosition *= _posModifier;
 

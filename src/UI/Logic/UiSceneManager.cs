@@ -86,7 +86,7 @@ namespace ElleLia.Core.UI.Logic
 
 			_onDispose?.Invoke();
 
-			_navigationController.Dispose();
+			_navigationController?.Dispose();
 
 			// Clearing the events drops every panel callback, so a second InitializeElement starts
 			// from empty lists of handlers.
@@ -99,6 +99,13 @@ namespace ElleLia.Core.UI.Logic
 		{
 			_inputSceneManager = Container.GetElement<IInputSceneManager>(true);
 			_sceneAudioManager = Container.GetElement<ISceneAudioManager>(true);
+
+			// A start after a dispose begins without the tooltips and panels of the last one.
+			_tooltips.Clear();
+			_corePanels.Clear();
+			_allPanels.Clear();
+			_activeOnStartPanels.Clear();
+			_inactiveOnStartPanels.Clear();
 
 			var canvasCreator = Object.Instantiate(_uiCanvasPre)
 									  .GetComponent<CanvasCreator>();
@@ -163,9 +170,9 @@ namespace ElleLia.Core.UI.Logic
 
 		public void TickElement()
 		{
-			// If the canvas has no core panels, no navigation controller is created and this call
-			// has nothing to run on.
-			_navigationController.Navigate();
+			// If the canvas has no core panels, no navigation controller is created and there is
+			// nothing to navigate.
+			_navigationController?.Navigate();
 			_onUpdate?.Invoke();
 
 			var resolution = GetCurrentResolution();
