@@ -12,7 +12,7 @@ namespace ElleLia.Core.Input.Data
     /// switched back. Value actions that the asset binds through a composite (arrow keys, axes) get one
     /// binding per group that carries the whole value.
     /// </summary>
-    public class ControlsInputAction : IEnumerable<InputAction>
+    public class ControlsInputAction : IEnumerable<InputAction>, System.IDisposable
     {
         private const string KEYBOARD_GROUP = "Keyboard";
         private const string GAMEPAD_GROUP = "Gamepad";
@@ -141,6 +141,14 @@ namespace ElleLia.Core.Input.Data
         public void Disable()
         {
             _asset.Disable();
+        }
+
+        /// <summary>
+        /// Destroys the asset built for this wrapper.
+        /// </summary>
+        public void Dispose()
+        {
+            Object.Destroy(_asset);
         }
 
         public IEnumerator<InputAction> GetEnumerator()

@@ -91,6 +91,8 @@ namespace ElleLia.Core.Input.Logic
                 inputLayout.Dispose();
 
             _inputAction.Disable();
+            _inputAction.Dispose();
+            _changeDeviceInputController.OnToggleDevice -= ToggleDevices;
 
             DisposeDebug();
         }
