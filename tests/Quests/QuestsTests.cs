@@ -83,6 +83,28 @@ namespace ElleLia.Core.Tests.Quests
         }
 
         [Fact]
+        public void AStepReachedAgainIsListedVisibleOnce()
+        {
+            CountStep first = null, second = null;
+            QuestSchemeSO scheme = null;
+            using var game = Game.Start(g =>
+            {
+                second = Assets.Create<CountStep>("Second");
+                first = Assets.Create<CountStep>("First", ("_nodes", new Node[] {second}));
+                scheme = Assets.Create<QuestSchemeSO>("Twice", ("_startNodes", new QuestNode[] {first, second}), ("_name", new LocalizedString()));
+                g.QuestsDatabase.Elements = g.QuestsDatabase.Elements.Append(scheme).ToArray();
+            });
+            var quest = Quests(game).GetQuest(scheme);
+
+            first.PublishOnProcess();
+            var afterFirst = quest.VisibleNodes.ToList();
+            second.PublishOnProcess();
+
+            Assert.Equal(new Node[] {second}, afterFirst);
+            Assert.Empty(quest.VisibleNodes);
+        }
+
+        [Fact]
         public void ObjectiveTextFollowsTheLocale()
         {
             CountStep step = null;
@@ -124,7 +146,7 @@ namespace ElleLia.Core.Tests.Quests
         [Fact]
         public void ProgressIsSavedAndLoadedBack()
         {
-            using var game = SaveTests.Start();
+            using var game = SaveTests.Start(g => Assets.Fill(g.Gather, ("_questNodes", new QuestNode[] {g.Barn, null, g.Well})));
             var quests = Quests(game);
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
             game.Barn.PublishOnProcess();

@@ -22,9 +22,14 @@ namespace ElleLia.Core.Quests.Logic
             base.Initialize(p_playerContainer, p_variablesController);
 
             // Children sit outside _nodes, so they must be initialized, enabled and disabled here
-            // explicitly.
+            // explicitly. Empty slots are skipped here and in every loop below.
             foreach (QuestNode node in _questNodes)
             {
+                if (node == null)
+                {
+                    continue;
+                }
+
                 node.Initialize(p_playerContainer, p_variablesController);
             }
         }
@@ -35,6 +40,11 @@ namespace ElleLia.Core.Quests.Logic
             
             foreach (QuestNode node in _questNodes)
             {
+                if (node == null)
+                {
+                    continue;
+                }
+
                 node.Enable(p_playerContainer);
             }
         }
@@ -45,13 +55,17 @@ namespace ElleLia.Core.Quests.Logic
             
             foreach (QuestNode node in _questNodes)
             {
+                if (node == null)
+                {
+                    continue;
+                }
+
                 node.Disable(p_playerContainer);
             }
         }
 
         /// <summary>
-        /// Null children are skipped here, but NodeProcessHandler does not skip them and would
-        /// throw on a null entry.
+        /// Null children are skipped here, and NodeProcessHandler passes over them too.
         /// </summary>
         protected override void OnEnabled(IObjectContainer p_playerContainer)
         {
@@ -95,7 +109,7 @@ namespace ElleLia.Core.Quests.Logic
             
             foreach (QuestNode node in _questNodes)
             {
-                if (!node.IsDone)
+                if (node != null && !node.IsDone)
                 {
                     isAllNodesSolved = false;
                     break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Quests.Data;
 using ElleLia.Core.Save.Data;
@@ -164,11 +165,11 @@ namespace ElleLia.Core.Quests.Logic
                 return false;
             }
 
-            // An already active node can still be made visible, and that may add it to the visible
-            // list twice.
+            // An already active node can still be made visible; one already visible is not listed
+            // again.
             if (_activeNodes.Contains(p_node))
             {
-                if (p_addToVisible)
+                if (p_addToVisible && !_visibleNodes.Contains(p_node))
                 {
                     _visibleNodes.Add(p_node);
                 }
@@ -284,7 +285,7 @@ namespace ElleLia.Core.Quests.Logic
 
                 if (node is GroupNode group)
                 {
-                    nodes.AddRange(group.QuestNodes);
+                    nodes.AddRange(group.QuestNodes.Where(x => x != null));
                 }
 
                 node.OnAfterQuestLoaded();
@@ -328,7 +329,7 @@ namespace ElleLia.Core.Quests.Logic
                 
                 if(node is GroupNode group)
                 {
-                    nodes.AddRange(group.QuestNodes);
+                    nodes.AddRange(group.QuestNodes.Where(x => x != null));
                 }
 
                 // The node's asset-name GUID keys its container, so renaming a node asset orphans
@@ -350,7 +351,7 @@ namespace ElleLia.Core.Quests.Logic
                 
                 if(node is GroupNode group)
                 {
-                    nodes.AddRange(group.QuestNodes);
+                    nodes.AddRange(group.QuestNodes.Where(x => x != null));
                 }
 
                 p_register.SubscribeContainerLoadCallback(new Guid(node.GetGuid()), node.Load);

@@ -186,7 +186,12 @@ namespace ElleLia.Core.Quests.Logic
             }
         }
 
-        private void PlayerInitializedHandler(ObjectInstaller p_installer) => this.InitializeQuests();
+        private void PlayerInitializedHandler(ObjectInstaller p_installer)
+        {
+            // One-shot, so the installer does not keep this manager alive after its scene.
+            p_installer.OnContainerInstalled -= this.PlayerInitializedHandler;
+            this.InitializeQuests();
+        }
 
         private void StartQuestHandler(Quest p_quest)
         {
