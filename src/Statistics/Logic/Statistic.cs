@@ -3,6 +3,7 @@ using ElleLia.Core.Statistics.Data;
 using ElleLia.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ElleLia.Core.Statistics.Logic
@@ -51,12 +52,16 @@ namespace ElleLia.Core.Statistics.Logic
 
         public void AddModifier(IStatisticModifier p_modifier)
         {
+            // A modifier already added is ignored, so it is counted and subscribed once.
+            if (_percentModifiers.Contains(p_modifier) || _valueModifiers.Contains(p_modifier))
+            {
+                return;
+            }
+
             // This subscribes before adding, so later changes to the modifier's Value trigger a
             // full recount.
             p_modifier.OnUpdate += OnModifierUpdate;
 
-            // The modifier is added to the set unconditionally, so adding the same modifier twice
-            // double-counts its value in the sums while the set holds it only once.
             if (p_modifier.IsPercentage)
             {
                 _percentModifiers.Add(p_modifier);
@@ -140,10 +145,15 @@ namespace ElleLia.Core.Statistics.Logic
         }
 
         /// <summary>
-        /// This clears everything without unsubscribing from the modifiers' OnUpdate.
+        /// This clears everything and unsubscribes from the modifiers' OnUpdate.
         /// </summary>
         public void RemoveAllModifiers()
         {
+            foreach (IStatisticModifier modifier in _percentModifiers.Concat(_valueModifiers))
+            {
+                modifier.OnUpdate -= OnModifierUpdate;
+            }
+
             _percentModifiers.Clear();
             _valueModifiers.Clear();
 
