@@ -175,9 +175,12 @@ namespace ElleLia.Core.Tests.Save
             Finish(game, save);
             save.LoadFile(null);
             Finish(game, save);
+            game.SaveLayout.Database.GuidToRegister.Remove(game.SaveLayout.Database.RegisterToGuid[_childRegister]);
+            save.LoadFile(null);
+            Finish(game, save);
 
             Assert.Equal(0, savedWhileGateClosed);
-            Assert.Equal(new object[] {"saved", 42, true, "hero", 7, "loaded"}, loaded);
+            Assert.Equal(new object[] {"saved", 42, true, "hero", 7, "loaded", 42, true, "hero", "loaded"}, loaded);
         }
 
         [Fact]
@@ -186,6 +189,8 @@ namespace ElleLia.Core.Tests.Save
             using var game = StartWithValues();
             var save = game.Project.GetElement<ISaveProjectManager>().Controller;
             var checks = new List<object>();
+            var set = _valuesRegister.LatestElementsSet;
+            Assets.Fill(set, ("_elements", set.Elements.Append(new SaveElementData(3)).ToArray()));
             save.SubscribeCallbacks(_values, r => { }, r =>
             {
                 checks.Add(r.IsCorrectType<int>(0u));
@@ -195,12 +200,13 @@ namespace ElleLia.Core.Tests.Save
                 checks.Add(Record.Exception(() => r.GetValue<int>(9u)) != null);
                 checks.Add(r.GetValue<int>(9u, false));
                 checks.Add(r.ContainsKey<int>(9u));
+                checks.Add(r.GetValue<int>(3u, false));
             });
 
             save.LoadFile(null);
             Finish(game, save);
 
-            Assert.Equal(new object[] {true, true, true, null, true, 0, false}, checks);
+            Assert.Equal(new object[] {true, true, true, null, true, 0, false, 0}, checks);
         }
 
         [Fact]
@@ -215,11 +221,19 @@ namespace ElleLia.Core.Tests.Save
             Finish(game, save);
             save.SaveFile(null);
             Finish(game, save);
-            File.WriteAllBytes(FilePath(), new byte[] {1, 2, 3, 4, 0, 0, 0, 0});
+            var corrupt = new byte[] {1, 2, 3, 4, 0, 0, 0, 0};
+            File.WriteAllBytes(FilePath(), corrupt);
             save.LoadFile(null);
             Finish(game, save);
+            save.IsFileUpToDate(s => loaded.Add(s));
+            Finish(game, save);
+            save.UpgradeFile(null);
+            Finish(game, save);
+            save.SaveFile(new SaveController.CallbackArgs {FailedCallback = () => loaded.Add("failed")});
+            Finish(game, save);
 
-            Assert.Equal(new object[] {0, 0}, loaded);
+            Assert.Equal(new object[] {0, 0, SaveFileStatus.FAILED, "failed"}, loaded);
+            Assert.Equal(corrupt, File.ReadAllBytes(FilePath()));
         }
 
         [Fact]
@@ -304,6 +318,31 @@ namespace ElleLia.Core.Tests.Save
             Assert.Equal(new[] {SaveFileStatus.TO_UPGRADE, SaveFileStatus.UP_TO_DATE, SaveFileStatus.NOT_UPGRADABLE, SaveFileStatus.UP_TO_DATE}, statuses);
             Assert.Equal(3, upgraded);
             Assert.Equal(new object[] {true, 7, true, 0}, loaded);
+        }
+
+        [Fact]
+        public void AVersionSetMadeFromThePreviousOneCarriesItsValuesThroughAnUpgrade()
+        {
+            using var game = StartWithValues();
+            var save = game.Project.GetElement<ISaveProjectManager>().Controller;
+            var loaded = new List<object>();
+            save.SubscribeCallbacks(_values, r => { r.SetValue(0u, 5); r.SetValue(2u, "hero"); }, r => loaded.AddRange(new object[] {r.GetValue<int>(0u), r.GetValue<string>(2u)}));
+            save.SaveFile(null);
+            Finish(game, save);
+
+            var newSet = new RegisterElementsVersionSetDefinition(1, _valuesRegister, _valuesRegister.LatestElementsSet);
+            foreach (var converter in newSet.ConvertersSet.Converters)
+            {
+                converter.ConverterAction = RegisterElementVersionConverterData.ConverterActionEnum.OVERRIDE;
+                converter.NewElement = newSet.Elements[converter.PrevElement.ID];
+            }
+            _valuesRegister.ElementsSets.Add(newSet);
+            save.UpgradeFile(null);
+            Finish(game, save);
+            save.LoadFile(null);
+            Finish(game, save);
+
+            Assert.Equal(new object[] {5, "hero"}, loaded);
         }
 
         [Fact]

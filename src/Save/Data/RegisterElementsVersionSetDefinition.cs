@@ -112,8 +112,8 @@ namespace ElleLia.Core.Save.Data
         }
 
         /// <summary>
-        /// Builds the converter from the given previous set, so that set must be non-null and
-        /// already have its elements.
+        /// Starts from copies of the given previous set's elements and builds the converter from
+        /// that set, so it must be non-null and already have its elements, each with its type.
         /// </summary>
         internal RegisterElementsVersionSetDefinition(
             uint p_index,
@@ -122,6 +122,7 @@ namespace ElleLia.Core.Save.Data
         {
             _index = p_index;
             _parentRegisterDefinition = p_parentRegisterDefinition;
+            _elements = Array.ConvertAll(p_prevSet.Elements, p_element => new SaveElementData(p_element.ID, p_element.TypeDefinition, p_element.DebugName));
             _convertersSet = new RegisterElementsVersionSetConverter(
                 p_prevSet,
                 this,

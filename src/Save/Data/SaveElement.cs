@@ -51,14 +51,14 @@ namespace ElleLia.Core.Save.Data
                 {
                     throw new Exception(
                         "Failed to get value from \"" + _debugName + "\"!" + 
-                        "\nExpected Type: \"" + _type.Name + "\"" + 
+                        "\nExpected Type: \"" + _type?.Name + "\"" + 
                         "\nPassed Value Type: \"" + typeof(T).Name + "\"\n");
                 }
                 else
                 {
                     Debug.LogWarning(
                         "Failed to get value from " + _debugName + "!" + 
-                        "\nExpected Type: \"" + _type.Name + "\"" + 
+                        "\nExpected Type: \"" + _type?.Name + "\"" + 
                         "\nPassed Value Type: \"" + typeof(T).Name + "\"" + 
                         "\nReturned default!");   
                     
@@ -83,14 +83,14 @@ namespace ElleLia.Core.Save.Data
                 {
                     throw new Exception(
                         "Failed to set value to \"" + _debugName + "\"!" + 
-                        "\nExpected Type: \"" + _type.Name + "\"" + 
+                        "\nExpected Type: \"" + _type?.Name + "\"" + 
                         "\nPassed Value Type: \"" + typeof(T).Name + "\"\n");
                 }
                 else
                 {
                     Debug.LogWarning(
                         "Failed to set value to \"" + _debugName + "\"!" + 
-                        "\nExpected Type: \"" + _type.Name + "\"" + 
+                        "\nExpected Type: \"" + _type?.Name + "\"" + 
                         "\nPassed Value Type: \"" + typeof(T).Name + "\"\n");
                     
                     return;

@@ -704,20 +704,22 @@ namespace ElleLia.Core.Save.Logic
                 var newElements = new List<RegisterStack.StackElement>(32);
                 
                 // Runtime elements use their own guid as both element and file guid. The
-                // definition guid is looked up as a register first, then as a container.
+                // definition guid is looked up as a register first, then as a container; an
+                // element whose definition is in neither gets no frame element and is skipped.
                 foreach (RuntimeSubElement element in p_parentElement.RegisterController.Data.RuntimeElementsData)
                 {
                     RegisterStack.StackElement stackElement = new RegisterStack.StackElement();
-                    newElements.Add(stackElement);
                     stackElement.LoadedMetadata = p_parentElement.LoadedMetadata?.SubElements.FirstOrDefault(x => x.ElementGuid == element.Guid);
                     if (_saveElementsDatabase.GuidToRegister.TryGetValue(element.DefinitionGuid, out RegisterDefinitionSO definition))
                     {
+                        newElements.Add(stackElement);
                         stackElement.RegisterController = CreateRegisterController(definition, element.Guid, p_fileData);
                         stackElement.Metadata = new SaveElementMetadata(definition.LastElementsSetIndex, element.DefinitionGuid, true, element.Guid, element.Guid);
                         p_parentElement.Metadata.SubElements.Add(stackElement.Metadata);
                     }
                     else if (_saveElementsDatabase.GuidToContainer.TryGetValue(element.DefinitionGuid, out SaveContainerDefinitionSO containerDefinition))
                     {
+                        newElements.Add(stackElement);
                         stackElement.ContainerDefinition =  containerDefinition;
                         stackElement.Metadata = new SaveElementMetadata(containerDefinition.Version, element.DefinitionGuid, true, element.Guid, element.Guid);
                         stackElement.ContainerParentRegister = p_parentElement.RegisterController;
@@ -778,8 +780,8 @@ namespace ElleLia.Core.Save.Logic
                 if (file.Name.EndsWith(_fileDefinition.FileExtension))
                 {
                     // Only files ending in the extension count. The stored name is the file name
-                    // with the extension text removed.
-                    _fileInstanceNames.Add(file.Name.Replace(_fileDefinition.FileExtension, ""));
+                    // without that ending.
+                    _fileInstanceNames.Add(file.Name.Substring(0, file.Name.Length - _fileDefinition.FileExtension.Length));
                 }
             }
         }

@@ -45,10 +45,18 @@ namespace ElleLia.Core.Save.Logic
         {
             p_asyncDispatcher.AddTask(new AsyncTask(() =>
             {
+                if (p_data.ReadFailed)
+                {
+                    throw new Exception($"Failed to read the file \"{p_data.Filename}\", so it is not written over!");
+                }
+
                 WriteToFileTask(p_data.FileData, p_data.FileData.BaseElementMetadata, p_data.OverwrittenRegisters, p_fileDefinition, p_saveElementsDatabase, p_overrideFilename);
             }, p_postCallback, p_failedCallback));
         }
 
+        /// <summary>
+        /// A missing or empty file gives fresh data; an existing file that can't be read gives null.
+        /// </summary>
         private static SaveFileData LoadData(SaveFileDefinitionSO p_fileDefinition, string p_overrideFilename = null)
         {
             string path = GetFilepath(p_fileDefinition, p_overrideFilename);
@@ -79,7 +87,7 @@ namespace ElleLia.Core.Save.Logic
                 if(file == null)
                 {
                     Debug.LogError($"Data in File at \"{path}\" is somehow null :?");
-                    return new SaveFileData();
+                    return null;
                 }
 
                 return file;
@@ -88,14 +96,14 @@ namespace ElleLia.Core.Save.Logic
             {
                 Debug.LogError("Caught error while loading data from file!\n");
                 Debug.LogException(e);
-                return new SaveFileData();
+                return null;
             }
         }
 
         private static SaveFileStatus CheckIsUpToDateTask(SaveFileDefinitionSO p_fileDefinition, SaveElementsDatabaseSO p_saveElementsDatabase, string p_overrideFilename = null)
         {
             SaveFileData data = LoadData(p_fileDefinition, p_overrideFilename);
-            if(data.BaseElementMetadata == null)
+            if(data?.BaseElementMetadata == null)
             {
                 return SaveFileStatus.FAILED;
             }
@@ -139,7 +147,11 @@ namespace ElleLia.Core.Save.Logic
 
         private static OperatingFileData StartOperatingTask(SaveFileDefinitionSO p_fileDefinition, string p_overrideFilename = null)
         {
+            // An unreadable file gives fresh data to walk, and FinishOperating then fails instead of
+            // writing it over the file.
             SaveFileData data = LoadData(p_fileDefinition, p_overrideFilename);
+            bool readFailed = data == null;
+            data ??= new SaveFileData();
             Dictionary<Guid, RegisterData> registersDict = new Dictionary<Guid, RegisterData>(data.RegistersData.Length);
             for(int i = 0; i < data.RegistersData.Length; i++)
             {
@@ -147,12 +159,12 @@ namespace ElleLia.Core.Save.Logic
             }
 
             string filename = string.IsNullOrEmpty(p_overrideFilename) ? p_fileDefinition.Filename : p_overrideFilename;
-            return new OperatingFileData(p_fileDefinition, filename, data, registersDict);
+            return new OperatingFileData(p_fileDefinition, filename, data, registersDict, readFailed);
         }
 
         private static void UpgradeFileTask(SaveFileDefinitionSO p_fileDefinition, SaveElementsDatabaseSO p_saveElementsDatabase, bool p_force, string p_overrideFilename = null)
         {
-            SaveFileData data = LoadData(p_fileDefinition, p_overrideFilename);
+            SaveFileData data = LoadData(p_fileDefinition, p_overrideFilename) ?? throw new Exception("Failed to read the file, so it is not upgraded!");
             SaveFileDataUtility.UpgradeData(data, p_saveElementsDatabase, p_force);
             WriteToFileTask(data, data.BaseElementMetadata, new (), p_fileDefinition, p_saveElementsDatabase, p_overrideFilename);
         }
@@ -219,13 +231,21 @@ namespace ElleLia.Core.Save.Logic
                 get;
             }
 
-            public OperatingFileData(SaveFileDefinitionSO p_definition, string p_filename, SaveFileData p_fileData, Dictionary<Guid, RegisterData> p_registersData)
+            /// <summary>
+            /// True when the existing file couldn't be read, so FileData is fresh and not the file's.
+            /// </summary>
+            public bool ReadFailed {
+                get;
+            }
+
+            public OperatingFileData(SaveFileDefinitionSO p_definition, string p_filename, SaveFileData p_fileData, Dictionary<Guid, RegisterData> p_registersData, bool p_readFailed)
             {
                 Filename = p_filename;
                 Definition = p_definition;
                 FileData = p_fileData;
                 OverwrittenRegisters = new List<RegisterController>(4096);
                 RegistersData = p_registersData;
+                ReadFailed = p_readFailed;
             }
         }
     }
