@@ -9,7 +9,7 @@ namespace ElleLia.Core.Save.Logic
         private readonly Action _func;
         private readonly Action? _postFunc;
         private readonly Action? _failedFunc;
-        private          bool   _done;
+        private volatile bool   _done;
         private          bool   _failed;
         
         public bool IsDone => this._done;
@@ -54,7 +54,7 @@ namespace ElleLia.Core.Save.Logic
     {
         private readonly Func<T>    _func;
         private readonly Action<T>? _postFunc;
-        private          bool       _done;
+        private volatile bool       _done;
         private          T?         _result;
         
         public bool IsDone => this._done;
