@@ -28,7 +28,7 @@ namespace ElleLia.Core.Management.Logic
             {
                 foreach (KeyValuePair<object, List<Coroutine>> coroutines in this._coroutinesLookup)
                 {
-                    if (coroutines.Key == p_publisher)
+                    if (Equals(coroutines.Key, p_publisher))
                     {
                         coroutines.Value.Add(coroutine);
                     }
@@ -55,7 +55,7 @@ namespace ElleLia.Core.Management.Logic
             {
                 foreach (KeyValuePair<object, List<Coroutine>> coroutines in this._coroutinesLookup)
                 {
-                    if (coroutines.Key == p_publisher)
+                    if (Equals(coroutines.Key, p_publisher))
                     {
                         // Stops the coroutine only if this publisher started it. The handle stays
                         // in the list after it is stopped.
@@ -80,7 +80,7 @@ namespace ElleLia.Core.Management.Logic
             {
                 foreach (KeyValuePair<object, List<Coroutine>> coroutines in this._coroutinesLookup)
                 {
-                    if (coroutines.Key != p_publisher)
+                    if (!Equals(coroutines.Key, p_publisher))
                     {
                         continue;
                     }
@@ -99,9 +99,9 @@ namespace ElleLia.Core.Management.Logic
                         }
                         else
                         {
-                            // RemoveAt shifts the list while i still advances, so the element
-                            // after a removed null is skipped on this pass.
-                            coroutines.Value.RemoveAt(i);
+                            // RemoveAt shifts the list, so i steps back to visit the element
+                            // that moved into the removed null's place.
+                            coroutines.Value.RemoveAt(i--);
                         }
                     }
                 }
@@ -127,7 +127,7 @@ namespace ElleLia.Core.Management.Logic
                     }
                     else
                     {
-                        coroutines.Value.RemoveAt(i);
+                        coroutines.Value.RemoveAt(i--);
                     }
                 }
             }
