@@ -1,9 +1,15 @@
 // Stand-in for UnityEngine.SceneManagement (Unity engine, not rebuilt): a list of build scenes that the
 // host registers, each with the code that builds its objects. A loaded scene holds its root objects;
-// loading a scene destroys the old scene's objects and runs the new one's builder.
+// loading a scene destroys the old scene's objects, runs the new one's builder and raises sceneLoaded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+}
 
 namespace UnityEngine.SceneManagement
 {
@@ -12,6 +18,11 @@ namespace UnityEngine.SceneManagement
         internal string Path;
         internal int BuildIndex;
         internal readonly List<Transform> Roots = new List<Transform>();
+    }
+
+    public enum LoadSceneMode
+    {
+        Single = 0
     }
 
     public struct Scene
@@ -37,6 +48,8 @@ namespace UnityEngine.SceneManagement
         private static SceneData s_active;
 
         internal static readonly SceneData DontDestroyOnLoadScene = new SceneData {Path = "DontDestroyOnLoad", BuildIndex = -1};
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static int loadedSceneCount => s_loaded.Count;
         public static int sceneCountInBuildSettings => s_buildScenes.Count;
@@ -71,6 +84,7 @@ namespace UnityEngine.SceneManagement
             s_active = new SceneData {Path = s_buildScenes[sceneBuildIndex].Path, BuildIndex = sceneBuildIndex};
             s_loaded.Add(s_active);
             s_buildScenes[sceneBuildIndex].Build();
+            sceneLoaded?.Invoke(new Scene(s_active), LoadSceneMode.Single);
         }
 
         /// <summary>The load happens in the next frame step, which then completes the operation.</summary>
@@ -111,6 +125,7 @@ namespace UnityEngine.SceneManagement
         internal static void UnloadAll()
         {
             s_pending.Clear();
+            sceneLoaded = null;
             foreach (var scene in s_loaded.ToArray()) Unload(scene);
             s_loaded.Clear();
             s_active = null;

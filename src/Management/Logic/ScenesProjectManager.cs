@@ -4,6 +4,7 @@ namespace ElleLia.Core.Management.Logic
     using System;
     using Architecture.Data;
     using Architecture.Logic;
+    using UnityEngine.Events;
     using UnityEngine.SceneManagement;
     using UnityEngine;
 
@@ -23,10 +24,16 @@ namespace ElleLia.Core.Management.Logic
         public void LoadScene(int p_sceneIndex)
         {
             this.OnLoadingScene?.Invoke(p_sceneIndex);
-            // LoadScene finishes on the next frame, so OnLoadedScene fires before the new scene
-            // has actually loaded.
+            // LoadScene finishes on the next frame, so OnLoadedScene waits for the scene's loaded
+            // event.
+            UnityAction<Scene, LoadSceneMode> onLoaded = null;
+            onLoaded = (p_scene, p_mode) =>
+            {
+                SceneManager.sceneLoaded -= onLoaded;
+                this.OnLoadedScene?.Invoke(p_sceneIndex);
+            };
+            SceneManager.sceneLoaded += onLoaded;
             SceneManager.LoadScene(p_sceneIndex);
-            this.OnLoadedScene?.Invoke(p_sceneIndex);
         }
 
         public AsyncOperation LoadSceneAsync(int p_sceneIndex)

@@ -28,7 +28,7 @@ namespace ElleLia.Core.UI.Logic
 
 		internal TooltipController(TooltipReferences p_tooltipReferences)
 		{
-			_screenSize = new Vector2(Screen.currentResolution.width, Screen.currentResolution.height);
+			_screenSize = new Vector2(Screen.width, Screen.height);
 			
 			TooltipReferences = p_tooltipReferences;
 			_originalParent = TooltipReferences.Transform.parent as RectTransform;

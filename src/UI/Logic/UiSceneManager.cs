@@ -14,7 +14,7 @@ namespace ElleLia.Core.UI.Logic
 {
 	/// <summary>
 	/// Builds the UI from a canvas prefab and panel schemes, then drives panel start, update and
-	/// dispose through its own events, and rescales tooltips whenever the screen resolution
+	/// dispose through its own events, and rescales tooltips whenever the window size
 	/// changes.
 	/// </summary>
 	public class UiSceneManager : LogicManager<ISceneContainer>, IUiSceneManager, ILateTickElement
@@ -463,6 +463,6 @@ namespace ElleLia.Core.UI.Logic
 			}
 		}
 
-		private Resolution GetCurrentResolution() => Screen.currentResolution;
+		private Resolution GetCurrentResolution() => new Resolution { width = Screen.width, height = Screen.height };
 	}
 }
