@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Screen, Resolution, Cursor and CursorLockMode (Unity engine, not
-// rebuilt): the screen size is what the host sets (1920x1080 until it does), and the window fills it;
-// the cursor keeps its lock state and visibility.
+// rebuilt): the window size is what the host sets (1920x1080 until it does); the cursor keeps its lock
+// state and visibility.
 namespace UnityEngine
 {
     public struct Resolution
@@ -11,14 +11,11 @@ namespace UnityEngine
 
     public sealed class Screen
     {
-        public static Resolution currentResolution { get; private set; } = new Resolution { width = 1920, height = 1080 };
-        public static int width => currentResolution.width;
-        public static int height => currentResolution.height;
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
 
-        /// <summary>Host-only, not part of the Unity engine: sets the screen size that currentResolution
-        /// reports and the window size that width and height report.</summary>
-        public static void SetCurrentResolution(int p_width, int p_height) =>
-            currentResolution = new Resolution { width = p_width, height = p_height };
+        /// <summary>Host-only, not part of the Unity engine: sets the window size that width and height report.</summary>
+        public static void SetCurrentResolution(int p_width, int p_height) => (width, height) = (p_width, p_height);
     }
 
     public enum CursorLockMode
