@@ -13,10 +13,10 @@ namespace ElleLia.Core.Animator.Logic
         public AnimationEventDefinitionSO DefaultActionEvent { get; }
         public AnimationEventDefinitionSO VfxActionEvent { get; }
         public AnimationProjectManager(IProjectContainer p_container, 
-            AnimationEventDefinitionSO p_defaultActionEv, 
+            AnimationEventDefinitionSO p_defaultActionEvent, 
             AnimationEventDefinitionSO p_vfxActionEvent) : base(p_container)
         {
-            DefaultActionEvent = p_defaultActionEv;
+            DefaultActionEvent = p_defaultActionEvent;
             VfxActionEvent = p_vfxActionEvent;
         }
     }
