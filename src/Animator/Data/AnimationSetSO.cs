@@ -54,56 +54,56 @@ namespace ElleLia.Core.Animator.Data
         
         public AnimationDataSO GetFirstAnimation(AnimationActionSO p_definition)
         {
-            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            AnimationActionReference actionReference = this.GetActionReference(p_definition);
             
-            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            if (actionReference == null || actionReference.Animations.Length == 0) return null;
             
-            actionSo.LastIndex = 0;
-            return actionSo.Animations[0];
+            actionReference.LastIndex = 0;
+            return actionReference.Animations[0];
         }
         
         public AnimationDataSO GetRandomAnimation(AnimationActionSO p_definition)
         {
-            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            AnimationActionReference actionReference = this.GetActionReference(p_definition);
             
-            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            if (actionReference == null || actionReference.Animations.Length == 0) return null;
             
-            int index = Random.Range(0, actionSo.Animations.Length);
+            int index = Random.Range(0, actionReference.Animations.Length);
 
             // With two or more clips, the same clip never repeats twice in a row; with one clip it
             // is returned every time.
-            while (index == actionSo.LastIndex && actionSo.Animations.Length > 1)
-                index = Random.Range(0, actionSo.Animations.Length);
+            while (index == actionReference.LastIndex && actionReference.Animations.Length > 1)
+                index = Random.Range(0, actionReference.Animations.Length);
             
-            actionSo.LastIndex = index;
-            return actionSo.Animations[actionSo.LastIndex];
+            actionReference.LastIndex = index;
+            return actionReference.Animations[actionReference.LastIndex];
         }
         
         public AnimationDataSO GetNextAnimation(AnimationActionSO p_definition)
         {
-            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            AnimationActionReference actionReference = this.GetActionReference(p_definition);
             
-            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            if (actionReference == null || actionReference.Animations.Length == 0) return null;
             
             // Wraps to 0 after the last clip; for example, with 3 clips the order is 0, 1, 2, 0.
-            int index = actionSo.LastIndex + 1;
+            int index = actionReference.LastIndex + 1;
 
-            if (index == actionSo.Animations.Length)
+            if (index == actionReference.Animations.Length)
                 index = 0;
             
-            actionSo.LastIndex = index;
-            return actionSo.Animations[actionSo.LastIndex];
+            actionReference.LastIndex = index;
+            return actionReference.Animations[actionReference.LastIndex];
         }
         
         public AnimationDataSO GetLastAnimation(AnimationActionSO p_definition)
         {
-            AnimationActionReference actionSo = this.GetActionReference(p_definition);
+            AnimationActionReference actionReference = this.GetActionReference(p_definition);
             
-            if (actionSo == null || actionSo.Animations.Length == 0) return null;
+            if (actionReference == null || actionReference.Animations.Length == 0) return null;
             
-            actionSo.LastIndex = actionSo.Animations.Length - 1;
+            actionReference.LastIndex = actionReference.Animations.Length - 1;
 
-            return actionSo.Animations[actionSo.LastIndex];
+            return actionReference.Animations[actionReference.LastIndex];
         }
     }
 }
