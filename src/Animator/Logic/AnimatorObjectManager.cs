@@ -303,15 +303,15 @@ namespace ElleLia.Core.Animator.Logic
         /// </summary>
         public AnimationDataSO GetSetAnimation(AnimationActionSO p_action, bool p_useDefaultFallback, PlaySetMode p_playSetMode = PlaySetMode.DefaultAnimation)
         {
-            AnimationDataSO sequence = GetStateAnimationFromData(_currentSet, p_action, p_playSetMode);
+            AnimationDataSO animationData = GetStateAnimationFromData(_currentSet, p_action, p_playSetMode);
 
-            if (sequence == null && _currentSet.FallbackData != null)
-                sequence = GetStateAnimationFromData(_currentSet.FallbackData, p_action, p_playSetMode);
+            if (animationData == null && _currentSet.FallbackData != null)
+                animationData = GetStateAnimationFromData(_currentSet.FallbackData, p_action, p_playSetMode);
 
-            if (sequence == null && p_useDefaultFallback)
-                sequence = GetStateAnimationFromData(_defaultSet, p_action, p_playSetMode);
+            if (animationData == null && p_useDefaultFallback)
+                animationData = GetStateAnimationFromData(_defaultSet, p_action, p_playSetMode);
 
-            return sequence;
+            return animationData;
         }
 
         private AnimationDataSO GetStateAnimationFromData(AnimationSetSO p_stateData, AnimationActionSO p_action, PlaySetMode p_playSetMode)
