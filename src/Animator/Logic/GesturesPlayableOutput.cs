@@ -30,14 +30,14 @@ namespace ElleLia.Core.Animator.Logic
         
         public IEnumerator Play(AnimationClip p_animationClip, AnimationPlayConfiguration p_playConfiguration, AnimationTask p_animationTask, Action p_finishCallback)
         {
-            var playMode = p_playConfiguration.PlayMode == ElleLia.Core.Animator.Data.PlayMode.Force;
+            var forcePlay = p_playConfiguration.PlayMode == ElleLia.Core.Animator.Data.PlayMode.Force;
             ConfigGesture config = p_playConfiguration.Config;
             AnimationLayerDefinitionSO layer = p_playConfiguration.Layer;
 
             // Force mode, or a looping gesture already playing, stops the current gesture with a
             // delay equal to the new gesture's delay plus fade in, so the old one stays until the
             // new one covers it.
-            if (playMode || this._activeGesture != null && this._activeGesture.Clip.isLooping)
+            if (forcePlay || this._activeGesture != null && this._activeGesture.Clip.isLooping)
                 this.Stop(config.DelayIn + config.TransitionIn, 0f);
             
             this._activeGesture = this.CreateGesture(p_animationClip, config, layer);
