@@ -109,13 +109,13 @@ namespace ElleLia.Core.Animator.Logic
                 Playable mixer = p_playable.GetInput(0);
                 // Mixer input 0 holds the animation that was underneath this gesture; it goes back
                 // to the output in place of the gesture.
-                Playable animatorPlayable = mixer.GetInput(0);
+                Playable basePlayable = mixer.GetInput(0);
                 Playable output = p_playable.GetOutput(0);
 
                 mixer.DisconnectInput(0);
                 output.DisconnectInput(0);
                 
-                output.ConnectInput(0, animatorPlayable, 0);
+                output.ConnectInput(0, basePlayable, 0);
                 output.SetInputWeight(0, 1f);
                 
                 p_playable.Destroy();
