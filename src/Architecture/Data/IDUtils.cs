@@ -22,9 +22,9 @@ namespace ElleLia.Core.Architecture.Data
             for (int i = index; i < p_id.Length; i++)
             {
                 char c = p_id[i];
-                bool p_bool = (c >= '0' && c <= '9') || (c >= 'A' && c <= 'F') || (c >= 'a' && c <= 'f') ;
+                bool isHexDigit = (c >= '0' && c <= '9') || (c >= 'A' && c <= 'F') || (c >= 'a' && c <= 'f') ;
                     
-                if(p_bool)
+                if(isHexDigit)
                 {
                     returnedString += p_id[i];
                 }
@@ -48,9 +48,9 @@ namespace ElleLia.Core.Architecture.Data
             {
                 char c = p_id[i];
                 
-                bool p_bool = (c >= '0' && c <= '9') || (c >= 'A' && c <= 'F') || (c >= 'a' && c <= 'f') ;
+                bool isHexDigit = (c >= '0' && c <= '9') || (c >= 'A' && c <= 'F') || (c >= 'a' && c <= 'f') ;
                 
-                if(!p_bool)
+                if(!isHexDigit)
                 {
                     return false;
                 }
