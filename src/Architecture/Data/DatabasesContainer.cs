@@ -56,9 +56,9 @@ namespace ElleLia.Core.Architecture.Data
             
             // The cast yields null both when the element is missing without throwing and when it
             // has a different type, so both cases report an invalid cast.
-            TElement container = db.GetElementByID(p_elementId, p_throwError) as TElement;
+            TElement element = db.GetElementByID(p_elementId, p_throwError) as TElement;
 
-            if (container == null)
+            if (element == null)
             {
                 if (p_throwError)
                 {
@@ -68,7 +68,7 @@ namespace ElleLia.Core.Architecture.Data
                 return null;
             }
             
-            return container;
+            return element;
         }
 
         #endregion
