@@ -12,7 +12,7 @@ namespace ElleLia.Core.Architecture.Data
     {
         #region Constructor
 
-        public ProjectBlockSignalManager(ProjectSignalBus p_sb) : base(p_sb)
+        public ProjectBlockSignalManager(ProjectSignalBus p_signalBus) : base(p_signalBus)
         {
         }
 

@@ -61,11 +61,11 @@ namespace ElleLia.Core.Architecture.Data
         #region Constructor
 
         public ProjectContainer(DiContainer p_zenjectCon, ProjectSignalBus p_signalBus,
-            IProjectBlockSignalManager p_bs, IDatabase[] p_databases)
+            IProjectBlockSignalManager p_blockSignalManager, IDatabase[] p_databases)
         {
             ZenjectContainer = p_zenjectCon;
             ProjectSignalBus = p_signalBus;
-            ProjectBlockSignalManager = p_bs;
+            ProjectBlockSignalManager = p_blockSignalManager;
 
             SetDatabases(p_databases);
         }

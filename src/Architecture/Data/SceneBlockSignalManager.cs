@@ -12,7 +12,7 @@ namespace ElleLia.Core.Architecture.Data
     {
         #region Constructor
 
-        public SceneBlockSignalManager(SceneSignalBus p_sb) : base(p_sb)
+        public SceneBlockSignalManager(SceneSignalBus p_signalBus) : base(p_signalBus)
         {
         }
 

@@ -45,12 +45,12 @@ namespace ElleLia.Core.Architecture.Data
         #region Constructor
 
         public SceneContainer(IProjectContainer p_project, DiContainer p_diContainer,
-            SceneSignalBus p_signalBus, ISceneBlockSignalManager p_bs)
+            SceneSignalBus p_signalBus, ISceneBlockSignalManager p_blockSignalManager)
         {
             _diContainer = p_diContainer;
             Project = p_project;
             SceneSignalBus = p_signalBus;
-            SceneBlockSignalManager = p_bs;
+            SceneBlockSignalManager = p_blockSignalManager;
             // Initial capacity 1024 only avoids early regrowth; the list grows past it as needed.
             _objects = new List<IObjectContainer>(1024);
 
