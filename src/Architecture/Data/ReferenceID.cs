@@ -33,8 +33,7 @@ namespace ElleLia.Core.Architecture.Data
                 {
                     // Special characters are stripped before validation, and the result always
                     // carries the upper-case 0x prefix.
-                    string s = TextUtility.RemoveSpecialCharacters(value);
-                    _hexID = IDUtils.GetValidatedHexString(s);
+                    _hexID = IDUtils.GetValidatedHexString(TextUtility.RemoveSpecialCharacters(value));
                 }
             }
         }

@@ -137,10 +137,8 @@ namespace ElleLia.Core.Architecture.Data
         public T InstantiatePrefabForComponent<T>(Object p_prefab, Vector3 p_position, Quaternion p_rotation,
             Transform p_parentTransform) where T : MonoBehaviour
         {
-            var component = InstantiatePrefab(p_prefab, p_position, p_rotation, p_parentTransform)
+            return InstantiatePrefab(p_prefab, p_position, p_rotation, p_parentTransform)
                 .GetComponent<T>();
-
-            return component;
         }
 
         #endregion
