@@ -68,7 +68,7 @@ namespace ElleLia.Core.Architecture.Data
             if (GameObject.CompareTag("Player"))
             {
                 IsPlayer = true;
-                ((ProjectContainer) Scene.Project).Player = this;
+                Scene.Project.Player = this;
             }
 
             // A container made during a pause starts paused, then follows the project's toggles.
@@ -172,7 +172,7 @@ namespace ElleLia.Core.Architecture.Data
 
             if (IsEnabled) Disable();
 
-            if (IsPlayer && Scene.Project.Player == this) ((ProjectContainer) Scene.Project).Player = null;
+            if (IsPlayer && Scene.Project.Player == this) Scene.Project.Player = null;
 
             base.Dispose();
         }

@@ -70,7 +70,7 @@ namespace ElleLia.Core.Architecture.Data
                 }
             }
             
-            _value = Convert.ToUInt32(l_intValue);
+            _value = l_intValue;
         }
         
         public static bool operator ==(UintID p_1, UintID p_2) => p_1.Value == p_2.Value;

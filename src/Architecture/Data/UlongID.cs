@@ -89,7 +89,7 @@ namespace ElleLia.Core.Architecture.Data
                 }
             }
             
-            _value = Convert.ToUInt64(l_intValue);
+            _value = l_intValue;
         }
         
         public static bool operator ==(UlongID p_1, UlongID p_2) => p_1.Value == p_2.Value;
