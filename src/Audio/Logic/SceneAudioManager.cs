@@ -85,7 +85,7 @@ namespace ElleLia.Core.Audio.Logic
             
             AkGameObj Generate()
             {
-                var obj = new GameObject("Audio_Object")
+                var audioObject = new GameObject("Audio_Object")
                 {
                     transform =
                     {
@@ -93,7 +93,7 @@ namespace ElleLia.Core.Audio.Logic
                     }
                 };
 
-                var component = obj.AddComponent<AkGameObj>();
+                var component = audioObject.AddComponent<AkGameObj>();
                 // Emitters are disabled while idle in the pool and enabled only while an event
                 // plays.
                 component.enabled = false;
