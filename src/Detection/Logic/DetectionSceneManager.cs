@@ -74,8 +74,7 @@ namespace ElleLia.Core.Detection.Logic
             var list = _detectableLists.FirstOrDefault(p_list => p_list.GetType() == typeof(DetectableList<T>));
             if (list != null)
             {
-                var result = GetObjectsInRange<T>(list, p_callerTransform, p_range);
-                return result;
+                return GetObjectsInRange<T>(list, p_callerTransform, p_range);
             }
             
             return new List<T>();
@@ -89,8 +88,7 @@ namespace ElleLia.Core.Detection.Logic
             var list = _detectableLists.FirstOrDefault(p_list => p_list.GetType() == typeof(DetectableList<T>));
             if (list != null)
             {
-                var result = GetObjectsInRange<T>(list, p_position, p_range);
-                return result;
+                return GetObjectsInRange<T>(list, p_position, p_range);
             }
             
             return new List<T>();
