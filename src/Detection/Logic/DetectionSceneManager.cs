@@ -32,10 +32,9 @@ namespace ElleLia.Core.Detection.Logic
                 _detectableLists.Add(new DetectableList<IDetectable>());
             }
             
-            var check = new DetectableList<T>();
             // Lists are matched by exact runtime type, so DetectableList<A> and DetectableList<B>
             // stay separate even if A derives from B.
-            var list = _detectableLists.FirstOrDefault(x => x.GetType() == check.GetType());
+            var list = _detectableLists.FirstOrDefault(x => x.GetType() == typeof(DetectableList<T>));
             if (list != null)
             {
                 list.Add(p_detectable);
@@ -53,8 +52,7 @@ namespace ElleLia.Core.Detection.Logic
 
         public void RemoveDetectableElement<T>(IDetectable p_detectable) where T : IDetectable
         {
-            var check = new DetectableList<T>();
-            var list = _detectableLists.FirstOrDefault(p_list => p_list.GetType() == check.GetType());
+            var list = _detectableLists.FirstOrDefault(p_list => p_list.GetType() == typeof(DetectableList<T>));
             // Nothing is removed when no list exists for T, not even from the catch-all list.
             if (list == null)
             {
