@@ -203,12 +203,12 @@ namespace ElleLia.Core.Effects.Logic
                 TEffectData data = _datas[i];
 
                 var dataRegister = dataSaveRegisters.GetRegisterByType(data.GetType());
-                System.Guid dataRegistID = p_register.CreateRuntimeRegister(dataRegister);
+                System.Guid dataRegisterID = p_register.CreateRuntimeRegister(dataRegister);
                 // Each effect writes into its own runtime register, picked by the effect's runtime
                 // type; the map of register id to type lets Load recreate the right class.
-                p_register.SubscribeRuntimeRegisterSaveCallback(dataRegistID, (register) => data.Save(register, p_effectsDatabase));
+                p_register.SubscribeRuntimeRegisterSaveCallback(dataRegisterID, (register) => data.Save(register, p_effectsDatabase));
 
-                dataRegisters[dataRegistID] = _datas[i].GetType();
+                dataRegisters[dataRegisterID] = _datas[i].GetType();
             }
 
             // Slot 0 holds the definition id and slot 1 the register map; Load reads the same

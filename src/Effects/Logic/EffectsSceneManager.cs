@@ -186,11 +186,11 @@ namespace ElleLia.Core.Effects.Logic
                 
                 // Every controller shares the same base register definition; the saved type tells
                 // them apart on load.
-                var controllerRegist = _database.SaveRegisters.BaseEffectControllerRegister;
-                System.Guid controllerRegistID = p_register.CreateRuntimeRegister(controllerRegist);
-                p_register.SubscribeRuntimeRegisterSaveCallback(controllerRegistID, (register) => controller.Save(register, _database));
+                var controllerRegister = _database.SaveRegisters.BaseEffectControllerRegister;
+                System.Guid controllerRegisterID = p_register.CreateRuntimeRegister(controllerRegister);
+                p_register.SubscribeRuntimeRegisterSaveCallback(controllerRegisterID, (register) => controller.Save(register, _database));
 
-                controllerRegisters[controllerRegistID] = _effectsControllers[i].GetType();
+                controllerRegisters[controllerRegisterID] = _effectsControllers[i].GetType();
             }
             
             p_register.SetValue(0, controllerRegisters);
