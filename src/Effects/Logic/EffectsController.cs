@@ -232,10 +232,10 @@ namespace ElleLia.Core.Effects.Logic
                 return;
             }
 
-            foreach (var registerID in effectDataRegisters)
+            foreach (var registerEntry in effectDataRegisters)
             {
-                System.Type dataType = registerID.Value;
-                p_register.SubscribeRuntimeRegisterLoadCallback(registerID.Key, (register) =>
+                System.Type dataType = registerEntry.Value;
+                p_register.SubscribeRuntimeRegisterLoadCallback(registerEntry.Key, (register) =>
                 {
                     // Effect types need a public parameterless constructor to be created here.
                     IEffectData dataInstance = (IEffectData)System.Activator.CreateInstance(dataType);

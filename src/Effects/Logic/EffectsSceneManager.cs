@@ -208,11 +208,11 @@ namespace ElleLia.Core.Effects.Logic
             _lookupControllers.Clear();
 
             var controllerRegisters = p_register.GetValue<Dictionary<System.Guid, System.Type>>(0);
-            foreach (var registerID in controllerRegisters)
+            foreach (var registerEntry in controllerRegisters)
             {
-                System.Type controllerType = registerID.Value;
+                System.Type controllerType = registerEntry.Value;
 
-                p_register.SubscribeRuntimeRegisterLoadCallback(registerID.Key, (register) =>
+                p_register.SubscribeRuntimeRegisterLoadCallback(registerEntry.Key, (register) =>
                 {
                     // Controller types need a constructor taking the scene container.
                     IEffectsController controller = (IEffectsController)Activator.CreateInstance(controllerType, Container);
