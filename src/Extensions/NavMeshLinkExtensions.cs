@@ -4,7 +4,7 @@ using Unity.AI.Navigation;
 
 namespace ElleLia.Core.Extensions
 {
-    public static class NavMashLinkExtensions
+    public static class NavMeshLinkExtensions
     {
         /// <summary>
         /// Moves the start point onto the nearest navmesh position within p_maxDistance, sampling
