@@ -36,7 +36,7 @@ namespace ElleLia.Core.Input.Logic
 
             // Kept as a separate subscription so listeners that need the callback context get it
             // alongside the plain event.
-            p_action.performed += contex => OnPerformedWithContext?.Invoke(contex);
+            p_action.performed += context => OnPerformedWithContext?.Invoke(context);
         }
     }
 }
