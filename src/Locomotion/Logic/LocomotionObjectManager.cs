@@ -71,15 +71,15 @@ namespace ElleLia.Core.Locomotion.Logic
         private void StateChangedHandler(AnimationSetSO p_animationState)
         {
             // A set without locomotion data leaves the current overrides untouched.
-            LocomotionAnimationsDataSO locomotionSet = p_animationState.Locomotion;
-            if (locomotionSet == null)
+            LocomotionAnimationsDataSO locomotionData = p_animationState.Locomotion;
+            if (locomotionData == null)
             {
                 return;
             }
 
             // Null clip data assigns null, which clears the override for that clip.
-            this.AnimatorManager.AnimatorController[N_STAND_IDLE] = locomotionSet.IdleAnimationData?.Animation;
-            this.AnimatorManager.AnimatorController[N_STAND_F] = locomotionSet.SprintAnimationData?.Animation;
+            this.AnimatorManager.AnimatorController[N_STAND_IDLE] = locomotionData.IdleAnimationData?.Animation;
+            this.AnimatorManager.AnimatorController[N_STAND_F] = locomotionData.SprintAnimationData?.Animation;
         }
 
         protected virtual void OnInitialize()
