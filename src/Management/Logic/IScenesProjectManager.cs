@@ -30,7 +30,7 @@ namespace ElleLia.Core.Management.Logic
         /// <summary>
         /// Turns a scene ID string into a build index. Check SceneIdIsInBuild first.
         /// </summary>
-        int GetBuildIndexByID(string p_iD);
+        int GetBuildIndexByID(string p_id);
         string GetActiveSceneID();
         bool SceneIdIsInBuild(string p_sceneID);
         List<string> GetAllBindScenesNames();
