@@ -59,10 +59,10 @@ namespace ElleLia.Core.Management.Logic
                     {
                         // Stops the coroutine only if this publisher started it. The handle stays
                         // in the list after it is stopped.
-                        Coroutine coroutineToRemove = coroutines.Value.FirstOrDefault(x => x == p_coroutine);
-                        if (coroutineToRemove != null)
+                        Coroutine coroutineToStop = coroutines.Value.FirstOrDefault(x => x == p_coroutine);
+                        if (coroutineToStop != null)
                         {
-                            base.StopCoroutine(coroutineToRemove);
+                            base.StopCoroutine(coroutineToStop);
                         }
                     }
                 }
