@@ -37,14 +37,14 @@ namespace ElleLia.Core.Management.Logic
             // Rows start at 20 px, below the title bar, and step by 30 px. The fixed 500 px window
             // clips long scene lists.
             var offset = 20;
-            var scenesName = this._scenesManager.GetAllBindScenesNames();
-            for (int i = 0; i < scenesName.Count; i++)
+            var sceneNames = this._scenesManager.GetAllBindScenesNames();
+            for (int i = 0; i < sceneNames.Count; i++)
             {
-                if (GUI.Button(new Rect(5, offset, 490, 25), scenesName[i] ?? string.Empty))
+                if (GUI.Button(new Rect(5, offset, 490, 25), sceneNames[i] ?? string.Empty))
                 {
                     // Looks up the index by name. GetBuildIndexByID returns -1 when the name is
                     // not found.
-                    this._scenesManager.LoadScene(this._scenesManager.GetBuildIndexByID(scenesName[i]));
+                    this._scenesManager.LoadScene(this._scenesManager.GetBuildIndexByID(sceneNames[i]));
                 }
 
                 offset += 30;
