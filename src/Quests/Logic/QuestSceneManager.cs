@@ -224,7 +224,7 @@ namespace ElleLia.Core.Quests.Logic
             Dictionary<UintID, Guid> questLookup = new Dictionary<UintID, Guid>();
             foreach (Quest quest in this._quests)
             {
-                Guid registerGUID = p_register.CreateRuntimeRegister("c1b71654-8943-4feb-8715-79d7803494f9");
+                Guid registerGUID = p_register.CreateRuntimeRegister(Quest.SAVE_REGISTER_ID);
                 // Throws if the database has no save container mapping for a quest's scheme.
                 SaveContainerDefinitionSO saveContainer = this._questsDatabase.QuestToSaveContainer[quest.Scheme].SaveContainer;
                 // The lambda captures this iteration's quest and container. The quest writes its
