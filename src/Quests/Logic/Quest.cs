@@ -219,7 +219,7 @@ namespace ElleLia.Core.Quests.Logic
             }
 
             // Read before deactivation clears visibility; only visible nodes advance the chain.
-            bool removeFromVisible = _visibleNodes.Contains(p_node);
+            bool wasVisible = _visibleNodes.Contains(p_node);
             DeactivateNode(p_node);
             OnProcess?.Invoke(this);
 
@@ -230,7 +230,7 @@ namespace ElleLia.Core.Quests.Logic
                 return;
             }
 
-            if (!removeFromVisible)
+            if (!wasVisible)
             {
                 return;
             }
