@@ -251,7 +251,7 @@ namespace ElleLia.Core.Quests.Logic
             this._activeQuests.Clear();
             this._quests.Clear();
 
-            HashSet<Guid> activeQuests = p_register.GetValue<Guid[]>(0).ToHashSet();
+            HashSet<Guid> activeQuestGuids = p_register.GetValue<Guid[]>(0).ToHashSet();
             var questLookup = p_register.GetValue<Dictionary<UintID, Guid>>(1);
             foreach (QuestSchemeSO questScheme in this._questsDatabase.Elements)
             {
@@ -262,7 +262,7 @@ namespace ElleLia.Core.Quests.Logic
 
                 // As in InitializeQuests, unlocked quests get handlers and are initialized, and so do
                 // the saved active ones; other locked quests wait for StartQuest.
-                bool isActive = activeQuests.Contains(questScheme.GUID);
+                bool isActive = activeQuestGuids.Contains(questScheme.GUID);
                 if (questScheme.LockedAtStartup == false || isActive)
                 {
                     quest.OnStart += this.StartQuestHandler;
