@@ -38,7 +38,7 @@ namespace ElleLia.Core.Save.Data
 
         public Guid ElementGuid => _elementGuid;
 
-        public Guid FileElementElementGuid => _fileElementGuid;
+        public Guid FileElementGuid => _fileElementGuid;
 
         public bool RuntimeCreated => _runtimeCreated;
 

@@ -675,7 +675,7 @@ namespace ElleLia.Core.Save.Logic
                         loadedElement.ElementGuid == element.Guid);
                     if (loadedSaveMetadata != null)
                     {
-                        fileElementGuid = loadedSaveMetadata.FileElementElementGuid;
+                        fileElementGuid = loadedSaveMetadata.FileElementGuid;
                     }
                     stackElement.LoadedMetadata = loadedSaveMetadata;
                     if (element.Type == SaveContainerElement.ElementType.REGISTER)

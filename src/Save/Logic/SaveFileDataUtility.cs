@@ -117,7 +117,7 @@ namespace ElleLia.Core.Save.Logic
 
             void CacheGuidsToMetadata(SaveElementMetadata p_elementMetadata, Dictionary<Guid, SaveElementMetadata> p_cache)
             {
-                p_cache[p_elementMetadata.FileElementElementGuid] = p_elementMetadata;
+                p_cache[p_elementMetadata.FileElementGuid] = p_elementMetadata;
                 for (int i = 0; i < p_elementMetadata.SubElements.Count; i++)
                 {
                     CacheGuidsToMetadata(p_elementMetadata.SubElements[i], p_cache);
@@ -148,7 +148,7 @@ namespace ElleLia.Core.Save.Logic
                     return; // Definition is missing, its expected that sub elements cannot be found either, so not trying to remove them
                 }
 
-                p_guids.Add(p_elementMetadata.FileElementElementGuid);
+                p_guids.Add(p_elementMetadata.FileElementGuid);
                 for (int i = 0; i < p_elementMetadata.SubElements.Count; i++)
                 {
                     GetGuidsFromSubElements(p_elementMetadata.SubElements[i], p_guids);
@@ -210,7 +210,7 @@ namespace ElleLia.Core.Save.Logic
         {
             void GetSubElementGuids(SaveElementMetadata p_metadata, List<Guid> p_guids)
             {
-                p_guids.Add(p_metadata.FileElementElementGuid);
+                p_guids.Add(p_metadata.FileElementGuid);
                 for(int i = 0; i < p_metadata.SubElements.Count; i++)
                 {
                     GetSubElementGuids(p_metadata.SubElements[i], p_guids);
