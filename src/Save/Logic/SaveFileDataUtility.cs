@@ -68,7 +68,7 @@ namespace ElleLia.Core.Save.Logic
 
         internal static void RemoveUnusedRegisters(SaveFileData p_data, SaveElementMetadata p_baseElementMetadata, SaveElementsDatabaseSO p_elementsDatabase)
         {
-            List<Guid> guidsToRemove = GetGuidsRoRemove(p_data, p_baseElementMetadata, p_elementsDatabase);
+            List<Guid> guidsToRemove = GetGuidsToRemove(p_data, p_baseElementMetadata, p_elementsDatabase);
             p_data.RemoveRegisters(guidsToRemove);
         }
 
@@ -125,7 +125,7 @@ namespace ElleLia.Core.Save.Logic
             }
         }
 
-        private static List<Guid> GetGuidsRoRemove(SaveFileData p_data, SaveElementMetadata p_baseElementMetadata, SaveElementsDatabaseSO p_elementsDatabase)
+        private static List<Guid> GetGuidsToRemove(SaveFileData p_data, SaveElementMetadata p_baseElementMetadata, SaveElementsDatabaseSO p_elementsDatabase)
         {
             List<Guid> guids = new List<Guid>(1024);
             HashSet<Guid> guidsInMetadata = new HashSet<Guid>(1024);
