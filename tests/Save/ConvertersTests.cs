@@ -68,8 +68,8 @@ namespace ElleLia.Core.Tests.Save
             }, r => loaded.AddRange(new object[]
             {
                 SaveUtility.DictionaryIntToEnumKeys<InputLayout, int>(r.GetValue<Dictionary<int, int>>(0u)),
-                SaveUtility.DictionaryEnumValuesToInt<int, GameType>(r.GetValue<Dictionary<int, int>>(1u)),
-                SaveUtility.DictionaryEnumToInt<InputLayout, GameType>(r.GetValue<Dictionary<int, int>>(2u))
+                SaveUtility.DictionaryIntToEnumValues<int, GameType>(r.GetValue<Dictionary<int, int>>(1u)),
+                SaveUtility.DictionaryIntToEnum<InputLayout, GameType>(r.GetValue<Dictionary<int, int>>(2u))
             }));
 
             save.SaveFile(null);

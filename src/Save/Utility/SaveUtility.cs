@@ -71,7 +71,7 @@ namespace ElleLia.Core.Save.Utility
             return output;
         }
 
-        public static Dictionary<TKey, TEnumValue> DictionaryEnumValuesToInt<TKey, TEnumValue>(Dictionary<TKey, int> p_dictionary)
+        public static Dictionary<TKey, TEnumValue> DictionaryIntToEnumValues<TKey, TEnumValue>(Dictionary<TKey, int> p_dictionary)
             where TEnumValue : Enum
         {
             var output = new Dictionary<TKey, TEnumValue>(p_dictionary.Count);
@@ -84,7 +84,7 @@ namespace ElleLia.Core.Save.Utility
             return output;
         }
         
-        public static Dictionary<TEnumKey, TEnumValue> DictionaryEnumToInt<TEnumKey, TEnumValue>(Dictionary<int, int> p_dictionary)
+        public static Dictionary<TEnumKey, TEnumValue> DictionaryIntToEnum<TEnumKey, TEnumValue>(Dictionary<int, int> p_dictionary)
             where TEnumKey : Enum
             where TEnumValue : Enum
         {
