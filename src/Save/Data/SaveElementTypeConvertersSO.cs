@@ -60,11 +60,11 @@ namespace ElleLia.Core.Save.Data
         {
             if (p_value is float f)
             {
-                return (int)Mathf.CeilToInt(f);
+                return Mathf.CeilToInt(f);
             }
             else if (p_value is double d)
             {
-                return (int)Mathf.CeilToInt((float)d);
+                return Mathf.CeilToInt((float)d);
             }
 
             return 0;
@@ -106,11 +106,11 @@ namespace ElleLia.Core.Save.Data
         {
             if (p_value is float f)
             {
-                return (int)Mathf.FloorToInt(f);
+                return Mathf.FloorToInt(f);
             }
             else if (p_value is double d)
             {
-                return (int)Mathf.FloorToInt((float)d);
+                return Mathf.FloorToInt((float)d);
             }
 
             return 0;
