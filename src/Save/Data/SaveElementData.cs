@@ -49,7 +49,7 @@ namespace ElleLia.Core.Save.Data
             _valueTypeDefinition?.Name ?? "none";
 
         internal Type ValueType => 
-            _valueTypeDefinition?.Type ?? null;
+            _valueTypeDefinition?.Type;
 
         internal SaveElementTypeDefinitionSO TypeDefinition => _valueTypeDefinition;
 
