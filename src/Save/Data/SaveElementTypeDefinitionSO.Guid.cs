@@ -10,9 +10,9 @@ namespace ElleLia.Core.Save.Data
         
         public override object DefaultValue => _defaultValue;
 
-        internal GuidTypeInspectorValue(Guid _default)
+        internal GuidTypeInspectorValue(Guid p_default)
         {
-            _defaultValue = _default;
+            _defaultValue = p_default;
         }
 
         public override TypeInspectorValue Copy()
