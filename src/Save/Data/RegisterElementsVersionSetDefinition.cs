@@ -144,7 +144,7 @@ namespace ElleLia.Core.Save.Data
 
         public string Title => $"Version Set: {_index}";
 
-        private bool _edior_isConverterNotNull => _convertersSet != null; 
+        private bool _editor_isConverterNotNull => _convertersSet != null; 
 
         private void AddElement()
         {
