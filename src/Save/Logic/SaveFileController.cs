@@ -130,8 +130,8 @@ namespace ElleLia.Core.Save.Logic
                 registersData[p_overwrittenRegisters[i].Guid] = p_overwrittenRegisters[i].Data;
             }
 
-            SaveFileData c_tempSaveFileStructure = new SaveFileData(DateTime.Now.Ticks, registersData.Values.ToArray(), p_baseElementMetadata);
-            byte[] data = SerializationUtility.SerializeValue(c_tempSaveFileStructure, p_fileDefinition.CurrentFormat.DataFormat);
+            SaveFileData fileData = new SaveFileData(DateTime.Now.Ticks, registersData.Values.ToArray(), p_baseElementMetadata);
+            byte[] data = SerializationUtility.SerializeValue(fileData, p_fileDefinition.CurrentFormat.DataFormat);
 
             byte[] indexData = BitConverter.GetBytes(p_fileDefinition.Formats.Count - 1);
             if (p_fileDefinition.CurrentFormat.Compression)
