@@ -171,10 +171,10 @@ namespace ElleLia.Core.Save.Logic
                         break;
 
                     case RegisterElementVersionConverterData.ConverterActionEnum.CONVERT_VALUE:
-                        var elementCurrentData_new = newData.GetRawElement(convertersSet.Converters[i].NewElement.ID);
+                        var elementNewData = newData.GetRawElement(convertersSet.Converters[i].NewElement.ID);
                         SaveElementTypeConverterSO converter = convertersSet.Converters[i].TypeConverter;
-                        elementCurrentData_new.RawValue = converter.Convert(elementCurrentData.RawValue);
-                        newData.SetRawElement(convertersSet.Converters[i].NewElement.ID, elementCurrentData_new);
+                        elementNewData.RawValue = converter.Convert(elementCurrentData.RawValue);
+                        newData.SetRawElement(convertersSet.Converters[i].NewElement.ID, elementNewData);
                         break;
 
                     case RegisterElementVersionConverterData.ConverterActionEnum.OVERRIDE:
