@@ -671,8 +671,8 @@ namespace ElleLia.Core.Save.Logic
                     // starts fresh. Matched elements keep the guid under which their data was
                     // stored.
                     Guid fileElementGuid = Guid.NewGuid();
-                    SaveElementMetadata loadedSaveMetadata = loadedElement?.SubElements.FirstOrDefault(loadedElement =>
-                        loadedElement.ElementGuid == element.Guid);
+                    SaveElementMetadata loadedSaveMetadata = loadedElement?.SubElements.FirstOrDefault(p_metadata =>
+                        p_metadata.ElementGuid == element.Guid);
                     if (loadedSaveMetadata != null)
                     {
                         fileElementGuid = loadedSaveMetadata.FileElementGuid;
