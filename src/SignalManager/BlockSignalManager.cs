@@ -24,9 +24,9 @@ namespace ElleLia.Core.SignalManager
         private readonly Dictionary<Type, int> _activeBlockers;
         protected TSignalBusType SignalBus { get; }
 
-        protected BlockSignalManager(TSignalBusType p_sb)
+        protected BlockSignalManager(TSignalBusType p_signalBus)
         {
-            SignalBus = p_sb;
+            SignalBus = p_signalBus;
             _blockers = new Dictionary<Type, List<Type>>();
             _activeBlockers = new Dictionary<Type, int>();
         }

@@ -8,7 +8,7 @@ namespace ElleLia.Core.SignalManager
     public sealed class ObjectBlockSignalManager : BlockSignalManager<IObjectSignalBlocker, ObjectSignalBus>,
         IObjectBlockingSignalManager
     {
-        public ObjectBlockSignalManager(ObjectSignalBus p_sb) : base(p_sb)
+        public ObjectBlockSignalManager(ObjectSignalBus p_signalBus) : base(p_signalBus)
         {
             
         }
