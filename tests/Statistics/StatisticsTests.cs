@@ -96,7 +96,7 @@ namespace ElleLia.Core.Tests.Statistics
             foreach (RegenerationMode mode in Enum.GetValues(typeof(RegenerationMode)))
             {
                 var stat = new ExhaustibleStatistic(data, null);
-                stat.ResolveDependecies(new[] {strength});
+                stat.ResolveDependencies(new[] {strength});
                 stat.SetRegenerationMode(mode);
                 stat.ResetRegenerationTimers();
                 stat.Regenerate();

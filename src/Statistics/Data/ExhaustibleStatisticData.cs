@@ -67,7 +67,7 @@ namespace ElleLia.Core.Statistics.Data
         /// Builds a new array on every access. It lists parent IDs in field order and keeps
         /// duplicates, so two fields tied to the same stat give the same ID twice.
         /// </summary>
-        public UintID[] Dependecies => new ExhaustibleStatisticValueData[]
+        public UintID[] Dependencies => new ExhaustibleStatisticValueData[]
             {
                 _initialValue,
                 _minValue,

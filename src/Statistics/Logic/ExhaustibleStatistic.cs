@@ -77,7 +77,7 @@ namespace ElleLia.Core.Statistics.Logic
         /// entries are skipped. The value is reset to its initial amount afterwards, so this must
         /// run before the statistic is used.
         /// </summary>
-        public void ResolveDependecies(IStatistic[] p_dependencies)
+        public void ResolveDependencies(IStatistic[] p_dependencies)
         {
             void TryAssign(ExhaustibleStatisticValue p_value, IStatistic p_stat)
             {

@@ -28,7 +28,7 @@ namespace ElleLia.Core.Statistics.Logic
         /// <summary>
         /// Hands over the statistics this one depends on.
         /// </summary>
-        void ResolveDependecies(IStatistic[] p_dependencies);
+        void ResolveDependencies(IStatistic[] p_dependencies);
         /// <summary>
         /// Limits which regeneration directions are allowed; ResetRegenerationMode restores the
         /// default.

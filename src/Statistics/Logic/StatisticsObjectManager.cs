@@ -155,7 +155,7 @@ namespace ElleLia.Core.Statistics.Logic
                 ExhaustibleStatisticDefinitionSO statisticDefinition = _statisticsDatabase.GetExhaustibleStatisticDefinition(_config.ExhaustibleStatisticsData[i].StatisticID.GetUintID());
                 ExhaustibleStatistic exhaustibleStatistic = new ExhaustibleStatistic(_config.ExhaustibleStatisticsData[i], statisticDefinition);
 
-                UintID[] dependencies = exhaustibleStatistic.Data.Dependecies;
+                UintID[] dependencies = exhaustibleStatistic.Data.Dependencies;
                 IStatistic[] dependencyStats = new IStatistic[dependencies.Length];
 
                 // A missing dependency is fatal here rather than being skipped.
@@ -167,7 +167,7 @@ namespace ElleLia.Core.Statistics.Logic
                     dependencyStats[j] = _statistics[dependencies[j]];
                 }
 
-                exhaustibleStatistic.ResolveDependecies(dependencyStats);
+                exhaustibleStatistic.ResolveDependencies(dependencyStats);
 
                 _exhaustibles.Add(_config.ExhaustibleStatisticsData[i].StatisticID.GetUintID(), exhaustibleStatistic);
 
