@@ -13,7 +13,7 @@ namespace ElleLia.Core.Statistics.Data
         [SerializeField]
         private ExhaustibleStatisticData[] _exhaulisterStatistics;
 
-        public ExhaustibleStatisticData[] ExhaulisterStatistics => _exhaulisterStatistics;
+        public ExhaustibleStatisticData[] ExhaustibleStatistics => _exhaulisterStatistics;
 
         /// <summary>
         /// Has an empty body, so calling it checks nothing.

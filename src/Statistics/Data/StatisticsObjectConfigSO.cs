@@ -10,7 +10,7 @@ namespace ElleLia.Core.Statistics.Data
         /// These throw if either serialized wrapper is null.
         /// </summary>
         public StatisticData[] StatisticsData => _statisticsData.Statistics;
-        public ExhaustibleStatisticData[] ExhaustibleStatisticsData => _exhaustibleStatisticsData.ExhaulisterStatistics;
+        public ExhaustibleStatisticData[] ExhaustibleStatisticsData => _exhaustibleStatisticsData.ExhaustibleStatistics;
 
         [SerializeField]
         private ManagerStatisticData _statisticsData;
