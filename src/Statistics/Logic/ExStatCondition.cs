@@ -44,11 +44,11 @@ namespace ElleLia.Core.Statistics.Logic
         
         public void Activate(IObjectContainer p_container)
         {
-            IStatisticsObjectManager m = p_container.GetElement<IStatisticsObjectManager>(false);
+            IStatisticsObjectManager manager = p_container.GetElement<IStatisticsObjectManager>(false);
 
             // An object without a statistics manager counts as met right away, so the condition
             // never blocks.
-            if (m == null)
+            if (manager == null)
             {
                 _isMet = true;
                 OnMet?.Invoke();
@@ -61,7 +61,7 @@ namespace ElleLia.Core.Statistics.Logic
                 return;
             }
 
-            _exStatistic = m.GetExhaustibleStatistic(new UlongID(_statisticReference.ReferenceID).GetUintID(), false);
+            _exStatistic = manager.GetExhaustibleStatistic(new UlongID(_statisticReference.ReferenceID).GetUintID(), false);
 
             // A stat that this object lacks also counts as met at once.
             if (_exStatistic == null)
