@@ -86,9 +86,9 @@ namespace ElleLia.Core.Time.Logic
             float currentTimeModeScale = _timeConfigurations.First(x => x.TimeMode == CurrentTimeMode).Scale;
             float targetTimeModeScale = _timeConfigurations.First(x => x.TimeMode == p_targetTimeMode).Scale;
             
-            for ( float myDeltaTime = UnityEngine.Time.deltaTime; myDeltaTime <= p_effectSpeed; myDeltaTime += UnityEngine.Time.unscaledDeltaTime)
+            for ( float elapsedTime = UnityEngine.Time.deltaTime; elapsedTime <= p_effectSpeed; elapsedTime += UnityEngine.Time.unscaledDeltaTime)
             {
-                float value = Mathf.Lerp(currentTimeModeScale, targetTimeModeScale, myDeltaTime/ p_effectSpeed);
+                float value = Mathf.Lerp(currentTimeModeScale, targetTimeModeScale, elapsedTime/ p_effectSpeed);
                 UnityEngine.Time.timeScale = value;
                 yield return value;
             }
