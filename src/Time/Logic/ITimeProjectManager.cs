@@ -27,8 +27,8 @@ namespace ElleLia.Core.Time.Logic
         /// </summary>
         void SetPreviousTimeMode();
         /// <summary>
-        /// Coroutine that moves gradually to the target mode at the given speed.
+        /// Coroutine that moves gradually to the target mode over the given duration.
         /// </summary>
-        IEnumerator TimeTransition(TimeMode p_targetTimeMode, float p_effectSpeed);
+        IEnumerator TimeTransition(TimeMode p_targetTimeMode, float p_duration);
     }
 }

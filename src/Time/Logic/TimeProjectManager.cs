@@ -78,17 +78,17 @@ namespace ElleLia.Core.Time.Logic
         }
         
         /// <summary>
-        /// Interpolates timeScale over p_effectSpeed seconds of unscaled time. It changes neither
+        /// Interpolates timeScale over p_duration seconds of unscaled time. It changes neither
         /// CurrentTimeMode nor raises events.
         /// </summary>
-        public IEnumerator TimeTransition(TimeMode p_targetTimeMode, float p_effectSpeed)
+        public IEnumerator TimeTransition(TimeMode p_targetTimeMode, float p_duration)
         {
             float currentTimeModeScale = _timeConfigurations.First(x => x.TimeMode == CurrentTimeMode).Scale;
             float targetTimeModeScale = _timeConfigurations.First(x => x.TimeMode == p_targetTimeMode).Scale;
             
-            for ( float elapsedTime = UnityEngine.Time.deltaTime; elapsedTime <= p_effectSpeed; elapsedTime += UnityEngine.Time.unscaledDeltaTime)
+            for ( float elapsedTime = UnityEngine.Time.deltaTime; elapsedTime <= p_duration; elapsedTime += UnityEngine.Time.unscaledDeltaTime)
             {
-                float value = Mathf.Lerp(currentTimeModeScale, targetTimeModeScale, elapsedTime/ p_effectSpeed);
+                float value = Mathf.Lerp(currentTimeModeScale, targetTimeModeScale, elapsedTime/ p_duration);
                 UnityEngine.Time.timeScale = value;
                 yield return value;
             }
