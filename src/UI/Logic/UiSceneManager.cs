@@ -30,7 +30,7 @@ namespace ElleLia.Core.UI.Logic
 		private readonly GameObject _uiCanvasPre;
 		private UiCanvas _uiCanvas;
 		private readonly PanelControllerSchemeSO[] _coreControllerSchemesSO;
-		private readonly PanelControllerSchemeSO[] _panelToCloseSchemesS0;
+		private readonly PanelControllerSchemeSO[] _panelToCloseSchemesSO;
 		private readonly PanelControllerSchemeSO _panelToOpenOnAllCloseScheme;
 		private readonly UiAudioData _uiAudioData;
 		private readonly List<PanelController> _allPanels;
@@ -73,7 +73,7 @@ namespace ElleLia.Core.UI.Logic
 			_uiCanvasPre = p_canvasPrefab;
 			_panelToOpenOnAllCloseScheme = p_panelToOpenOnAllCloseScheme;
 			_uiAudioData = p_uiAudioData;
-			_panelToCloseSchemesS0 = p_canBeClosedPanels ?? Array.Empty<PanelControllerSchemeSO>();
+			_panelToCloseSchemesSO = p_canBeClosedPanels ?? Array.Empty<PanelControllerSchemeSO>();
 			_navigationData = p_navigationData;
 			_coreControllerSchemesSO = p_corePanelControllerSchemes;
 		}
@@ -387,7 +387,7 @@ namespace ElleLia.Core.UI.Logic
 
 				// Panels marked as closable add themselves to the navigation close list while
 				// shown and remove themselves when hidden.
-				if (_panelToCloseSchemesS0.Any(p_x => p_x == p_panelControllerSchemesSO[i]))
+				if (_panelToCloseSchemesSO.Any(p_x => p_x == p_panelControllerSchemesSO[i]))
 				{
 					panelController.OnSetActive += active =>
 					{
