@@ -27,7 +27,7 @@ namespace ElleLia.Core.UI.Logic
 
 		private IInputSceneManager _inputSceneManager;
 		private NavigationController _navigationController;
-		private readonly GameObject _uiCanvasPre;
+		private readonly GameObject _uiCanvasPrefab;
 		private UiCanvas _uiCanvas;
 		private readonly PanelControllerSchemeSO[] _coreControllerSchemesSO;
 		private readonly PanelControllerSchemeSO[] _panelToCloseSchemesSO;
@@ -70,7 +70,7 @@ namespace ElleLia.Core.UI.Logic
 
 			_allPanels = new List<PanelController>();
 
-			_uiCanvasPre = p_canvasPrefab;
+			_uiCanvasPrefab = p_canvasPrefab;
 			_panelToOpenOnAllCloseScheme = p_panelToOpenOnAllCloseScheme;
 			_uiAudioData = p_uiAudioData;
 			_panelToCloseSchemesSO = p_canBeClosedPanels ?? Array.Empty<PanelControllerSchemeSO>();
@@ -107,7 +107,7 @@ namespace ElleLia.Core.UI.Logic
 			_activeOnStartPanels.Clear();
 			_inactiveOnStartPanels.Clear();
 
-			var canvasCreator = Object.Instantiate(_uiCanvasPre)
+			var canvasCreator = Object.Instantiate(_uiCanvasPrefab)
 									  .GetComponent<CanvasCreator>();
 			canvasCreator.ValidateData();
 
