@@ -234,16 +234,16 @@ namespace ElleLia.Core.UI.Logic
 
                 if (SubPanels?.Count > 0)
                 {
-                    for (int p_i = 0; p_i < SubPanels.Count; p_i++)
+                    for (int subPanelIndex = 0; subPanelIndex < SubPanels.Count; subPanelIndex++)
                     {
-                        if (SubPanels.ElementAt(p_i).Value.IsActive)
+                        if (SubPanels.ElementAt(subPanelIndex).Value.IsActive)
                         {
                             for (int i = 0;
-                                i < SubPanels.ElementAt(p_i).Value.PanelReferences.PanelElements.Count;
+                                i < SubPanels.ElementAt(subPanelIndex).Value.PanelReferences.PanelElements.Count;
                                 i++)
                             {
                                 SubPanels
-                                    .ElementAt(p_i)
+                                    .ElementAt(subPanelIndex)
                                     .Value
                                     .PanelReferences
                                     .PanelElements
