@@ -62,19 +62,19 @@ namespace ElleLia.Core.UI.Logic
 			// The copy also duplicates the PanelCreator component, including its serialized
 			// element IDs and subpanel list. It is then registered with whichever parent, panel or
 			// canvas, owns this panel.
-			RectTransform _gameObject = Instantiate(PanelTransform.gameObject).GetComponent<RectTransform>();
+			RectTransform _transform = Instantiate(PanelTransform.gameObject).GetComponent<RectTransform>();
 
-			_gameObject.SetParent(PanelTransform.parent);
-			_gameObject.anchoredPosition = Vector2.zero;
+			_transform.SetParent(PanelTransform.parent);
+			_transform.anchoredPosition = Vector2.zero;
 
 			if(ParentPanelCreator != null)
 			{
-				ParentPanelCreator.Subpanels.Add(_gameObject.gameObject.GetComponent<PanelCreator>());
+				ParentPanelCreator.Subpanels.Add(_transform.gameObject.GetComponent<PanelCreator>());
 			}
 
 			if(ParentCanvasCreator != null)
 			{
-				ParentCanvasCreator.UiCanvas.CorePanels.Add(_gameObject.gameObject.GetComponent<PanelCreator>());
+				ParentCanvasCreator.UiCanvas.CorePanels.Add(_transform.gameObject.GetComponent<PanelCreator>());
 			}
 		}
 
