@@ -24,11 +24,11 @@ namespace ElleLia.Core
 
         protected override bool Run(Args args)
         {
-            GameObject obj = _object.Get(args);
+            GameObject target = _object.Get(args);
             // A missing object or one without an ObjectInstaller counts as a failed check rather
             // than an error.
-            if (obj == null) return false;
-            if (!obj.TryGetComponent<ObjectInstaller>(out ObjectInstaller installer)) return false;
+            if (target == null) return false;
+            if (!target.TryGetComponent<ObjectInstaller>(out ObjectInstaller installer)) return false;
             // The container's gender, which a load may change, counts; the installer's only until
             // the container exists. A default gender compares as Unknown.
             return _gender == (installer.ObjectContainer?.Gender ?? installer.Gender);
